@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty MonoBehaviour; Start and Update do nothing.
+/// </summary>
+public class MissionSample : MonoBehaviour 
+{
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,7 @@
+public abstract class PreAwake
+{
+    protected PreAwake()
+    {
+
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using Prime31;
+
+
+namespace Prime31
+{
+	/// <summary>
+	/// Adds nothing to AbstractManager beyond an explicit parameterless constructor.
+	/// </summary>
+	public class AdMobManager : AbstractManager
+	{
+		public AdMobManager() {}
+	}
+}
