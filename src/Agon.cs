@@ -192,7 +192,7 @@ public class Agon : GaiaService
 					reader.ReadToFollowing("score");
 				}
 				// Cues parsing from the data
-				else if(reader.Name == "score") // Only parse <SCORE NAME="NAME" SCORE="SCORE" PICTURE="LINK"></SCORE>
+				else if(reader.Name == "score" && reader.IsStartElement()) // Only parse <SCORE NAME="NAME" SCORE="SCORE" PICTURE="LINK"></SCORE>
 				{
 					// Move to first attribute
 					reader.MoveToFirstAttribute();

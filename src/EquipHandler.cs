@@ -68,12 +68,11 @@ public class EquipHandler : Tab
 
     public void previous()
     {
-        // Wrapping below SNOOPY lands on PEPPERMINT_PATTY, while next() treats SHERMY as the upper
-        // bound. Keep both ends in step when friends are added.
+        // Wraps below SNOOPY to SHERMY, the upper bound next() uses.
         m_selectedFriend--;
         if (m_selectedFriend < CharacterFriendsIds.SNOOPY)
         {
-            m_selectedFriend = CharacterFriendsIds.PEPPERMINT_PATTY;
+            m_selectedFriend = CharacterFriendsIds.SHERMY;
         }
 
         AudioManager.getInstance().playSfx(Sfx.SE_CHARACTER_SCROLLING);

@@ -93,7 +93,7 @@ public class ExtraScreen : Tab, INetStatusListener
         // On means sound is playing, so mute is the inverse.
         AudioManager.getInstance().muteSfx = !p_value;
         SaveHandler.instance.appSaveData.isSFXEnabled = p_value;
-        SaveHandler.instance.save(SaveHandler.SAVE_TYPE.APP);
+        SaveHandler.instance.save(SaveHandler.SAVE_APPDATA);
 
         if (!isInitializing)
         {
@@ -105,7 +105,7 @@ public class ExtraScreen : Tab, INetStatusListener
     {
         AudioManager.getInstance().muteBgm = !p_value;
         SaveHandler.instance.appSaveData.isBGMEnabled = p_value;
-        SaveHandler.instance.save(SaveHandler.SAVE_TYPE.APP);
+        SaveHandler.instance.save(SaveHandler.SAVE_APPDATA);
 
         if (!isInitializing)
         {
@@ -116,7 +116,7 @@ public class ExtraScreen : Tab, INetStatusListener
     public void onHowToPlayToggle(bool p_value)
     {
         SaveHandler.instance.appSaveData.isTutorialEnabled = p_value;
-        SaveHandler.instance.save(SaveHandler.SAVE_TYPE.APP);
+        SaveHandler.instance.save(SaveHandler.SAVE_APPDATA);
 
         if (!isInitializing)
         {
@@ -127,7 +127,7 @@ public class ExtraScreen : Tab, INetStatusListener
     public void onNotificationToggle(bool p_value)
     {
         SaveHandler.instance.appSaveData.isNotifyEnabled = p_value;
-        SaveHandler.instance.save(SaveHandler.SAVE_TYPE.APP);
+        SaveHandler.instance.save(SaveHandler.SAVE_APPDATA);
 
         // Sends the value just saved, so the stored setting and the service stay the same.
         Gaia.setNotificationEnabled(SaveHandler.instance.appSaveData.isNotifyEnabled);

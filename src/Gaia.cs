@@ -55,6 +55,7 @@ public class Gaia : Singleton< Gaia > {
     private static   string m_flurryKey = string.Empty;													///!< Flurry Key
     private static   string m_appKeys = string.Empty;													///!< AppKeys
     private static bool m_debugMode = false;															///!< Debug Mode
+    private bool m_subscribed = false;
    
     public static void setListener(IGaiaServiceListener p_listener)
     {
@@ -184,8 +185,9 @@ public class Gaia : Singleton< Gaia > {
         }
 
         // AddComponent runs Awake at once, so the module instances exist by the time these
-        // subscriptions are made. Because the subscriptions use += with no matching -=, each
-        // further call to initialize adds one more delivery of every reply.
+        // subscriptions are made. They are made once, however often initialize is called.
+        if (m_subscribed) return;
+        m_subscribed = true;
         Agon.getInstance().onRequestComplete += responseCallback;
         GaiaClass.Janus.getInstance().onRequestComplete += responseCallback;
         GaiaClass.Hephaestus.getInstance().onRequestComplete += responseCallback;

@@ -80,9 +80,9 @@ public class GenericPopup : MonoBehaviour, IPopup
     }
 
     /// <summary>
-    /// Lower-case name, so Unity never calls this on disable and onPopupClose is not fired here.
+    /// Disabling the object fires onPopupClose.
     /// </summary>
-    void onDisable()
+    void OnDisable()
     {
         onPopupClose();
     }

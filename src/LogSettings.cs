@@ -77,7 +77,7 @@ public class LogSettings : SingletonAsset<LogSettings> {
 	}
 	
 	/// <summary>
-	/// The formatted string is built but never passed to any output.
+	/// Each print passes the formatted string to the engine's log at its level.
 	/// </summary>
 	public void printDebugLog(params object[] p_logs)
 	{
@@ -85,7 +85,7 @@ public class LogSettings : SingletonAsset<LogSettings> {
 			return;
 		}
 
-		string fullLogString = formatLogToString ("DEBUG", m_defaultDebugColor, m_defaultDebugColor, p_logs);
+		Debug.Log(formatLogToString ("DEBUG", m_defaultDebugColor, m_defaultDebugColor, p_logs));
 	}
 	
 	public void printDebugLog(Color p_color, params object[] p_logs)
@@ -94,7 +94,7 @@ public class LogSettings : SingletonAsset<LogSettings> {
 			return;
 		}
 
-		string fullLogString = formatLogToString ("DEBUG", m_defaultDebugColor, p_color, p_logs);
+		Debug.Log(formatLogToString ("DEBUG", m_defaultDebugColor, p_color, p_logs));
 	}
 	
 	public void printInfoLog(params object[] p_logs)
@@ -103,7 +103,7 @@ public class LogSettings : SingletonAsset<LogSettings> {
 			return;
 		}
 
-		string fullLogString = formatLogToString ("INFO", m_defaultInfoColor, m_defaultInfoColor, p_logs);
+		Debug.Log(formatLogToString ("INFO", m_defaultInfoColor, m_defaultInfoColor, p_logs));
 	}
 	
 	public void printInfoLog(Color p_color, params object[] p_logs)
@@ -112,7 +112,7 @@ public class LogSettings : SingletonAsset<LogSettings> {
 			return;
 		}
 
-		string fullLogString = formatLogToString("INFO", m_defaultInfoColor, p_color, p_logs);
+		Debug.Log(formatLogToString("INFO", m_defaultInfoColor, p_color, p_logs));
 	}
 	
 	public void printWarningLog(params object[] p_logs)
@@ -121,7 +121,7 @@ public class LogSettings : SingletonAsset<LogSettings> {
 			return;
 		}
 
-		string fullLogString = formatLogToString("WARNING", m_defaultWarningColor, m_defaultWarningColor, p_logs);
+		Debug.LogWarning(formatLogToString("WARNING", m_defaultWarningColor, m_defaultWarningColor, p_logs));
 	}
 	
 	public void printWarningLog(Color p_color, params object[] p_logs)
@@ -130,7 +130,7 @@ public class LogSettings : SingletonAsset<LogSettings> {
 			return;
 		}
 
-		string fullLogString = formatLogToString("WARNING", m_defaultWarningColor, p_color, p_logs);
+		Debug.LogWarning(formatLogToString("WARNING", m_defaultWarningColor, p_color, p_logs));
 	}
 	
 	public void printErrorLog(params object[] p_logs)
@@ -139,7 +139,7 @@ public class LogSettings : SingletonAsset<LogSettings> {
 			return;
 		}
 
-		string fullLogString = formatLogToString("ERROR", m_defaultErrorColor, m_defaultErrorColor, p_logs);
+		Debug.LogError(formatLogToString("ERROR", m_defaultErrorColor, m_defaultErrorColor, p_logs));
 	}
 	
 	public void printErrorLog(Color p_color, params object[] p_logs)
@@ -148,7 +148,7 @@ public class LogSettings : SingletonAsset<LogSettings> {
 			return;
 		}
 
-		string fullLogString = formatLogToString("ERROR", m_defaultErrorColor, p_color, p_logs);
+		Debug.LogError(formatLogToString("ERROR", m_defaultErrorColor, p_color, p_logs));
 	}
 
 	// functions to support log print functionality

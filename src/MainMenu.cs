@@ -107,8 +107,8 @@ public class MainMenu : MonoBehaviour
 #if !BACKEND_TANGO
         if ( m_cheatSystem )
         {
-            GameObject.Instantiate(m_cheatSystem);
-            m_cheatSystem.SetActive(true);
+            GameObject cheatSystem = GameObject.Instantiate(m_cheatSystem);
+            cheatSystem.SetActive(true);
         }
 #endif
     }

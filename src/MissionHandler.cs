@@ -287,9 +287,9 @@ public class MissionHandler : MonoBehaviour
 			// load all character progress map
 			if (m_currentDailyMission.chracterEquipped == Constants.CharacterIds.CHARID_ANY)
 			{
-				// Restores ride progress for every character id from CHARID_PINKY to CHARID_MARCIE
+				// Restores ride progress for every character id from CHARID_LINUS to CHARID_MARCIE
 				// inclusive, so the saved array must have an entry for each of those ids.
-				for (int i = (int)Constants.CharacterIds.CHARID_PINKY; 
+				for (int i = (int)Constants.CharacterIds.CHARID_LINUS; 
 					i <= (int)Constants.CharacterIds.CHARID_MARCIE; i++)
 				{
 					m_dailyMissionEvent.initRideAllFriendsProgress(i, SaveHandler.instance.saveData.m_rideAllCharactersProgress[i]);
@@ -410,7 +410,7 @@ public class MissionHandler : MonoBehaviour
         saveDailyMission();
         
 
-		SaveHandler.instance.save((int)SaveHandler.SaveGroupIds.INVENTORY);
+		SaveHandler.instance.save(SaveHandler.SAVE_SAVEDATA);
 	}
 	
 	/// <summary>

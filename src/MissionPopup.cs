@@ -89,7 +89,7 @@ public class MissionPopup : Tab {
         // so the tutorial appears once.
         if ((SaveHandler.instance.appSaveData.tutorialsSeen & 4) == 0) {
             SaveHandler.instance.appSaveData.tutorialsSeen |= 4;
-            SaveHandler.instance.save();
+            SaveHandler.instance.save(SaveHandler.SAVE_APPDATA);
 
             m_missionTutorial.show();
         }
@@ -301,7 +301,7 @@ public class MissionPopup : Tab {
     private void onSuccessShowingAd() {
 
         checkInternet();
-        SaveHandler.instance.save(SaveHandler.Type.SAVE_APPDATA);
+        SaveHandler.instance.save(SaveHandler.SAVE_SAVEDATA);
 
         m_skipMissionAvailable = true;
         skipMission(m_missionToSkipId);

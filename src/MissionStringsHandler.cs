@@ -59,7 +59,7 @@ public class MissionStringsHandler
 		int id = (int)p_mission.chracterEquipped;
 
 		// Single string
-		if( p_mission.type == Constants.MissionTypeIds.REACH_A_DISTANCE )
+		if( p_mission.type == Constants.MissionTypeIds.DISTANCE )
 		{
 			// Types not handled below return an empty string, not an error.
 			description = m_reachADistanceString;
@@ -118,8 +118,8 @@ public class MissionStringsHandler
 		// PARTY_CONNECT_REPLAY
 		else if( p_mission.type == Constants.MissionTypeIds.PARTY )
 		{			
-			// Any party type other than SHARE_LEVEL uses the second entry.
-			if( p_mission.partyMissionType == Constants.PartyMissionTypeIds.SHARE_LEVEL )
+			// Any party type other than GET_A_SCORE uses the second entry.
+			if( p_mission.partyMissionType == PartyMissionTypeIds.GET_A_SCORE )
 			{
 				description = m_partyStringsArray[0];
 			}
@@ -321,7 +321,7 @@ public class MissionStringsHandler
 
 	/// <summary>
 	/// Loads the party strings.
-	/// NOTE: Make sure to load the texts following the order of Constants.PartyMissionTypeIds!
+	/// NOTE: Make sure to load the texts following the order of PartyMissionTypeIds!
 	/// </summary>
 	private void loadPartyStrings()
 	{

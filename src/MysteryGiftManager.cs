@@ -266,9 +266,6 @@ public class MysteryGiftManager : MonoBehaviour {
 	//---------------------------------------------------------------------------------------//
 	private int generateGift()
 	{
-    	// Random.Range with ints excludes the max, so giftIdx is 0..Count-1 and the ratio below is
-    	// in [0, 1).
-    	int giftIdx 	= Random.Range(0, m_giftAvailableList.Count);
     	float chanceRate;
     	int spotIdx 	= -1;
 		// Cumulative thresholds. With NORMAL rates: costume 0.05, refresh 0.15, then 0.375, 0.575,
@@ -282,9 +279,7 @@ public class MysteryGiftManager : MonoBehaviour {
 		float spinRate		= getGiftChanceRate(6) + coin150Rate;
     	if(forcedReward == MysteryGiftType.NONE)
     	{
-			// The ratio can only take Count distinct steps. With 26 gifts the steps are 1/26
-			// apart, so an exact 0 is possible when giftIdx is 0.
-			chanceRate 		= (float)giftIdx/(float)m_giftAvailableList.Count;
+			chanceRate 		= Random.value;
 		} 
     	else
     	{
@@ -318,12 +313,12 @@ public class MysteryGiftManager : MonoBehaviour {
     		}
     		else
     		{
-    			chanceRate 	= (float)giftIdx/(float)m_giftAvailableList.Count;
+    			chanceRate 	= Random.value;
     		}
     	}
 
 
-    	// A ratio of exactly 0 fails the "> 0f" test and falls through to the final coin branch.
+    	// A roll of exactly 0 fails the "> 0f" test and falls through to the final coin branch.
     	if(chanceRate > 0f && chanceRate < costumeRate)
     	{
     		int randFragment 	= m_costumeFragmentIdxList[Random.Range(0, m_costumeFragmentIdxList.Count)];

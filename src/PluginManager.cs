@@ -178,7 +178,7 @@ public class PluginManager : Singleton<PluginManager>
     private void onFacebookAuthComplete()
     {
         SaveHandler.instance.appSaveData.facebookID = SPFacebook.Instance.UserId;
-        SaveHandler.instance.save(SaveHandler.SaveType.APP_SAVE);
+        SaveHandler.instance.save(SaveHandler.SAVE_APPDATA);
 
         facebookLoadUserData();
         if(s_onFacebookAuthComplete != null)
@@ -368,7 +368,7 @@ public class PluginManager : Singleton<PluginManager>
             if (localVersion == 0)
             {
                 SaveHandler.instance.appSaveData.version = currentVersion;
-                SaveHandler.instance.save(SaveHandler.SaveType.APP_SAVE);
+                SaveHandler.instance.save(SaveHandler.SAVE_APPDATA);
             }
             //set local version to right value
             else if (localVersion < currentVersion)
@@ -376,7 +376,7 @@ public class PluginManager : Singleton<PluginManager>
                 SaveHandler.instance.appSaveData.isForceUpdateDetected = false;
 
                 SaveHandler.instance.appSaveData.version = currentVersion;
-                SaveHandler.instance.save(SaveHandler.SaveType.APP_SAVE);
+                SaveHandler.instance.save(SaveHandler.SAVE_APPDATA);
 
                 /*
                  * ** update have been detected we dont have to sync down. update callbacks also initialized here**
@@ -427,7 +427,7 @@ public class PluginManager : Singleton<PluginManager>
         {
             SaveHandler.instance.appSaveData.updateUrl = versionData.m_urlLink;
             SaveHandler.instance.appSaveData.isForceUpdateDetected = true;
-            SaveHandler.instance.save(SaveHandler.SaveType.APP_SAVE);
+            SaveHandler.instance.save(SaveHandler.SAVE_APPDATA);
 
             showForcedUpdateDialog();
         }
@@ -451,7 +451,7 @@ public class PluginManager : Singleton<PluginManager>
         {
             MainGameManager.getInstance().newsMessage = newsData.m_message;
             SaveHandler.instance.appSaveData.seenNews = newsData.m_message;
-            SaveHandler.instance.save(SaveHandler.SaveType.APP_SAVE);
+            SaveHandler.instance.save(SaveHandler.SAVE_APPDATA);
         }
         return true;
     }
@@ -644,7 +644,7 @@ public class PluginManager : Singleton<PluginManager>
 
         SaveHandler.SaveData saveData = (SaveHandler.SaveData)bFormatter.Deserialize(stream);
         SaveHandler.instance.saveData.copy(saveData);
-        SaveHandler.instance.save(SaveHandler.SaveType.MAIN);
+        SaveHandler.instance.save(SaveHandler.SAVE_SAVEDATA);
         stream.Close();
 
         SessionData.instance.briefingSession.reset();

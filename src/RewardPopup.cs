@@ -356,7 +356,7 @@ public class RewardPopup : Popup
 		string rewardScript = data.RewardScript;
 		
 		SingletonAsset<ShopSettings>.instance.applyProductScript(rewardScript);
-		SaveHandler.instance.save(SaveData.DataType.DATA_SAVE_DATA);
+		SaveHandler.instance.save(SaveHandler.SAVE_SAVEDATA);
 		
 		Globals.getTracking().sendLogSpin(data.RewardID.ToUpper());
 	}
@@ -400,8 +400,8 @@ public class RewardPopup : Popup
 		// give the spin as reward and save
 		SaveHandler.instance.saveData.inventorySpin ++;
 		// Spin count is in save data and the ad flag in app data, so both files are written.
-		SaveHandler.instance.save(SaveData.DataType.DATA_SAVE_DATA);
-		SaveHandler.instance.save(SaveData.DataType.DATA_APP_DATA);
+		SaveHandler.instance.save(SaveHandler.SAVE_SAVEDATA);
+		SaveHandler.instance.save(SaveHandler.SAVE_APPDATA);
 
 		refreshRemainingSpinsDisplay();
 		updateButtonStates();

@@ -56,7 +56,7 @@ public class RollingNumber : MonoBehaviour
         }
 	}
 
-    public void			initValues(int p_newNumber, float p_rollTime)
+    public void			initValues(int p_newNumber, float p_rollTime = 1f)
 	{
         m_isFLoat = false;
         if (p_newNumber != m_number)
@@ -69,7 +69,7 @@ public class RollingNumber : MonoBehaviour
         }
 	}
 
-    public void			initValues(float p_newFloatNumber, float p_rollTime)
+    public void			initValues(float p_newFloatNumber, float p_rollTime = 1f)
     {
         m_isFLoat = true;
         if (p_newFloatNumber != m_floatNumber)

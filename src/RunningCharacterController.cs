@@ -229,10 +229,10 @@ public class RunningCharacterController : MonoBehaviour {
 	public void disableSFX() {
 		m_sFXEnabled = false;
 		if (null != AudioManager.getInstance()) {
-			if (AudioManager.getInstance().isSfxPlaying(m_sfxSlide)) {
+			if (m_sfxSlide != Sfx.NONE && AudioManager.getInstance().isSfxPlaying(m_sfxSlide)) {
 				AudioManager.getInstance().stopSfx(m_sfxSlide);
 			}
-			if (AudioManager.getInstance().isSfxPlaying(m_sfxInAir)) {
+			if (m_sfxInAir != Sfx.NONE && AudioManager.getInstance().isSfxPlaying(m_sfxInAir)) {
 				AudioManager.getInstance().stopSfx(m_sfxInAir);
 			}
 		}

@@ -332,9 +332,10 @@ public class TerrainBlock : MonoBehaviour
 	}
 	public void Update()
 	{
-		if(checkPosition())
+		// A randomized chain's first block has no previous block, and a later block's previous
+		// one is destroyed once it falls behind.
+		if(checkPosition() && null != m_previousBlock)
 		{
-			// Requires a previous block to be set whenever the reference is within range.
 			moveAfterPreviousBlock();
 		}
 	}

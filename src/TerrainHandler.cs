@@ -719,15 +719,17 @@ public class TerrainHandler : MonoBehaviour
 			if (!m_difficultyIsForced)
 			{
 				// Rerolls until a block fits the difficulty, or until it repeats the previous
-				// pick, which ends the loop. If nothing fits, this loops forever.
-				while (randomBlock != m_previousTerrainBlock && m_prefabBlocks [randomBlock].difficultyRating > m_maxDifficulty)
+				// pick, which ends the loop. If nothing in the list fits, the first pick stands.
+				bool anyFits = listOfBlocksToUse.Exists (i => m_prefabBlocks [i].difficultyRating <= m_maxDifficulty);
+				while (anyFits && randomBlock != m_previousTerrainBlock && m_prefabBlocks [randomBlock].difficultyRating > m_maxDifficulty)
 				{
 					randomBlock = listOfBlocksToUse [UnityEngine.Random.Range (0, listOfBlocksToUse.Count)];
 				}
 			}
 			else
 			{
-				while (randomBlock != m_previousTerrainBlock && m_prefabBlocks [randomBlock].difficultyRating != m_forceDifficulty)
+				bool anyFits = listOfBlocksToUse.Exists (i => m_prefabBlocks [i].difficultyRating == m_forceDifficulty);
+				while (anyFits && randomBlock != m_previousTerrainBlock && m_prefabBlocks [randomBlock].difficultyRating != m_forceDifficulty)
 				{
 					randomBlock = listOfBlocksToUse [UnityEngine.Random.Range (0, listOfBlocksToUse.Count)];
 				}

@@ -428,7 +428,7 @@ public class TrackingData
                 {
                     Tab tab = p_tab;
                     ShopScreen shop = tab.GetComponent<ShopScreen>();
-                    if ((int)shop.shopMode == (int)ShopScreen.ShopMode.ITEM)
+                    if ((int)shop.shopMode == (int)ShopScreen.ShopMode.Coin)
                     {
                         sendLogScreenChange("ITEM_TAB");
                     }

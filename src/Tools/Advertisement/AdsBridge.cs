@@ -423,7 +423,7 @@ namespace Tools.Advertisement
 			} else if (m_adProviderId == AdProviderId.AD_PROVIDER_ADMOB)
             {
                 provider = m_adProviderAdmob;
-			} else if (m_adProviderId == AdProviderId.AD_PROVIDER_BRANOBEX)
+			} else if (m_adProviderId == AdProviderId.AD_PROVIDER_FURIKUN)
             {
                     
 			}

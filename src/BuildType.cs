@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether plugins start with their debug or release settings.
+/// </summary>
+public enum BuildType
+{
+	DEBUG,
+	RELEASE
+}

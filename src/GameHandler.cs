@@ -1,0 +1,391 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Owns one run: the root script of the AP and tutorial scenes. It builds the run from its prefab,
+/// starts the hero, terrain, themes and helpers, feeds them while the hero runs, offers one
+/// continue after the landslide catches the hero and then shows the results.
+/// </summary>
+public class GameHandler : MonoBehaviour
+{
+	private const string RUN_PREFAB = "Game/Run";
+	private const string TUTORIAL_PREFAB = "Game/TutorialRun";
+	private const string BACKGROUND_PREFAB = "Game/Background";
+	private const string PARTICLES_PREFAB = "Game/Particles";
+	private const string POPUPS_PREFAB = "Game/Popups";
+
+	// The world is shifted back to the origin once the hero is this far from it, so the hero
+	// stays within the comic strip's sweep (x 30 to -60).
+	private const float TELEPORT_DISTANCE = 20.0f;
+	private const float DIFFICULTY_DISTANCE = 500.0f;
+	private const float THEME_DISTANCE = 1000.0f;
+	private const float STAND_CHANCE = 25.0f;
+	private const float DEATH_DELAY = 1.0f;
+
+	private const int SPIN_SCORE = 100;
+	private const int RIDE_SCORE = 250;
+
+	private static GameHandler s_instance = null;
+
+	private bool m_isTutorial;
+	private MainCharacterController m_hero;
+	private TerrainHandler m_terrain;
+	private ThemeHandler m_themeHandler;
+	private DecorManager m_decorManager;
+	private FriendManager m_friendManager;
+	private FlyingVehicle m_flyingVehicle;
+	private PickupCharacterManager m_standManager;
+	private Landslide m_landslide;
+	private ContinuePopup m_continuePopup;
+
+	private bool m_isRunning = false;
+	private bool m_hasContinued = false;
+	private bool m_isTransitioning = false;
+	private bool m_doubleCoins = false;
+	private Constants.Themes m_theme = Constants.Themes.THEME_AUTUMN;
+
+	private int m_spinScore = 0;
+	private int m_rides = 0;
+	private int m_blocksSeen = 0;
+	private float m_nextDifficultyDistance = DIFFICULTY_DISTANCE;
+	private float m_nextThemeDistance = THEME_DISTANCE;
+
+	public static GameHandler instance
+	{
+		get { return s_instance; }
+	}
+
+	/// <summary>
+	/// The hero reached a TransitionTrigger (on the cliff after a jump block): the next unlocked
+	/// theme's background sweeps in behind the comic strip.
+	/// </summary>
+	public void triggerChangeTheme()
+	{
+		if (m_isTransitioning)
+		{
+			return;
+		}
+
+		BackgroundManager background = BackgroundManager.getInstance();
+		int next = (background.getThemes().IndexOf(m_theme) + 1) % background.totalAvailableThemes();
+		m_theme = background.getThemes()[next];
+		m_isTransitioning = true;
+
+		background.changeTheme(m_theme);
+		m_themeHandler.setTheme(m_theme);
+		background.showTransition(m_themeHandler.bgm);
+	}
+
+	/// <summary>
+	/// The comic strip passed the hero: the terrain, its decors and the landslide take the new
+	/// theme.
+	/// </summary>
+	public void finalizeTransition()
+	{
+		if (!m_isTransitioning)
+		{
+			return;
+		}
+
+		m_isTransitioning = false;
+		applyTheme(true);
+	}
+
+	private void applyTheme(bool p_applyToCurrentBlocks)
+	{
+		m_terrain.setTexturesAndMaterials(m_themeHandler.terrainTexture, m_themeHandler.terrainMaterial, m_themeHandler.capTexture, m_themeHandler.capMaterial, p_applyToCurrentBlocks);
+		m_decorManager.setDecors(m_themeHandler.terrainDecors);
+		m_landslide.setTheme(m_themeHandler.landslideSprite, m_themeHandler.landslideSfx);
+	}
+
+	private void Awake()
+	{
+		s_instance = this;
+	}
+
+	private void OnDestroy()
+	{
+		if (s_instance == this)
+		{
+			s_instance = null;
+		}
+	}
+
+	private IEnumerator Start()
+	{
+		m_isTutorial = MainGameManager.getInstance().scene == SCENE.TUTORIAL;
+
+		if (null == BackgroundManager.getInstance())
+		{
+			Instantiate(Resources.Load<GameObject>(BACKGROUND_PREFAB));
+		}
+		if (null == ParticleEffectManager.getInstance())
+		{
+			Instantiate(Resources.Load<GameObject>(PARTICLES_PREFAB));
+		}
+
+		GameObject run = Instantiate(Resources.Load<GameObject>(m_isTutorial ? TUTORIAL_PREFAB : RUN_PREFAB));
+		m_hero = run.GetComponentInChildren<MainCharacterController>();
+		// The hero is a root object: its collisions test the root's "Player" tag.
+		m_hero.transform.parent = null;
+		m_terrain = run.GetComponentInChildren<TerrainHandler>();
+		m_themeHandler = run.GetComponentInChildren<ThemeHandler>();
+		m_decorManager = run.GetComponentInChildren<DecorManager>();
+		m_friendManager = run.GetComponentInChildren<FriendManager>();
+		m_flyingVehicle = run.GetComponentInChildren<FlyingVehicle>();
+		m_standManager = run.GetComponentInChildren<PickupCharacterManager>();
+		m_landslide = run.GetComponentInChildren<Landslide>();
+		// The run's popups join the scene's popup manager, which shows them.
+		Instantiate(Resources.Load<GameObject>(POPUPS_PREFAB)).transform.SetParent(PopupManager.getInstance().transform);
+		m_continuePopup = PopupManager.getInstance().getPopup<ContinuePopup>();
+		run.transform.Find("PauseButton").GetComponent<Button>().onClick.AddListener(pause);
+
+		foreach (TutorialFriendSpawner spawner in run.GetComponentsInChildren<TutorialFriendSpawner>())
+		{
+			spawner.onTriggerFriendSpawn = spawnFriend;
+		}
+		foreach (TutorialWoodstockSpawner spawner in run.GetComponentsInChildren<TutorialWoodstockSpawner>())
+		{
+			spawner.onTriggerWoodstockSpawn = m_standManager.spawnPickupStand;
+		}
+
+		// The components' own Start (rigidbodies, lists) runs before the run is set up.
+		yield return null;
+
+		SessionData.instance.apSession.reset();
+		SessionData.BriefingData briefing = SessionData.instance.briefingSession;
+		PowerupHandler.instance.setPowerups(briefing.equippedPowerups.ToArray());
+		briefing.finalize();
+
+		SaveHandler.SaveData save = SaveHandler.instance.saveData;
+		bool presentsGalore = save.inventoryPresentGalloreEffect > 0;
+		m_doubleCoins = save.inventoryDoubleCoinEffect > 0;
+		if (presentsGalore)
+		{
+			save.inventoryPresentGalloreEffect--;
+		}
+		if (m_doubleCoins)
+		{
+			save.inventoryDoubleCoinEffect--;
+		}
+
+		m_hero.loadCostume(save.currentCostume);
+		m_hero.onEquippedFriendChanged = onRideChanged;
+
+		m_terrain.setGiftRates(presentsGalore ? Constants.MYSTERYGIFT_SPAWN_RATE_GALORE : Constants.MYSTERYGIFT_SPAWN_RATE_NORMAL);
+		m_terrain.setSpeedBoostRates(Constants.SPEEDBOOST_SPAWN_RATE_NORMAL);
+		m_terrain.setTrophiesActive(save.inventoryTrophy != Constants.TrophyTypeIds.GOLD);
+		m_themeHandler.setTheme(m_theme);
+		applyTheme(false);
+		m_terrain.startGenerating();
+
+		BackgroundManager.getInstance().load();
+		BackgroundManager.getInstance().forceChangeTheme(m_theme);
+		ParticleEffectManager.getInstance().load();
+
+		m_friendManager.setReferencePoint(m_hero.transform);
+		m_flyingVehicle.setReferenceCharacter(m_hero);
+
+		// The hero stays kinematic until the first block is under it.
+		while (null == m_terrain.firstBlock)
+		{
+			yield return null;
+		}
+
+		Vector3 start = m_hero.transform.position;
+		m_hero.transform.position = new Vector3(start.x, m_terrain.getPointAtX(start.x).y + 1.0f, start.z);
+		m_hero.resetCharacter();
+		m_hero.resetDistanceCounter();
+		m_hero.enableSFX();
+		m_hero.startRunning();
+		m_landslide.startMoving();
+		m_landslide.onTouchTarget = onDeath;
+
+		AudioManager.getInstance().playBgm(m_themeHandler.bgm);
+		m_isRunning = true;
+	}
+
+	private void Update()
+	{
+		if (!m_isRunning)
+		{
+			return;
+		}
+
+		float distance = m_hero.distanceTravelled;
+
+		if (m_friendManager.canSpawn)
+		{
+			spawnFriend(m_friendManager.preferredSpawnPoint, Constants.CharacterIds.CHARID_ANY, false);
+		}
+
+		if (!m_flyingVehicle.isActive)
+		{
+			m_flyingVehicle.checkSpawn();
+		}
+
+		if (m_terrain.blocksSpawned > m_blocksSeen)
+		{
+			m_blocksSeen = m_terrain.blocksSpawned;
+			if (m_blocksSeen > 1 && Random.Range(0.0f, 100.0f) < STAND_CHANCE)
+			{
+				TerrainBlock block = m_terrain.lastBlock;
+				m_standManager.spawnPickupStand(block.transform, block.getRandomPoint());
+			}
+		}
+
+		if (distance >= m_nextDifficultyDistance)
+		{
+			m_nextDifficultyDistance += DIFFICULTY_DISTANCE;
+			m_terrain.increaseDifficulty();
+		}
+
+		if (distance >= m_nextThemeDistance)
+		{
+			m_nextThemeDistance += THEME_DISTANCE;
+			if (BackgroundManager.getInstance().totalAvailableThemes() > 1 && !m_isTransitioning)
+			{
+				m_terrain.readyTransition();
+			}
+		}
+
+		m_terrain.setSpeedBoostRates(PowerupHandler.instance.isActive(Constants.PowerupIds.PWRUP_SPEEDBOOST) ? Constants.SPEEDBOOST_SPAWN_RATE_MORE : Constants.SPEEDBOOST_SPAWN_RATE_NORMAL);
+
+		// A rider moves with the friend it sits on, so only a hero on foot is shifted.
+		if (Mathf.Abs(m_hero.transform.position.x) > TELEPORT_DISTANCE && null == m_hero.transform.parent)
+		{
+			teleport(-m_hero.transform.position);
+		}
+	}
+
+	/// <summary>
+	/// hasLanded holds for one physics step, so each landing is counted once; the hero's count is
+	/// then cleared, since a landing without a spin leaves the previous count in place.
+	/// </summary>
+	private void FixedUpdate()
+	{
+		if (m_isRunning && m_hero.hasLanded && m_hero.spins > 0)
+		{
+			m_spinScore += (int)(m_hero.spins * SPIN_SCORE * m_hero.spinScoreMultiplier);
+			m_hero.resetSpins();
+		}
+	}
+
+	private void teleport(Vector3 p_offset)
+	{
+		m_hero.teleport(p_offset);
+		m_terrain.teleport(p_offset);
+		m_friendManager.teleport(p_offset);
+		m_flyingVehicle.teleport(p_offset);
+		m_standManager.teleport(p_offset);
+		m_landslide.teleport(p_offset);
+	}
+
+	/// <summary>
+	/// Spawns a friend on the ground at the given x; CHARID_ANY picks one by FriendManager's
+	/// weights.
+	/// </summary>
+	private void spawnFriend(Vector3 p_position, Constants.CharacterIds p_id, bool p_moveCharacter)
+	{
+		if (p_id == Constants.CharacterIds.CHARID_ANY)
+		{
+			p_id = m_friendManager.selectFriend();
+		}
+
+		Vector2 ground = m_terrain.getPointAtX(p_position.x);
+		if (p_id != Constants.CharacterIds.CHARID_NONE && ground != Vector2.zero)
+		{
+			m_friendManager.spawnFriend(p_id, ground);
+		}
+	}
+
+	private void onRideChanged(Constants.CharacterIds p_id)
+	{
+		if (p_id >= Constants.CharacterIds.CHARID_LINUS && p_id < Constants.CharacterIds.CHARID_WOODSTOCK)
+		{
+			++m_rides;
+		}
+	}
+
+	private void pause()
+	{
+		if (!m_isRunning)
+		{
+			return;
+		}
+
+		Time.timeScale = 0.0f;
+		IGMPopup popup = PopupManager.getInstance().showPopup<IGMPopup>(Constants.Popups.IGM_POPUP);
+		popup.onCloseCallback = resume;
+		popup.onRetryCallback = resume;
+		popup.onHomeCallback = resume;
+	}
+
+	private void resume()
+	{
+		Time.timeScale = 1.0f;
+	}
+
+	private void onDeath()
+	{
+		m_isRunning = false;
+		StartCoroutine(endRun());
+	}
+
+	private IEnumerator endRun()
+	{
+		yield return new WaitForSeconds(DEATH_DELAY);
+
+		if (!m_hasContinued)
+		{
+			m_hasContinued = true;
+			m_continuePopup.onAdFinished = onContinue;
+			m_continuePopup.onSkip = showResults;
+			m_continuePopup.show();
+			m_continuePopup.startTimer(Constants.CONTINUE_COUNTDOWN, Constants.CONTINUE_DELAY);
+		}
+		else
+		{
+			showResults();
+		}
+	}
+
+	private void onContinue()
+	{
+		m_continuePopup.onSkip = null;
+		m_hero.resetCharacter();
+		m_hero.recover();
+		m_hero.startRunning();
+		m_landslide.startMoving();
+		PowerupHandler.instance.onContinue();
+		m_isRunning = true;
+	}
+
+	private void showResults()
+	{
+		int distanceScore = (int)m_hero.distanceTravelled;
+		int rideScore = m_rides * RIDE_SCORE;
+		int missionScore = MissionHandler.getInstance().getTotalRewards();
+		int total = distanceScore + m_spinScore + rideScore + missionScore;
+		int coins = CoinManager.getInstance().coins * (m_doubleCoins ? Constants.DOUBLE_COIN : 1);
+		float km = m_hero.distanceTravelled * Constants.UNIT_TO_KM;
+		bool completed = MissionHandler.getInstance().getAllMissionsComepleted() > 0;
+
+		SessionData.APSession session = SessionData.instance.apSession;
+		session.score = total;
+		session.coins = coins;
+		session.scoreFromSpins = m_spinScore;
+		session.distance = m_hero.distanceTravelled;
+
+		if (m_isTutorial)
+		{
+			SaveHandler.instance.appSaveData.isTutorialEnabled = false;
+			SaveHandler.instance.save(SaveHandler.SAVE_BOTH);
+		}
+
+		DebriefingPopup results = PopupManager.getInstance().showPopup<DebriefingPopup>(Constants.Popups.DEBRIEFING_POPUP);
+		results.initialized(completed, km, m_spinScore, rideScore, missionScore, total, coins);
+		results.startRolling();
+	}
+}

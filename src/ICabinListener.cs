@@ -1,0 +1,7 @@
+/// <summary>
+/// Told when it enters a cabin door.
+/// </summary>
+public interface ICabinListener
+{
+	void OnEnterDoor();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a class that is edited in the scene view.
+/// </summary>
+public interface ISceneGUI
+{
+}

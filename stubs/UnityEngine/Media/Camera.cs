@@ -1,0 +1,30 @@
+// Engine stand-in: UnityEngine Camera (the view settings set on it; nothing is rendered).
+namespace UnityEngine
+{
+    public sealed class Camera : Behaviour
+    {
+        private float m_aspect = -1f;
+
+        public bool orthographic { get; set; } = true;
+        public float orthographicSize { get; set; } = 5f;
+        public float fieldOfView { get; set; } = 60f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+        public int cullingMask { get; set; } = -1;
+        public float depth { get; set; }
+
+        // width over height: the screen's unless set
+        public float aspect
+        {
+            get
+            {
+                if (m_aspect > 0f) return m_aspect;
+                return Screen.height > 0 ? (float)Screen.width / Screen.height : 16f / 9f;
+            }
+            set { m_aspect = value; }
+        }
+
+        public void ResetAspect() { m_aspect = -1f; }
+    }
+}

@@ -1,0 +1,129 @@
+// Engine stand-in: UnityEngine.UI selectables (Selectable, Button, Toggle, InputField, Scrollbar, ScrollRect): state plus events.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [Serializable]
+    public struct SpriteState
+    {
+        public Sprite highlightedSprite { get; set; }
+        public Sprite pressedSprite { get; set; }
+        public Sprite selectedSprite { get; set; }
+        public Sprite disabledSprite { get; set; }
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+
+        private Graphic m_targetGraphic;
+
+        public bool interactable { get; set; } = true;
+        public Transition transition { get; set; } = Transition.ColorTint;
+        public SpriteState spriteState { get; set; }
+        // Unity points this at the object's own Graphic when the component is added
+        public Graphic targetGraphic
+        {
+            get { if (m_targetGraphic == null) m_targetGraphic = GetComponent<Graphic>(); return m_targetGraphic; }
+            set { m_targetGraphic = value; }
+        }
+        public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+    }
+
+    public class Toggle : Selectable
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        private bool m_isOn;
+
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public Graphic graphic { get; set; }
+
+        public bool isOn
+        {
+            get { return m_isOn; }
+            set
+            {
+                if (m_isOn == value) return;
+                m_isOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string> { }
+        [Serializable]
+        public class OnChangeEvent : UnityEvent<string> { }
+
+        private string m_text = "";
+
+        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+        public TouchScreenKeyboardType keyboardType { get; set; }
+        public int characterLimit { get; set; }
+        public Text textComponent { get; set; }
+
+        public string text
+        {
+            get { return m_text; }
+            set
+            {
+                string v = value ?? "";
+                if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
+                if (v == m_text) return;
+                m_text = v;
+                if (textComponent != null) textComponent.text = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        [Serializable]
+        public class ScrollEvent : UnityEvent<float> { }
+
+        private float m_value;
+
+        public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
+        public float size { get; set; } = 0.2f;
+        public float value
+        {
+            get { return m_value; }
+            set { float v = Mathf.Clamp01(value); if (v == m_value) return; m_value = v; onValueChanged.Invoke(v); }
+        }
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        [Serializable]
+        public class ScrollRectEvent : UnityEvent<Vector2> { }
+
+        public RectTransform content { get; set; }
+        public bool horizontal { get; set; } = true;
+        public bool vertical { get; set; } = true;
+        public Vector2 normalizedPosition { get; set; }
+        public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition = new Vector2(value, normalizedPosition.y); } }
+        public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { normalizedPosition = new Vector2(normalizedPosition.x, value); } }
+        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+    }
+}
+
+namespace UnityEngine
+{
+    public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress, Social = 9, Search = 10 }
+}
