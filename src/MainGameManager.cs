@@ -87,6 +87,7 @@ public class MainGameManager : MonoBehaviour
 			yield return null;
 		}
 
+		Log.info("Loading complete.");
 		if (null != m_onLoadingComplete)
 		{
 			m_onLoadingComplete();

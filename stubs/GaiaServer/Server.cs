@@ -19,6 +19,9 @@ namespace GaiaServer
 		public const string URL_VAR = "GAIA_SERVER_URL";
 		public const string DATA_VAR = "GAIA_SERVER_DATA";
 
+		// XML replies start with a declaration: the module parsers read past the first node before they look for their element.
+		const string XML_DECLARATION = "<?xml version=\"1.0\" encoding=\"utf-8\"?>";
+
 		public ServerData data = new ServerData();
 		public Func<DateTime> clock = () => DateTime.UtcNow;
 
@@ -84,7 +87,7 @@ namespace GaiaServer
 				{
 					reply = path.Length < 2 ? "-1" : answer(path[0], path[1], query["key"] ?? "", body.Length > 0 ? body : query["flags"] ?? "");
 				}
-				byte[] bytes = Encoding.UTF8.GetBytes(reply);
+				byte[] bytes = Encoding.UTF8.GetBytes(reply.StartsWith("<") ? XML_DECLARATION + reply : reply);
 				context.Response.ContentType = "text/plain; charset=utf-8";
 				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 				context.Response.Close();
@@ -209,19 +212,20 @@ namespace GaiaServer
 			return board[p_account].ToString();
 		}
 
-		// Flags: leaderboard|count|include user|order (1 ascending, 0 descending). Social lists hold the
-		// accounts linked to Facebook (the stand-in knows no friend lists).
+		// Flags: leaderboard|count|include user|order (1: ranks ascending, best score first; 0: the reverse).
+		// An included user past the top takes the last row. Social lists hold the accounts linked to
+		// Facebook (the stand-in knows no friend lists).
 		string scores(string p_account, string[] p_flags, bool p_social)
 		{
 			if(p_flags.Length < 4 || !int.TryParse(p_flags[1], out int count)) return "-1";
 			m_scores.TryGetValue(p_flags[0], out var board);
 			var rows = (board ?? new Dictionary<string, long>()).Where(row => !p_social || row.Key.StartsWith("fb:"));
-			var sorted = (p_flags[3] == "1" ? rows.OrderBy(row => row.Value) : rows.OrderByDescending(row => row.Value)).ToList();
+			var sorted = (p_flags[3] == "1" ? rows.OrderByDescending(row => row.Value) : rows.OrderBy(row => row.Value)).ToList();
 			int rank = sorted.FindIndex(row => row.Key == p_account) + 1;
 			var shown = sorted.Take(count).ToList();
-			if(p_flags[2] == "1" && rank > count)
+			if(p_flags[2] == "1" && rank > count && count > 0)
 			{
-				shown.Add(sorted[rank - 1]);
+				shown[count - 1] = sorted[rank - 1];
 			}
 			var xml = new StringBuilder("<scores rank=\"" + rank + "\">");
 			foreach(var row in shown)

@@ -26,7 +26,8 @@ public static class Host
 		Engine.registerScene(SPLASH_SCENE, typeof(SceneFile), typeof(SaveHandler), typeof(SessionData), typeof(Globals),
 			typeof(LocalizationManager), typeof(AudioManager), typeof(PluginManager), typeof(MissionHandler),
 			typeof(MainGameManager), typeof(SplashScreen));
-		Engine.registerScene(MAIN_MENU_SCENE, typeof(SceneFile), typeof(PopupManager), typeof(MainMenu));
+		// The menu's scene file (Resources/Scenes/MainMenuScene) holds MainMenu, its PopupManager and popups.
+		Engine.registerScene(MAIN_MENU_SCENE, typeof(SceneFile));
 		Type[] runScene = new[] { typeof(SceneFile), typeof(PopupManager), typeof(MainMenu).Assembly.GetType("GameHandler") }.Where(t => t != null).ToArray();
 		Engine.registerScene("APScene", runScene);
 		Engine.registerScene("TutorialScene", runScene);

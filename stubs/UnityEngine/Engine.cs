@@ -64,7 +64,7 @@ namespace UnityEngine
             foreach (GameObject go in s_gameObjects) { go.m_destroyed = true; foreach (Component c in go.m_components) c.m_destroyed = true; }
             foreach (Object o in Object.s_assets) o.m_destroyed = true;
             s_gameObjects.Clear(); s_components.Clear(); Object.s_assets.Clear();
-            s_destroyQueue.Clear(); s_invokes.Clear(); s_scenes.Clear(); s_pendingOps.Clear(); s_javaClasses.Clear();
+            s_destroyQueue.Clear(); s_invokes.Clear(); s_scenes.Clear(); s_pendingOps.Clear();
             while (s_nativeMessages.TryDequeue(out _)) { }
             Coroutines.clear();
             Resources.clearCache();

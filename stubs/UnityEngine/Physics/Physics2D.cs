@@ -251,6 +251,12 @@ namespace UnityEngine
             t.position += (Vector3)(deepest.normal * deepest.depth);
             float into = Vector2.Dot(e.body.velocity, deepest.normal);
             if (into < 0f) e.body.velocity -= deepest.normal * into;
+            // Stands for the contact's torque: a box or polygon comes to lie flat on its nearest face.
+            if (e.shape.circle) return;
+            float face = Mathf.Atan2(-deepest.normal.x, deepest.normal.y) * Mathf.Rad2Deg;
+            float turn = face - e.body.rotation;
+            turn -= 90f * Mathf.Round(turn / 90f);
+            if (Mathf.Abs(turn) > 0.01f) t.rotation = Quaternion.Euler(0f, 0f, e.body.rotation + turn);
         }
 
         private static void findContact(Entry a, Entry b, Dictionary<(Collider2D, Collider2D), Contact> contacts)
