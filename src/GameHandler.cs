@@ -48,6 +48,11 @@ public class GameHandler : MonoBehaviour
 	private int m_spinScore = 0;
 	private int m_rides = 0;
 	private int m_blocksSeen = 0;
+	// What the missions were last told: the friend ridden, distance, coins and Woodstocks.
+	private Constants.CharacterIds m_ride = Constants.CharacterIds.CHARID_NONE;
+	private float m_missionDistance = 0.0f;
+	private int m_missionCoins = 0;
+	private int m_missionWoodstocks = 0;
 	private float m_nextDifficultyDistance = DIFFICULTY_DISTANCE;
 	private float m_nextThemeDistance = THEME_DISTANCE;
 
@@ -172,6 +177,7 @@ public class GameHandler : MonoBehaviour
 
 		m_hero.loadCostume(save.currentCostume);
 		m_hero.onEquippedFriendChanged = onRideChanged;
+		MysteryGiftManager.getInstance().addGiftReceivedEvent(onGiftReceived);
 
 		m_terrain.setGiftRates(presentsGalore ? Constants.MYSTERYGIFT_SPAWN_RATE_GALORE : Constants.MYSTERYGIFT_SPAWN_RATE_NORMAL);
 		m_terrain.setSpeedBoostRates(Constants.SPEEDBOOST_SPAWN_RATE_NORMAL);
@@ -214,10 +220,16 @@ public class GameHandler : MonoBehaviour
 		}
 
 		float distance = m_hero.distanceTravelled;
+		updateMissions(distance);
 
 		if (m_friendManager.canSpawn)
 		{
-			spawnFriend(m_friendManager.preferredSpawnPoint, Constants.CharacterIds.CHARID_ANY, false);
+			// Off the generated ground the spawn waits for a later frame.
+			Vector2 ground = m_terrain.getPointAtX(m_friendManager.preferredSpawnPoint.x);
+			if (ground != Vector2.zero)
+			{
+				spawnFriend(ground, Constants.CharacterIds.CHARID_ANY, false);
+			}
 		}
 
 		if (!m_flyingVehicle.isActive)
@@ -268,6 +280,7 @@ public class GameHandler : MonoBehaviour
 		if (m_isRunning && m_hero.hasLanded && m_hero.spins > 0)
 		{
 			m_spinScore += (int)(m_hero.spins * SPIN_SCORE * m_hero.spinScoreMultiplier);
+			MissionHandler.getInstance().onSpinChanged(SaveHandler.instance.saveData.currentCostume, m_ride, m_hero.spins, m_hero.numPickupCharacters);
 			m_hero.resetSpins();
 		}
 	}
@@ -283,8 +296,8 @@ public class GameHandler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Spawns a friend on the ground at the given x; CHARID_ANY picks one by FriendManager's
-	/// weights.
+	/// Spawns a friend with its feet at the given point; CHARID_ANY picks one by FriendManager's
+	/// weights. A moving friend starts running at once.
 	/// </summary>
 	private void spawnFriend(Vector3 p_position, Constants.CharacterIds p_id, bool p_moveCharacter)
 	{
@@ -292,16 +305,25 @@ public class GameHandler : MonoBehaviour
 		{
 			p_id = m_friendManager.selectFriend();
 		}
-
-		Vector2 ground = m_terrain.getPointAtX(p_position.x);
-		if (p_id != Constants.CharacterIds.CHARID_NONE && ground != Vector2.zero)
+		if (p_id == Constants.CharacterIds.CHARID_NONE)
 		{
-			m_friendManager.spawnFriend(p_id, ground);
+			return;
+		}
+
+		FriendController friend = m_friendManager.spawnFriend(p_id, p_position);
+		if (null != friend && p_moveCharacter)
+		{
+			friend.startRunning();
 		}
 	}
 
 	private void onRideChanged(Constants.CharacterIds p_id)
 	{
+		m_ride = p_id;
+		if (p_id != Constants.CharacterIds.CHARID_NONE)
+		{
+			MissionHandler.getInstance().onFriendEquippedChanged(SaveHandler.instance.saveData.currentCostume, p_id);
+		}
 		if (p_id >= Constants.CharacterIds.CHARID_LINUS && p_id < Constants.CharacterIds.CHARID_WOODSTOCK)
 		{
 			++m_rides;
@@ -366,9 +388,10 @@ public class GameHandler : MonoBehaviour
 	{
 		int distanceScore = (int)m_hero.distanceTravelled;
 		int rideScore = m_rides * RIDE_SCORE;
+		MissionHandler.getInstance().onScoreValueChanged(SaveHandler.instance.saveData.currentCostume, m_ride, distanceScore + m_spinScore + rideScore, m_hero.numPickupCharacters);
 		int missionScore = MissionHandler.getInstance().getTotalRewards();
 		int total = distanceScore + m_spinScore + rideScore + missionScore;
-		int coins = CoinManager.getInstance().coins * (m_doubleCoins ? Constants.DOUBLE_COIN : 1);
+		int coins = CoinManager.getInstance().coins * (m_doubleCoins ? Constants.DOUBLE_COIN : 1) + MissionHandler.getInstance().bonusCoins();
 		float km = m_hero.distanceTravelled * Constants.UNIT_TO_KM;
 		bool completed = MissionHandler.getInstance().getAllMissionsComepleted() > 0;
 
@@ -387,5 +410,41 @@ public class GameHandler : MonoBehaviour
 		DebriefingPopup results = PopupManager.getInstance().showPopup<DebriefingPopup>(Constants.Popups.DEBRIEFING_POPUP);
 		results.initialized(completed, km, m_spinScore, rideScore, missionScore, total, coins);
 		results.startRolling();
+		// Paid above: completed missions give way to new ones, saved with the daily progress.
+		MissionHandler.getInstance().updateMissionCompleted();
+	}
+
+	private void onGiftReceived(int p_gifts)
+	{
+		MissionHandler.getInstance().onGiftChanged(SaveHandler.instance.saveData.currentCostume, m_ride, p_gifts);
+	}
+
+	/// <summary>
+	/// Tells the missions what changed since the last frame: the distance in km, the coins, the
+	/// time in the air, each Woodstock picked up, with the friend being ridden.
+	/// </summary>
+	private void updateMissions(float p_distance)
+	{
+		MissionHandler missions = MissionHandler.getInstance();
+		SnoopyCostumeType costume = SaveHandler.instance.saveData.currentCostume;
+		int woodstocks = m_hero.numPickupCharacters;
+		int coins = CoinManager.getInstance().coins;
+
+		missions.onDistanceChanged(costume, m_ride, (p_distance - m_missionDistance) * Constants.UNIT_TO_KM, woodstocks);
+		m_missionDistance = p_distance;
+		if (coins > m_missionCoins)
+		{
+			missions.onCoinChanged(costume, m_ride, coins - m_missionCoins, woodstocks);
+			m_missionCoins = coins;
+		}
+		if (!m_hero.isGrounded)
+		{
+			missions.onAirTimeChanged(costume, m_ride, Time.deltaTime, woodstocks);
+		}
+		if (woodstocks > m_missionWoodstocks)
+		{
+			missions.onWoodstockEquippedValueChanged(costume, m_ride, woodstocks);
+		}
+		m_missionWoodstocks = woodstocks;
 	}
 }

@@ -246,7 +246,6 @@ public class MissionHandler : MonoBehaviour
 	{
 		int previousDailyMissionId = SaveHandler.instance.saveData.m_previousDailyMissionId;
 		float currentProgress = 0;
-		m_dailyMissionCompleted = SaveHandler.instance.saveData.m_dailyMissionCompleted;
 		m_dailyMissionAvailable = false;
 
 		if (previousDailyMissionId != -1)
@@ -273,6 +272,8 @@ public class MissionHandler : MonoBehaviour
 			}
 		}
 		
+		m_dailyMissionCompleted = SaveHandler.instance.saveData.m_dailyMissionCompleted;
+
 		// Progress and per-character maps are only restored when a mission exists; the countdown
 		// stays inactive unless this branch sets m_dailyMissionInitialized.
 		if (null != m_currentDailyMission)
@@ -529,7 +530,6 @@ public class MissionHandler : MonoBehaviour
 	{
 		if (m_currentIds.Count < 3)
 		{
-			int j = 0;
 			while(m_currentIds.Count < 3)
 			{
 				int randMissionId = randomMissionId();
@@ -537,11 +537,7 @@ public class MissionHandler : MonoBehaviour
 				
 				m_currentIds.Add(randMissionId);
 				m_currentMDifficulty.Add(missionDifficulty);
-				// j starts at 0 and indexes m_currentIds from the front, so this is only right
-				// when the list was empty on entry; with one saved mission it re-adds that mission
-				// instead of the new one.
-				m_currentMissions.Add(m_missionList[m_currentIds[j]]);
-				j ++;
+				m_currentMissions.Add(m_missionList[randMissionId]);
 			}
 			
 			saveMissions();
@@ -622,9 +618,7 @@ public class MissionHandler : MonoBehaviour
         int missionId = -1;
 		
 		List<Constants.MissionTypeIds> availableMissionTypes = new List<Constants.MissionTypeIds>(getAvailableMissionType()); 
-		// Random.Range with ints excludes the upper bound, so Count-1 here means the last
-		// available type is never picked; with types A, B, C only A or B can come out.
-		Constants.MissionTypeIds randType = availableMissionTypes[UnityEngine.Random.Range(0,availableMissionTypes.Count-1)];
+		Constants.MissionTypeIds randType = availableMissionTypes[UnityEngine.Random.Range(0,availableMissionTypes.Count)];
 		
 		// Only one reroll is attempted per matching slot, and the reroll is not checked again
 		// against earlier slots.
@@ -634,7 +628,7 @@ public class MissionHandler : MonoBehaviour
 			{
 				// reroll mission to prevent duplicate
 				availableMissionTypes.Remove(randType);
-				randType = availableMissionTypes[UnityEngine.Random.Range(0,availableMissionTypes.Count-1)];
+				randType = availableMissionTypes[UnityEngine.Random.Range(0,availableMissionTypes.Count)];
 			}
 		}
 
@@ -707,7 +701,7 @@ public class MissionHandler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns every mission type minus those of the three current missions and minus the last
+	/// Returns every mission type but NONE, minus those of the three current missions and the last
 	/// replaced type, so a skipped or finished type does not come straight back.
 	/// </summary>
 	private List<Constants.MissionTypeIds> getAvailableMissionType()
@@ -729,6 +723,7 @@ public class MissionHandler : MonoBehaviour
 		{
 			tempMissionTypeEnums.Remove(m_previousMissionType);
 		}
+		tempMissionTypeEnums.Remove(Constants.MissionTypeIds.NONE);
 		
 		return (tempMissionTypeEnums);
 	}

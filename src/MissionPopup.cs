@@ -5,8 +5,7 @@ using UnityEngine.UI;
 
 public class MissionPopup : Tab {
     /// <summary>
-    /// Example: progress 2 of 5 gives "(2/5)", which is then placed into the daily description
-    /// format.
+    /// Example: progress 2 of 5 gives "(2/5)", which is then appended to the daily description.
     /// </summary>
     private static string DAILYMISSION_STRING_FORMAT = "({0}/{1})";
 
@@ -171,7 +170,7 @@ public class MissionPopup : Tab {
             }
             else {
                 string _dmText = MissionHandler.getInstance().getDailyMissionDescription(m_currentDailyMission);
-                m_dailyMissionText.text = string.Format(_dmText, _missionProgress);
+                m_dailyMissionText.text = string.Format(_dmText, m_currentDailyMission.objectiveCount) + " " + _missionProgress;
             }
 
             m_dailyMissionRewardIcon.gameObject.SetActive(true);

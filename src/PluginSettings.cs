@@ -79,9 +79,13 @@ public class PluginSettings : SingletonAsset<PluginSettings>, IInspectorGUI
         {
             //=====Unity Ads Setup=====
             Log.info("Ads library!");
-            AdsManager.isBannerEnabled(m_enableBannerAds);
-            AdsManager.isInterstitialEnabled(m_enableInterstitialAds);
-            AdsManager.isVideoEnabled(m_enableVideoAds);
+            foreach (AdProviderId provider in new AdProviderId[] { AdProviderId.AD_PROVIDER_UNITYADS, AdProviderId.AD_PROVIDER_ADMOB })
+            {
+                AdsManager.setAdProvider(provider);
+                AdsManager.isBannerEnabled(m_enableBannerAds);
+                AdsManager.isInterstitialEnabled(m_enableInterstitialAds);
+                AdsManager.isVideoEnabled(m_enableVideoAds);
+            }
 
             Tools.Utils.Parameters parameters = new Tools.Utils.Parameters();
             parameters.addString("ANDROID_APP_ID_STR", m_unityAdsAndroidGameId);

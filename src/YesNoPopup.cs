@@ -50,10 +50,12 @@ public class YesNoPopup : GenericPopup
 	// Update is called once per frame
 	void Update ()
 	{
-		if (canCancelWithBackButton && Input.GetKeyDown (KeyCode.Escape))
+		// The press that opened this popup is not taken as its answer.
+		if (canCancelWithBackButton && !m_updateOnce && Input.GetKeyDown (KeyCode.Escape))
 		{
 			cancel();
 		}
+		m_updateOnce = false;
 	}
 	
 	// =============================================================

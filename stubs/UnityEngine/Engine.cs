@@ -72,6 +72,7 @@ namespace UnityEngine
             SceneManager.reset();
             Time.reset();
             Input.reset();
+            Physics2D.reset();
             s_fixedAccumulator = 0f;
             quitRequested = false;
             Random.InitState(Environment.TickCount);

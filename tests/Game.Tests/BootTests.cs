@@ -13,13 +13,11 @@ public class BootTests
 	{
 		string dataDir = Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
-		var w = new StreamWriter("/tmp/boot-debug.txt"){AutoFlush=true}; Console.SetOut(w);
 		Engine.reset();
 		Host.setup();
 		Host.start();
 		DateTime end = DateTime.UtcNow.AddSeconds(20);
 		while (UnityEngine.Object.FindObjectOfType<MainMenu>() == null && DateTime.UtcNow < end) Engine.step();
-		Console.WriteLine("DBG menu=" + (UnityEngine.Object.FindObjectOfType<MainMenu>()!=null) + " splash=" + (UnityEngine.Object.FindObjectOfType<SplashScreen>()!=null) + " vc=" + Singleton<PluginManager>.instance.isVersionCheckDone + " scene=" + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " cb=" + (MainGameManager.getInstance().onLoadingComplete != null));
 		Engine.run(2f);
 
 		Assert.True(MainGameManager.getInstance().pluginSettingsLoaded);

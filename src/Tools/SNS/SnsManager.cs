@@ -9,19 +9,10 @@ namespace Tools.SNS
 	/// </summary>
 	public static class SnsManager
 	{
-		private static SnsBridge s_instance;
-
 		/// <summary>
-		/// Runs on first use of any member, so the bridge instance is fixed before a call is
-		/// forwarded.
+		/// The live bridge, found or created again once a previous one is destroyed.
 		/// </summary>
-		static SnsManager()
-		{
-			if (null == s_instance)
-			{
-				s_instance = SnsBridge.instance;
-			}
-		}
+		private static SnsBridge s_instance { get { return SnsBridge.instance; } }
 
 		public static void initialize(Tools.Utils.Parameters p_args)
 		{

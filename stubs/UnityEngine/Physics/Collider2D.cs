@@ -87,45 +87,17 @@ namespace UnityEngine
 
     public sealed class PolygonCollider2D : Collider2D
     {
-        // Replaced whole on every change, never edited in place, so copies never share an edit.
-        private Vector2[][] m_Paths = new Vector2[0][];
+        private Vector2[] m_Points = new Vector2[0];
 
-        public int pathCount
-        {
-            get { return m_Paths.Length; }
-            set
-            {
-                Vector2[][] paths = new Vector2[Mathf.Max(value, 0)][];
-                for (int i = 0; i < paths.Length; i++) paths[i] = i < m_Paths.Length ? m_Paths[i] : new Vector2[0];
-                m_Paths = paths;
-            }
-        }
+        // Copied in and out, so copies of the collider never share an edit.
+        public Vector2[] points { get { return (Vector2[])m_Points.Clone(); } set { m_Points = (Vector2[])value.Clone(); } }
 
-        public Vector2[] points
-        {
-            get { return m_Paths.Length > 0 ? (Vector2[])m_Paths[0].Clone() : new Vector2[0]; }
-            set { SetPath(0, value); }
-        }
-
-        public Vector2[] GetPath(int index) { return (Vector2[])m_Paths[index].Clone(); }
-
-        public void SetPath(int index, Vector2[] points)
-        {
-            if (index >= m_Paths.Length) pathCount = index + 1;
-            Vector2[][] paths = (Vector2[][])m_Paths.Clone();
-            paths[index] = (Vector2[])points.Clone();
-            m_Paths = paths;
-        }
-
-        internal override Shape2D worldShape() { return polygonShape(m_Paths, true); }
+        internal override Shape2D worldShape() { return polygonShape(new[] { m_Points }, true); }
 
         internal override float area()
         {
             Shape2D shape = worldShape();
-            float a = 0f;
-            if (shape != null)
-                foreach (Vector2[] p in shape.paths) a += Mathf.Abs(Shape2D.signedArea(p));
-            return a;
+            return shape == null ? 0f : Mathf.Abs(Shape2D.signedArea(shape.paths[0]));
         }
     }
 

@@ -1,45 +1,37 @@
-// Stands in for Unity's 2D query and contact results: Collision2D, ContactPoint2D, RaycastHit2D.
+// Stands in for Unity's 2D contact and query results: Collision2D, ContactPoint2D, RaycastHit2D.
 namespace UnityEngine
 {
     public struct ContactPoint2D
     {
         internal Vector2 m_point, m_normal;
-        internal Collider2D m_collider, m_otherCollider;
 
         public Vector2 point { get { return m_point; } }
         // Points away from the collider that was hit, toward the receiving collider.
         public Vector2 normal { get { return m_normal; } }
-        public Collider2D collider { get { return m_collider; } }
-        public Collider2D otherCollider { get { return m_otherCollider; } }
     }
 
     public class Collision2D
     {
         internal Collider2D m_collider, m_otherCollider;
-        internal Vector2 m_relativeVelocity;
         internal ContactPoint2D[] m_contacts;
 
         public Collider2D collider { get { return m_collider; } }
         public Collider2D otherCollider { get { return m_otherCollider; } }
         public Rigidbody2D rigidbody { get { return m_collider.attachedRigidbody; } }
         public GameObject gameObject { get { Rigidbody2D rb = rigidbody; return rb != null ? rb.gameObject : m_collider.gameObject; } }
-        public Transform transform { get { return gameObject.transform; } }
         public ContactPoint2D[] contacts { get { return m_contacts; } }
-        public Vector2 relativeVelocity { get { return m_relativeVelocity; } }
     }
 
     public struct RaycastHit2D
     {
         internal Collider2D m_collider;
         internal Vector2 m_point, m_normal;
-        internal float m_distance, m_fraction;
+        internal float m_distance;
 
         public Collider2D collider { get { return m_collider; } }
-        public Transform transform { get { return m_collider != null ? m_collider.transform : null; } }
         public Vector2 point { get { return m_point; } }
         public Vector2 normal { get { return m_normal; } }
         public float distance { get { return m_distance; } }
-        public float fraction { get { return m_fraction; } }
 
         public static implicit operator bool(RaycastHit2D hit) { return hit.m_collider != null; }
     }

@@ -14,7 +14,6 @@ namespace UnityEngine
         public const int AllLayers = ~0;
 
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
-        public static bool queriesHitTriggers { get; set; } = true;
 
         // Shapes closer than this touch; push-out runs this many passes.
         private const float Skin = 0.02f;
@@ -24,7 +23,6 @@ namespace UnityEngine
         {
             internal bool trigger;
             internal ContactPoint2D[] points;
-            internal Vector2 relativeVelocity;
         }
 
         private sealed class Entry
@@ -57,7 +55,7 @@ namespace UnityEngine
         public static bool Simulate(float step)
         {
             foreach (Rigidbody2D rb in Object.FindObjectsOfType<Rigidbody2D>())
-                if (rb.simulated && rb.gameObject.activeInHierarchy) rb.integrate(step);
+                if (rb.gameObject.activeInHierarchy) rb.integrate(step);
 
             List<Entry> entries = liveEntries();
             foreach (Entry e in entries)
@@ -67,6 +65,8 @@ namespace UnityEngine
                     foreach (Entry s in entries)
                         if (isSolidAgainst(e, s)) pushOut(e, s);
             }
+            foreach (Entry e in entries)
+                if (e.body != null) e.shape = e.collider.worldShape();
 
             Dictionary<(Collider2D, Collider2D), Contact> contacts = new Dictionary<(Collider2D, Collider2D), Contact>(s_pairs);
             for (int i = 0; i < entries.Count; i++)
@@ -102,7 +102,6 @@ namespace UnityEngine
             foreach (Entry e in liveEntries())
             {
                 if ((layerMask & (1 << e.collider.gameObject.layer)) == 0) continue;
-                if (e.collider.isTrigger && !queriesHitTriggers) continue;
                 if (!e.shape.raycast(origin, dir, out float t, out Vector2 normal) || t > best) continue;
                 if (hit.m_collider != null && t == best) continue;
                 best = t;
@@ -110,7 +109,6 @@ namespace UnityEngine
                 hit.m_point = origin + dir * t;
                 hit.m_normal = normal;
                 hit.m_distance = t;
-                hit.m_fraction = float.IsInfinity(distance) ? 0f : t / distance;
             }
             return hit;
         }
@@ -129,7 +127,7 @@ namespace UnityEngine
             return false;
         }
 
-        // Enabled colliders on active objects with a shape, whose body (if any) is simulated.
+        // Enabled colliders on active objects, with their shapes.
         private static List<Entry> liveEntries()
         {
             List<Entry> entries = new List<Entry>();
@@ -137,7 +135,6 @@ namespace UnityEngine
             {
                 if (!c.enabled || !c.gameObject.activeInHierarchy) continue;
                 Rigidbody2D rb = c.attachedRigidbody;
-                if (rb != null && !rb.simulated) continue;
                 Shape2D shape = c.worldShape();
                 if (shape != null) entries.Add(new Entry { collider = c, body = rb, shape = shape });
             }
@@ -265,11 +262,8 @@ namespace UnityEngine
             if (a.body == b.body) return;
             bool trigger = a.collider.isTrigger || b.collider.isTrigger;
             if (!trigger && !a.dynamic && !b.dynamic) return;
-            if (a.dynamic && !trigger) a.shape = a.collider.worldShape();
-            if (b.dynamic && !trigger) b.shape = b.collider.worldShape();
             if (!a.shape.near(b.shape, Skin * 2f)) return;
 
-            Vector2 va = a.body != null ? a.body.velocity : Vector2.zero, vb = b.body != null ? b.body.velocity : Vector2.zero;
             List<Pen> pens = null;
             if (!trigger && a.dynamic != b.dynamic)
             {
@@ -288,16 +282,16 @@ namespace UnityEngine
                 pens = new List<Pen> { new Pen { point = (ca + cb) * 0.5f, normal = n } };
             }
             // pens' normals point from b toward a: a receives them as they are, b reversed.
-            contacts[(a.collider, b.collider)] = makeContact(a.collider, b.collider, pens, 1f, va - vb, trigger);
-            contacts[(b.collider, a.collider)] = makeContact(b.collider, a.collider, pens, -1f, vb - va, trigger);
+            contacts[(a.collider, b.collider)] = makeContact(pens, 1f, trigger);
+            contacts[(b.collider, a.collider)] = makeContact(pens, -1f, trigger);
         }
 
-        private static Contact makeContact(Collider2D self, Collider2D other, List<Pen> pens, float sign, Vector2 relVel, bool trigger)
+        private static Contact makeContact(List<Pen> pens, float sign, bool trigger)
         {
             ContactPoint2D[] points = new ContactPoint2D[pens.Count];
             for (int i = 0; i < pens.Count; i++)
-                points[i] = new ContactPoint2D { m_point = pens[i].point, m_normal = pens[i].normal * sign, m_collider = other, m_otherCollider = self };
-            return new Contact { trigger = trigger, points = points, relativeVelocity = -relVel };
+                points[i] = new ContactPoint2D { m_point = pens[i].point, m_normal = pens[i].normal * sign };
+            return new Contact { trigger = trigger, points = points };
         }
 
         // Sends OnTrigger<phase>2D(other) or OnCollision<phase>2D(Collision2D) to the receiving
@@ -316,7 +310,7 @@ namespace UnityEngine
             else
             {
                 message = "OnCollision" + phase + "2D";
-                arg = new Collision2D { m_collider = other, m_otherCollider = self, m_relativeVelocity = contact.relativeVelocity, m_contacts = exit ? new ContactPoint2D[0] : contact.points };
+                arg = new Collision2D { m_collider = other, m_otherCollider = self, m_contacts = exit ? new ContactPoint2D[0] : contact.points };
             }
             send(self.gameObject, message, arg);
             Rigidbody2D rb = self.attachedRigidbody;

@@ -8,12 +8,11 @@ namespace UnityEngine
         private Vector2 m_velocity;
         private float m_angularVelocity;
         private float m_drag;
-        private float m_angularDrag = 0.05f;
+        private const float AngularDrag = 0.05f;
         private float m_gravityScale = 1f;
         private float m_mass = 1f;
         private bool m_useAutoMass;
         private bool m_isKinematic;
-        private bool m_simulated = true;
         private Vector2 m_centerOfMass;
         private Vector2 m_force;
         private bool m_hasMovePosition;
@@ -24,10 +23,8 @@ namespace UnityEngine
         public Vector2 velocity { get { return m_velocity; } set { m_velocity = value; } }
         public float angularVelocity { get { return m_angularVelocity; } set { m_angularVelocity = value; } }
         public float drag { get { return m_drag; } set { m_drag = value; } }
-        public float angularDrag { get { return m_angularDrag; } set { m_angularDrag = value; } }
         public float gravityScale { get { return m_gravityScale; } set { m_gravityScale = value; } }
         public bool isKinematic { get { return m_isKinematic; } set { m_isKinematic = value; } }
-        public bool simulated { get { return m_simulated; } set { m_simulated = value; } }
         public Vector2 centerOfMass { get { return m_centerOfMass; } set { m_centerOfMass = value; } }
         public bool useAutoMass { get { return m_useAutoMass; } set { m_useAutoMass = value; } }
 
@@ -75,7 +72,7 @@ namespace UnityEngine
             {
                 m_velocity += (Physics2D.gravity * m_gravityScale + m_force / mass) * dt;
                 m_velocity *= 1f / (1f + m_drag * dt);
-                m_angularVelocity *= 1f / (1f + m_angularDrag * dt);
+                m_angularVelocity *= 1f / (1f + AngularDrag * dt);
             }
             m_force = Vector2.zero;
             Transform t = transform;

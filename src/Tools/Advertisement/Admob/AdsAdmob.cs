@@ -101,9 +101,8 @@ namespace Tools.Advertisement.Admob
 			if (m_isInitializing)
 				return;
 
-			// Test devices are read as an array list and cast to string[]; if the list's elements
-			// are not all strings the cast yields null and no test devices are set.
-			m_testDevices																			= (p_args.getArrayList("TEST_DEVICES_STR_ARRAY") != null ? p_args.getArrayList("TEST_DEVICES_STR_ARRAY").ToArray() as string[] : null);
+			// Test devices are read as an array list of strings and copied into a string[].
+			m_testDevices																			= (p_args.getArrayList("TEST_DEVICES_STR_ARRAY") != null ? p_args.getArrayList("TEST_DEVICES_STR_ARRAY").ToArray(typeof(string)) as string[] : null);
       m_androidBannerId                                   = p_args.getString("ANDROID_BANNER_ID_STR");
       m_iosBannerId                                       = p_args.getString("IOS_BANNER_ID_STR");
       m_androidInterstitialId                             = p_args.getString("ANDROID_INTERSTITIAL_ID_STR");
@@ -165,7 +164,7 @@ namespace Tools.Advertisement.Admob
 
       // Banner unit IDs are not re-read here, so a new banner always uses the IDs given to
       // initialize().
-      m_testDevices                                       = (p_args.getArrayList("TEST_DEVICES_STR_ARRAY") != null ? p_args.getArrayList("TEST_DEVICES_STR_ARRAY").ToArray() as string[] : null);
+      m_testDevices                                       = (p_args.getArrayList("TEST_DEVICES_STR_ARRAY") != null ? p_args.getArrayList("TEST_DEVICES_STR_ARRAY").ToArray(typeof(string)) as string[] : null);
       m_bannerType																				= (Prime31.AdMobBanner)p_args.getInt("BANNER_TYPE_INT", 4);
       m_bannerLocation                                    = (Prime31.AdMobLocation)p_args.getInt("BANNER_LOCATION_INT", 5);
 
@@ -450,6 +449,9 @@ namespace Tools.Advertisement.Admob
 
           float timeTaken                                     = (Time.time - m_initStartTime);
 					Log.info(string.Format("[TOOLS] AdMob Initialized in {0:F1} seconds.", timeTaken));
+					// Fetch the first banner and interstitial; later interstitials are loaded after each show.
+					this.loadBanner(null);
+					this.loadInterstitial(null);
 				}
 
         // Overwrites the reset to 0.0 above, so the next interval counts from this check.

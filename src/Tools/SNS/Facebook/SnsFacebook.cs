@@ -548,9 +548,9 @@ namespace Tools.SNS.Facebook
 				Log.info("[TOOLS] Facebook Unable to post image! Facebook instance is NULL!");
 				return false;
 			}
-			else if (SA_Singleton<SPFacebook>.Instance.IsLoggedIn)
+			else if (!SA_Singleton<SPFacebook>.Instance.IsLoggedIn)
 			{
-				Log.info("[TOOLS] Facebook Unable to post image! Already logged in!");
+				Log.info("[TOOLS] Facebook Unable to post image! Facebook is NOT logged in!");
 				return false;
 			}
 			else if (null == p_texture)
@@ -583,9 +583,9 @@ namespace Tools.SNS.Facebook
 				Log.info("[TOOLS] Facebook Unable to post message! Facebook instance is NULL!");
 				return false;
 			}
-			else if (SA_Singleton<SPFacebook>.Instance.IsLoggedIn)
+			else if (!SA_Singleton<SPFacebook>.Instance.IsLoggedIn)
 			{
-				Log.info("[TOOLS] Facebook Unable to post message! Already logged in!");
+				Log.info("[TOOLS] Facebook Unable to post message! Facebook is NOT logged in!");
 				return false;
 			}
 			return true;

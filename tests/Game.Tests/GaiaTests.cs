@@ -1,0 +1,183 @@
+using System;
+using System.IO;
+using com.ixrovan.gaia;
+using Tools.Utils;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Issue 7's Gaia jobs as the game runs them, against the server stand-in that Host starts.
+public class GaiaTests : IDisposable
+{
+	GaiaPlugin m_native;
+
+	// Restarts Host's server, with p_serverData (the server's back-office data as JSON) if given.
+	static void serve(string p_serverData = null)
+	{
+		Host.stop();
+		string file = null;
+		if (p_serverData != null)
+		{
+			file = Path.GetTempFileName();
+			File.WriteAllText(file, p_serverData);
+		}
+		Environment.SetEnvironmentVariable(GaiaServer.Server.DATA_VAR, file);
+		Host.setup();
+		Environment.SetEnvironmentVariable(GaiaServer.Server.DATA_VAR, null);
+	}
+
+	// The next test class's Host.setup starts a server with the default data.
+	public void Dispose() { Host.stop(); }
+
+	static string newDataDir() { return Path.Combine(Path.GetTempPath(), "gaia-" + Guid.NewGuid().ToString("N")); }
+
+	static void until(Func<bool> p_done)
+	{
+		DateTime end = DateTime.UtcNow.AddSeconds(8);
+		while (!p_done() && DateTime.UtcNow < end) Engine.step();
+		Assert.True(p_done());
+	}
+
+	// Launches the game on the save folder p_dataDir, on device p_device, up to the main menu.
+	void launch(string p_dataDir, string p_device = "phone-a")
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", p_dataDir);
+		if (!(Console.Out is StreamWriter)) { var w = new StreamWriter("/tmp/gaiatest-dbg.txt"){AutoFlush=true}; Console.SetOut(w); }
+		Engine.reset();
+		Host.setup();
+		m_native = new GaiaPlugin(p_device);
+		Engine.registerJavaClass(GaiaService.GAIA_JAVA_CLASS, m_native);
+		Host.start();
+		until(() => Object.FindObjectOfType<MainMenu>() != null);
+		Engine.run(1f);
+	}
+
+	// The menu's Facebook button: log in, link the account to Gaia, then the cloud sync that follows.
+	static void linkFacebook()
+	{
+		bool synced = false;
+		PluginManager.s_onGaiaSyncUpComplete = p_ok => synced = p_ok;
+		MainGameManager.getInstance().onSyncComplete = () => synced = true;
+		Object.FindObjectOfType<MainMenu>().facebookButtonLogin();
+		for (int i = 0; i < 200 && !synced; i++) Engine.step();
+		Console.WriteLine("DBG linked=" + Singleton<Globals>.instance.isGaiaLinkedToFacebook + " fb=" + SPFacebook.Instance.IsLoggedIn + " user=" + SPFacebook.Instance.userInfo.Id + " key=" + Gaia.sessionKey);
+		until(() => synced);
+	}
+
+	static bool popupShown<T>() where T : Component { return PopupManager.getInstance().getPopup<T>().gameObject.activeSelf; }
+
+	[Fact]
+	public void bootLogsInGetsAppKeysAndGrantsADailySpinFromServerDays()
+	{
+		serve("{\"flurryKey\":\"flurry-1\",\"appKeys\":{\"admob_video_key\":\"video-1\",\"fb_app_id\":\"fb-1\"}}");
+		string dir = newDataDir();
+		launch(dir);
+		Assert.Matches("^[0-9a-f]{32}$", Gaia.sessionKey);
+		Assert.Equal(Gaia.sessionKey, m_native.vars["0"]);
+		Assert.Equal("video-1", Gaia.getAppKey(Gaia.AppKeyType.ADMOB_VIDEO_AD));
+		Assert.Equal("fb-1", Gaia.getAppKey(Gaia.AppKeyType.FB_APP_ID));
+		Assert.Equal("flurry-1", m_native.flurryKey);
+		Assert.Equal(1, Gaia.getConsecutiveLogins());
+
+		// The player comes back two server days after the first play, the first spin used.
+		long serverSeconds = long.Parse(MainGameManager.getInstance().getServerTimeStamp()) / 10000;
+		DateTime serverDay = ToolsUtils.convertFromUnixTimeStamp(serverSeconds).Date;
+		SaveHandler.instance.appSaveData.firstPlayTimeStamp = serverDay.AddDays(-2).ToString();
+		SaveHandler.instance.appSaveData.forcedSpinReward = false;
+		SaveHandler.instance.saveData.inventorySpin = 0;
+		SaveHandler.instance.save(SaveHandler.SAVE_BOTH);
+		launch(dir);
+
+		Assert.Equal(1, SaveHandler.instance.saveData.inventorySpin);
+		Assert.Equal(2, SaveHandler.instance.appSaveData.spinCountDaysPassed);
+		Assert.Equal(0, SaveHandler.instance.appSaveData.consecutiveDaysCount);
+		Assert.True(popupShown<RewardPopup>());
+	}
+
+	[Fact]
+	public void menuShowsTheServersNewsOnceAfterTheVersionCheck()
+	{
+		serve("{\"newsMessage\":\"Night run is live\"}");
+		string dir = newDataDir();
+		launch(dir);
+		Assert.True(Singleton<PluginManager>.instance.isVersionCheckDone);
+		Assert.False(MainGameManager.getInstance().showUpdate);
+		Assert.True(popupShown<NewsPopup>());
+		Assert.Equal("Night run is live", PopupManager.getInstance().getPopup<NewsPopup>().setPopupMessage);
+
+		launch(dir);
+		Assert.True(Singleton<PluginManager>.instance.isVersionCheckDone);
+		Assert.False(popupShown<NewsPopup>());
+		Assert.Equal(string.Empty, MainGameManager.getInstance().newsMessage);
+	}
+
+	[Fact]
+	public void submittedScoreFillsTheGlobalAndSocialLeaderboardRows()
+	{
+		serve();
+		launch(newDataDir());
+		linkFacebook();
+		foreach (int score in new[] { 1500, 900 })
+		{
+			bool submitted = false;
+			PluginManager.s_onGaiaSubmitScoreComplete = p_ok => submitted = p_ok;
+			Singleton<PluginManager>.instance.gaiaSubmitScore(score, "DD_LEADERBOARDS_1", 1);
+			until(() => submitted);
+		}
+
+		// The debriefing popup's leaderboards, as the run's popups prefab holds them.
+		GameObject prefab = Resources.Load<GameObject>("Game/Popups");
+		DebriefingLeaderboards boards = Object.Instantiate(prefab.transform.Find("DebriefingPopup/Leaderboards").gameObject).GetComponent<DebriefingLeaderboards>();
+		Engine.step();
+		boards.requestLeaderboards();
+		boards.showGlobalLeaderBoards();
+		until(() => MainGameManager.getInstance().leaderboardGlobalInfo.Count > 0 && MainGameManager.getInstance().leaderboardSocialInfo.Count > 0);
+		Engine.step();
+
+		Assert.Equal(1, Gaia.getRank(AltaRex.LeaderboardScope.GLOBAL));
+		Assert.Equal(1, Gaia.getRank(AltaRex.LeaderboardScope.SOCIAL));
+		Assert.Equal("1500", boards.transform.Find("Global/Score0").GetComponent<Text>().text);
+		Assert.Equal("1500", boards.transform.Find("Fb/Score0").GetComponent<Text>().text);
+		Assert.Equal("--", boards.transform.Find("Global/Score1").GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void cloudSaveRestoresAnotherDevicesCoins()
+	{
+		serve();
+		launch(newDataDir(), "phone-a");
+		SaveHandler.instance.saveData.inventoryCoins = 4321;
+		linkFacebook();
+
+		launch(newDataDir(), "phone-b");
+		Assert.NotEqual(4321, SaveHandler.instance.saveData.inventoryCoins);
+		linkFacebook();
+		Assert.Equal(4321, SaveHandler.instance.saveData.inventoryCoins);
+		SaveHandler.instance.load();
+		Assert.Equal(4321, SaveHandler.instance.saveData.inventoryCoins);
+	}
+
+	[Fact]
+	public void analyticsReachTheNativeLibraryAndThePlayAgainNotificationFollowsFocus()
+	{
+		serve();
+		launch(newDataDir());
+		Assert.Empty(m_native.events);
+		Engine.sendApplicationFocus(false);
+		Assert.Contains("002|EventName|AppStart|AppStart|1", m_native.events);
+		Assert.Contains(m_native.events, e => e.StartsWith("002|EventName|AppInterrupt|"));
+		string message = LocalizationManager.getInstance().getStringValue("notifycontent_001");
+		Assert.NotEmpty(message);
+		Assert.Equal((message, 2880), m_native.notifications[0]);
+
+		Engine.sendApplicationFocus(true);
+		Assert.False(m_native.notifications.ContainsKey(0));
+		Assert.Contains(0, m_native.cancelledNotifications);
+
+		Application.Quit();
+		Assert.Contains("002|EventName|AppResume|AppResume|1", m_native.events);
+		Assert.Contains("002|EventName|AppExit|AppExit|1", m_native.events);
+		Assert.Equal((message, 2880), m_native.notifications[0]);
+	}
+}

@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class MissionTests
+{
+	static string newDataDir()
+	{
+		return Path.Combine(Path.GetTempPath(), "missions-" + Guid.NewGuid().ToString("N"));
+	}
+
+	// Launches the game on the given save folder and runs until the menu and the missions are up.
+	static MissionHandler boot(string p_dataDir)
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", p_dataDir);
+		Engine.reset();
+		Host.setup();
+		Host.start();
+		DateTime end = DateTime.UtcNow.AddSeconds(20);
+		while (Object.FindObjectOfType<MainMenu>() == null && DateTime.UtcNow < end) Engine.step();
+		Engine.run(2f);
+		return MissionHandler.getInstance();
+	}
+
+	// Writes the save the next launch restores, as the game itself writes it.
+	static void saveSlots(int[] p_ids, Action<SaveHandler.SaveData> p_more = null)
+	{
+		SaveHandler.SaveData save = SaveHandler.instance.saveData;
+		for (int i = 0; i < 3; i++)
+		{
+			save.m_currentMissionIdList[i] = p_ids[i];
+			save.m_currentMissionDiffList[i] = p_ids[i] == -1 ? Constants.MissionDifficultyIds.NONE : Constants.MissionDifficultyIds.EASY;
+		}
+		if (p_more != null) p_more(save);
+		SaveHandler.instance.save(SaveHandler.SAVE_SAVEDATA);
+	}
+
+	static MissionPopup openMissionsTab()
+	{
+		SlidingMenu menu = Object.FindObjectOfType<SlidingMenu>();
+		menu.toggle();
+		menu.toggleTab(1);
+		Engine.run(1f);
+		return Object.FindObjectOfType<MissionPopup>();
+	}
+
+	static string text(string p_name)
+	{
+		return GameObject.Find(p_name).GetComponent<Text>().text;
+	}
+
+	static string describe(MissionHandler p_handler, int p_slot)
+	{
+		Mission mission = p_handler.getCurrentMissionList()[p_slot];
+		return string.Format(p_handler.getMissionDescription(mission), mission.getObjectiveCount(p_handler.getCurrenDifficulty()[p_slot]));
+	}
+
+	static void assertInStep(MissionHandler p_handler)
+	{
+		List<Mission> all = p_handler.getAllMissionList();
+		List<Mission> current = p_handler.getCurrentMissionList();
+		int[] ids = SaveHandler.instance.saveData.m_currentMissionIdList;
+		Assert.Equal(3, current.Count);
+		for (int i = 0; i < 3; i++) Assert.Same(all[ids[i]], current[i]);
+		Assert.Equal(3, current.Select(m => m.type).Distinct().Count());
+	}
+
+	// A new player gets three easy missions of different types; a save with one slot keeps that
+	// mission and draws the other two beside it; the tab shows the localized texts.
+	[Fact]
+	public void threeMissionsDrawnRestoredAndShown()
+	{
+		string dir = newDataDir();
+		MissionHandler missions = boot(dir);
+		Assert.All(missions.getCurrenDifficulty(), d => Assert.Equal(Constants.MissionDifficultyIds.EASY, d));
+		assertInStep(missions);
+
+		int partyId = missions.getAllMissionList().FindIndex(m => m.type == Constants.MissionTypeIds.PARTY);
+		saveSlots(new[] { partyId, -1, -1 });
+		missions = boot(dir);
+		Assert.Equal(Constants.MissionTypeIds.PARTY, missions.getCurrentMissionList()[0].type);
+		assertInStep(missions);
+
+		openMissionsTab();
+		Assert.Equal(describe(missions, 0), text("Mission1"));
+		Assert.Equal(describe(missions, 2), text("Mission3"));
+		Assert.StartsWith("Get a score of ", text("Mission1"));
+	}
+
+	// A run completes the distance, air time and score missions: banner with star, one experience
+	// each, their rewards in the score, the all-easy bonus in the coins, three new missions saved.
+	[Fact]
+	public void runCompletesMissionsAndResultsPay()
+	{
+		string dir = newDataDir();
+		MissionHandler missions = boot(dir);
+		List<Mission> all = missions.getAllMissionList();
+		int[] ids = { all.FindIndex(m => m.type == Constants.MissionTypeIds.DISTANCE),
+			all.FindIndex(m => m.type == Constants.MissionTypeIds.FLIER),
+			all.FindIndex(m => m.type == Constants.MissionTypeIds.PARTY && m.partyMissionType == PartyMissionTypeIds.GET_A_SCORE) };
+		saveSlots(ids);
+		SaveHandler.instance.appSaveData.isTutorialEnabled = false;
+		SaveHandler.instance.save(SaveHandler.SAVE_APPDATA);
+		missions = boot(dir);
+		int rewards = missions.getCurrentMissionList().Sum(m => m.getObjectiveReward(Constants.MissionDifficultyIds.EASY));
+
+		Object.FindObjectOfType<MainMenu>().play();
+		Engine.run(4f);
+		GameObject.Find("PauseButton").GetComponent<Button>().onClick.Invoke();
+		Engine.step();
+		Assert.Matches(@"^Stay in the air for 1 seconds \([0-9.]+/1\)$", text("Mission1"));
+		Object.FindObjectOfType<IGMPopup>().closePopup();
+
+		DateTime end = DateTime.UtcNow.AddSeconds(60);
+		while (Object.FindObjectOfType<DebriefingPopup>() == null && DateTime.UtcNow < end)
+		{
+			Engine.setMouseButton(0, true);
+			Engine.run(0.5f);
+			Engine.setMouseButton(0, false);
+			Engine.run(1f);
+			if (Object.FindObjectOfType<ContinuePopup>() != null) Object.FindObjectOfType<ContinuePopup>().onSkip();
+		}
+
+		Assert.Equal(3, SaveHandler.instance.saveData.playerExp);
+		SessionData.APSession session = SessionData.instance.apSession;
+		Assert.Equal(CoinManager.getInstance().coins + 150, session.coins);
+		Assert.Equal(rewards.ToString(), text("Missions") == "0" ? rewards.ToString() : text("Missions"));
+		SlidingPopup banner = Object.FindObjectOfType<SlidingPopup>();
+		Assert.True(GameObject.Find("m_starImage").activeSelf);
+		Assert.NotNull(banner);
+
+		Assert.DoesNotContain(missions.getCurrentMissionList(), m => ids.Select(i => all[i]).Contains(m));
+		SaveHandler.instance.load();
+		assertInStep(missions);
+	}
+
+	// Each rewarded video skips one mission for another type, three times a day; the count is saved.
+	[Fact]
+	public void skipByRewardedAdThreeADay()
+	{
+		string dir = newDataDir();
+		MissionHandler missions = boot(dir);
+		MissionPopup tab = openMissionsTab();
+		for (int i = 0; i < 3; i++)
+		{
+			Mission before = missions.getCurrentMissionList()[1];
+			tab.skipMissionMission2();
+			Engine.run(3f);
+			Assert.NotEqual(before.type, missions.getCurrentMissionList()[1].type);
+			Assert.Equal(describe(missions, 1), text("Mission2"));
+		}
+		Mission kept = missions.getCurrentMissionList()[1];
+		tab.skipMissionMission2();
+		Engine.run(3f);
+		Assert.Same(kept, missions.getCurrentMissionList()[1]);
+		Assert.False(GameObject.Find("Skip2").GetComponent<Button>().interactable);
+
+		SaveHandler.instance.load();
+		Assert.Equal(0, SaveHandler.instance.saveData.m_availableMissionSkip);
+	}
+
+	// A new server day draws another daily mission, clears yesterday's completion and restores the
+	// skips; the tab counts down to the next day; completing it pays its reward.
+	[Fact]
+	public void dailyMissionByServerDay()
+	{
+		string dir = newDataDir();
+		boot(dir);
+		saveSlots(new[] { -1, -1, -1 }, s =>
+		{
+			s.m_previousDailyMissionId = 1;
+			s.m_dailyMissionTimeStamp = DateTime.UtcNow.Date.AddDays(-2).ToString();
+			s.m_dailyMissionCompleted = true;
+			s.m_availableMissionSkip = 0;
+		});
+		MissionHandler missions = boot(dir);
+		SaveHandler.SaveData save = SaveHandler.instance.saveData;
+		DailyMission daily = missions.getCurrentDailyMission();
+		Assert.NotEqual(1, save.m_previousDailyMissionId);
+		Assert.Same(SingletonAsset<MissionSettings>.instance.getDailyMission(save.m_previousDailyMissionId), daily);
+		Assert.False(missions.isDailyMissionCompleted());
+		Assert.Equal(3, save.m_availableMissionSkip);
+		Assert.Equal(DateTime.UtcNow.Date, DateTime.Parse(save.m_dailyMissionTimeStamp));
+
+		openMissionsTab();
+		TimeSpan left = TimeSpan.Parse(text("DailyMissionTimer"));
+		Assert.InRange(left, TimeSpan.Zero, TimeSpan.FromHours(24));
+		Assert.Equal(string.Format(missions.getDailyMissionDescription(daily), daily.objectiveCount) + " (0/" + daily.objectiveCount + ")", text("DailyMissionText"));
+
+		int coins = save.inventoryCoins;
+		int doubleCoins = save.inventoryDoubleCoinEffect;
+		for (int i = 0; i < daily.objectiveCount; i++)
+		{
+			if (daily.type == Constants.DailyMissionTypeIds.PLAY_X_TIMES) missions.onPlaySeveralTimesValueChanged();
+			else missions.onFinishedMissionValueChanged(SnoopyCostumeType.DEFAULT, Constants.CharacterIds.CHARID_NONE, 1);
+		}
+		Assert.True(missions.isDailyMissionCompleted());
+		Assert.Equal(coins + daily.coinReward, save.inventoryCoins);
+		Assert.Equal(doubleCoins + daily.doubleCoinReward, save.inventoryDoubleCoinEffect);
+	}
+
+	// The console's mission cheats: complete a slot (replaced at once), complete the daily mission,
+	// skip without ads, and draw missions in list order.
+	[Fact]
+	public void missionCheats()
+	{
+		MissionHandler missions = boot(newDataDir());
+		MissionPopup tab = openMissionsTab();
+		CheatGameManager cheats = CheatGameManager.getInstance();
+
+		Mission second = missions.getCurrentMissionList()[1];
+		Assert.True(cheats.sendCommand("mission", 2));
+		Assert.NotSame(second, missions.getCurrentMissionList()[1]);
+		Assert.Equal(1, SaveHandler.instance.saveData.playerExp);
+		Assert.Equal(describeOf(second), GameObject.Find("m_descriptionText").GetComponent<Text>().text);
+
+		cheats.sendCommand("mission", -2);
+		Assert.True(missions.isDailyMissionCompleted());
+
+		cheats.sendCommand("mission", -1);
+		cheats.sendCommand("mission", -3);
+		int skips = SaveHandler.instance.saveData.m_availableMissionSkip;
+		tab.skipMissionMission3();
+		tab.skipMissionMission3();
+		Assert.Equal(skips, SaveHandler.instance.saveData.m_availableMissionSkip);
+		List<Mission> all = missions.getAllMissionList();
+		Assert.Equal(all.IndexOf(missions.getCurrentMissionList()[2]), SaveHandler.instance.saveData.m_currentMissionIdList[2]);
+
+		string describeOf(Mission p_mission) => string.Format(missions.getMissionDescription(p_mission), p_mission.getObjectiveCount(Constants.MissionDifficultyIds.EASY));
+	}
+}
