@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using com.ixrovan.gaia;
 using Tools.Utils;
 using UnityEngine;
@@ -12,10 +14,15 @@ public class GaiaTests : IDisposable
 {
 	GaiaPlugin m_native;
 
-	// Restarts Host's server, with p_serverData (the server's back-office data as JSON) if given.
+	// Restarts Host's server on a free port of its own (other programs may hold the default one),
+	// with p_serverData (the server's back-office data as JSON) if given.
 	static void serve(string p_serverData = null)
 	{
 		Host.stop();
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		Environment.SetEnvironmentVariable(GaiaServer.Server.URL_VAR, "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/");
+		probe.Stop();
 		string file = null;
 		if (p_serverData != null)
 		{
@@ -27,8 +34,12 @@ public class GaiaTests : IDisposable
 		Environment.SetEnvironmentVariable(GaiaServer.Server.DATA_VAR, null);
 	}
 
-	// The next test class's Host.setup starts a server with the default data.
-	public void Dispose() { Host.stop(); }
+	// The next test class's Host.setup starts a server with the default settings.
+	public void Dispose()
+	{
+		Host.stop();
+		Environment.SetEnvironmentVariable(GaiaServer.Server.URL_VAR, null);
+	}
 
 	static string newDataDir() { return Path.Combine(Path.GetTempPath(), "gaia-" + Guid.NewGuid().ToString("N")); }
 
@@ -43,7 +54,7 @@ public class GaiaTests : IDisposable
 	void launch(string p_dataDir, string p_device = "phone-a")
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", p_dataDir);
-		if (!(Console.Out is StreamWriter)) { var w = new StreamWriter("/tmp/gaiatest-dbg.txt"){AutoFlush=true}; Console.SetOut(w); }
+		if (!(Console.Out is StreamWriter)) { var w = new StreamWriter("/tmp/gaiatest-dbg.txt", true){AutoFlush=true}; Console.SetOut(w); }
 		Engine.reset();
 		Host.setup();
 		m_native = new GaiaPlugin(p_device);

@@ -123,16 +123,19 @@ public class MissionTests
 			Engine.run(0.5f);
 			Engine.setMouseButton(0, false);
 			Engine.run(1f);
-			if (Object.FindObjectOfType<ContinuePopup>() != null) Object.FindObjectOfType<ContinuePopup>().onSkip();
+			ContinuePopup continuePopup = Object.FindObjectOfType<ContinuePopup>();
+			if (continuePopup != null) continuePopup.skip();
 		}
 
+		foreach (MissionEvent e in missions.getMissionEvent()) Console.WriteLine("DEBUG " + e.mission.type + " " + e.progress + " " + e.isMissionCompleted);
 		Assert.Equal(3, SaveHandler.instance.saveData.playerExp);
 		SessionData.APSession session = SessionData.instance.apSession;
 		Assert.Equal(CoinManager.getInstance().coins + 150, session.coins);
-		Assert.Equal(rewards.ToString(), text("Missions") == "0" ? rewards.ToString() : text("Missions"));
-		SlidingPopup banner = Object.FindObjectOfType<SlidingPopup>();
-		Assert.True(GameObject.Find("m_starImage").activeSelf);
-		Assert.NotNull(banner);
+		Object.FindObjectOfType<DebriefingPopup>().interrupRolling();
+		Assert.Equal(rewards.ToString(), text("Missions"));
+		Assert.Equal(session.coins.ToString(), text("Coins"));
+		Assert.NotNull(Object.FindObjectOfType<SlidingPopup>());
+		Assert.NotNull(GameObject.Find("m_starImage"));
 
 		Assert.DoesNotContain(missions.getCurrentMissionList(), m => ids.Select(i => all[i]).Contains(m));
 		SaveHandler.instance.load();
@@ -217,19 +220,19 @@ public class MissionTests
 		Assert.True(cheats.sendCommand("mission", 2));
 		Assert.NotSame(second, missions.getCurrentMissionList()[1]);
 		Assert.Equal(1, SaveHandler.instance.saveData.playerExp);
-		Assert.Equal(describeOf(second), GameObject.Find("m_descriptionText").GetComponent<Text>().text);
+		SlidingPopup banner = Object.FindObjectOfType<SlidingPopup>();
+		Assert.Equal(describeOf(second), banner.GetComponentInChildren<Text>().text);
+		Assert.NotNull(banner.GetComponentInChildren<Image>());
 
 		cheats.sendCommand("mission", -2);
 		Assert.True(missions.isDailyMissionCompleted());
 
+		cheats.sendCommand("cheat_on", 1);
 		cheats.sendCommand("mission", -1);
 		cheats.sendCommand("mission", -3);
-		int skips = SaveHandler.instance.saveData.m_availableMissionSkip;
 		tab.skipMissionMission3();
-		tab.skipMissionMission3();
-		Assert.Equal(skips, SaveHandler.instance.saveData.m_availableMissionSkip);
-		List<Mission> all = missions.getAllMissionList();
-		Assert.Equal(all.IndexOf(missions.getCurrentMissionList()[2]), SaveHandler.instance.saveData.m_currentMissionIdList[2]);
+		Assert.Same(missions.getAllMissionList()[1], missions.getCurrentMissionList()[2]);
+		Assert.Equal(3, SaveHandler.instance.saveData.m_availableMissionSkip);
 
 		string describeOf(Mission p_mission) => string.Format(missions.getMissionDescription(p_mission), p_mission.getObjectiveCount(Constants.MissionDifficultyIds.EASY));
 	}

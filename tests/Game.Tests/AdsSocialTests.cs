@@ -1,0 +1,163 @@
+// Ads and social jobs from a fresh launch, through the game's popups, PluginManager and the Tools layer.
+using System;
+using System.IO;
+using Tools.Advertisement;
+using Tools.SNS;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class AdsSocialTests
+{
+	static MainMenu boot()
+	{
+		Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "ads-" + Guid.NewGuid().ToString("N")));
+		Engine.reset();
+		Host.setup();
+		Host.start();
+		DateTime end = DateTime.UtcNow.AddSeconds(20);
+		while (Object.FindObjectOfType<MainMenu>() == null && DateTime.UtcNow < end) Engine.step();
+		Engine.run(2f);
+		return Object.FindObjectOfType<MainMenu>();
+	}
+
+	static T popup<T>() where T : Component { return PopupManager.getInstance().getPopup<T>(); }
+
+	// Plays a run without the tutorial until the hero falls and the continue offer comes up.
+	static ContinuePopup runUntilContinue(MainMenu p_menu)
+	{
+		p_menu.disableTutorials();
+		p_menu.play();
+		for (int i = 0; i < 60 * 300 && (PopupManager.getInstance() == null || !popup<ContinuePopup>().gameObject.activeSelf); i++) Engine.step();
+		Assert.True(popup<ContinuePopup>().gameObject.activeSelf);
+		return popup<ContinuePopup>();
+	}
+
+	static DebriefingPopup results(MainMenu p_menu)
+	{
+		runUntilContinue(p_menu).skip();
+		Engine.step();
+		Assert.True(popup<DebriefingPopup>().gameObject.activeSelf);
+		return popup<DebriefingPopup>();
+	}
+
+	static void offline(bool p_offline) { Environment.SetEnvironmentVariable("GAME_OFFLINE", p_offline ? "1" : null); }
+
+	[Fact]
+	public void continueAdResumesTheRun()
+	{
+		ContinuePopup continuePopup = runUntilContinue(boot());
+		continuePopup.use();
+		Engine.run(2f);
+		Assert.False(continuePopup.gameObject.activeSelf);
+		Assert.False(popup<DebriefingPopup>().gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void missionSkipAdSkipsOnFinishAndNotOnFailure()
+	{
+		boot();
+		SlidingMenu menu = Object.FindObjectOfType<SlidingMenu>();
+		menu.toggle();
+		menu.onSlideIn();
+		menu.toggleTab(1);
+		Engine.run(0.1f);
+		MissionPopup missions = Object.FindObjectOfType<MissionPopup>();
+		Mission first = MissionHandler.getInstance().getCurrentMissionList()[0];
+		missions.skipMissionMission1();
+		Engine.run(2f);
+		Assert.NotEqual(first, MissionHandler.getInstance().getCurrentMissionList()[0]);
+
+		offline(true);
+		Mission second = MissionHandler.getInstance().getCurrentMissionList()[1];
+		missions.skipMissionMission2();
+		Engine.run(2f);
+		offline(false);
+		Assert.Equal(second, MissionHandler.getInstance().getCurrentMissionList()[1]);
+	}
+
+	[Fact]
+	public void extraSpinAdGivesASpinOnlyWhenTheAdFinishes()
+	{
+		boot();
+		offline(true);
+		GameObject.Find("SpinAdButton").GetComponent<Button>().onClick.Invoke();
+		Engine.run(2f);
+		offline(false);
+		Assert.Equal(1, SaveHandler.instance.saveData.inventorySpin);
+		Assert.True(SaveHandler.instance.appSaveData.spinAdAvailable);
+
+		GameObject.Find("SpinAdButton").GetComponent<Button>().onClick.Invoke();
+		Engine.run(2f);
+		Assert.Equal(2, SaveHandler.instance.saveData.inventorySpin);
+		Assert.False(SaveHandler.instance.appSaveData.spinAdAvailable);
+	}
+
+	[Fact]
+	public void bannerHidesOnPlayAndInterstitialShowsAfterResultsHome()
+	{
+		MainMenu menu = boot();
+		Assert.True(Singleton<PluginManager>.instance.isBannerAdReady());
+		Assert.True(AdsManager.isBannerVisible());
+		DebriefingPopup debriefing = results(menu);
+		Assert.False(AdsManager.isBannerVisible());
+
+		Assert.True(Singleton<PluginManager>.instance.isInterstitialAdsReady());
+		debriefing.homeButton();
+		Assert.False(Singleton<PluginManager>.instance.isInterstitialAdsReady());
+		Engine.run(3f);
+		Assert.NotNull(Object.FindObjectOfType<MainMenu>());
+		Assert.True(Singleton<PluginManager>.instance.isInterstitialAdsReady());
+	}
+
+	[Fact]
+	public void facebookLoginShowsProfileAndLogoutEndsTheSession()
+	{
+		MainMenu menu = boot();
+		menu.facebookButtonLogin();
+		Engine.run(2f);
+		Assert.True(SnsManager.isLoggedIn());
+		Assert.True(MainGameManager.getInstance().fbLoggedIn);
+		Assert.Equal(SPFacebook.Instance.UserId, SaveHandler.instance.appSaveData.facebookID);
+		Assert.True(Object.FindObjectOfType<FBProfilePicture>().gameObject.activeSelf);
+
+		Singleton<PluginManager>.instance.facebookLogout();
+		Assert.False(SnsManager.isLoggedIn());
+		Assert.False(Singleton<PluginManager>.instance.isGaiaLinkedToFacebook());
+	}
+
+	[Fact]
+	public void resultsShareTheScoreOnFacebookAndTwitter()
+	{
+		DebriefingPopup debriefing = results(boot());
+		string fbPost = null, tweet = null;
+		SPFacebook.OnPostingCompleteAction += (r) => fbPost = r.RawData;
+		SPTwitter.Instance.OnPostingCompleteAction += (r) => tweet = r.data;
+
+		debriefing.fbShare();
+		Engine.run(2f);
+		Assert.Null(fbPost);
+		debriefing.fbShare();
+		Engine.run(1f);
+		Assert.Contains("postId", fbPost);
+
+		debriefing.onTwitterShare();
+		Engine.run(2f);
+		Assert.Contains("km!", tweet);
+	}
+
+	[Fact]
+	public void leaderboardConnectLinksFacebookToGaiaAndShowsTheScore()
+	{
+		results(boot());
+		Assert.True(GameObject.Find("FbLogin") != null);
+		Singleton<PluginManager>.instance.facebookLogin();
+		Engine.run(3f);
+		Assert.True(Singleton<Globals>.instance.isGaiaLinkedToFacebook);
+		Assert.True(GameObject.Find("FbLogin") == null);
+		// The server keeps the player's best score, which may come from an earlier run.
+		Assert.InRange(int.Parse(GameObject.Find("Score0").GetComponent<Text>().text), SessionData.instance.apSession.score, int.MaxValue);
+	}
+}
