@@ -349,9 +349,13 @@ public class GameHandler : MonoBehaviour
 		Time.timeScale = 1.0f;
 	}
 
+	/// <summary>
+	/// The caught hero is held where it fell, so it gathers nothing more while the run ends.
+	/// </summary>
 	private void onDeath()
 	{
 		m_isRunning = false;
+		m_hero.disableRigidbody(true);
 		StartCoroutine(endRun());
 	}
 

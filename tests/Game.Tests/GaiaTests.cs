@@ -12,6 +12,7 @@ using Object = UnityEngine.Object;
 // Issue 7's Gaia jobs as the game runs them, against the server stand-in that Host starts.
 public class GaiaTests : IDisposable
 {
+	static readonly string s_serverUrl = Environment.GetEnvironmentVariable(GaiaServer.Server.URL_VAR);
 	GaiaPlugin m_native;
 
 	// Restarts Host's server on a free port of its own (other programs may hold the default one),
@@ -38,7 +39,7 @@ public class GaiaTests : IDisposable
 	public void Dispose()
 	{
 		Host.stop();
-		Environment.SetEnvironmentVariable(GaiaServer.Server.URL_VAR, null);
+		Environment.SetEnvironmentVariable(GaiaServer.Server.URL_VAR, s_serverUrl);
 	}
 
 	static string newDataDir() { return Path.Combine(Path.GetTempPath(), "gaia-" + Guid.NewGuid().ToString("N")); }
@@ -50,11 +51,18 @@ public class GaiaTests : IDisposable
 		Assert.True(p_done());
 	}
 
+	// The player closes the running game: the quit messages, then every object goes (OnDisable, OnDestroy).
+	static void close()
+	{
+		Application.Quit();
+		foreach (Object go in Resources.FindObjectsOfTypeAll(typeof(GameObject))) Object.DestroyImmediate(go);
+	}
+
 	// Launches the game on the save folder p_dataDir, on device p_device, up to the main menu.
 	void launch(string p_dataDir, string p_device = "phone-a")
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", p_dataDir);
-		if (!(Console.Out is StreamWriter)) { var w = new StreamWriter("/tmp/gaiatest-dbg.txt", true){AutoFlush=true}; Console.SetOut(w); }
+		close();
 		Engine.reset();
 		Host.setup();
 		m_native = new GaiaPlugin(p_device);
@@ -70,10 +78,12 @@ public class GaiaTests : IDisposable
 		bool synced = false;
 		PluginManager.s_onGaiaSyncUpComplete = p_ok => synced = p_ok;
 		MainGameManager.getInstance().onSyncComplete = () => synced = true;
+		var log = new StringWriter(); var old = Console.Out; Console.SetOut(log);
 		Object.FindObjectOfType<MainMenu>().facebookButtonLogin();
-		for (int i = 0; i < 200 && !synced; i++) Engine.step();
-		Console.WriteLine("DBG linked=" + Singleton<Globals>.instance.isGaiaLinkedToFacebook + " fb=" + SPFacebook.Instance.IsLoggedIn + " user=" + SPFacebook.Instance.userInfo.Id + " key=" + Gaia.sessionKey);
-		until(() => synced);
+		DateTime end = DateTime.UtcNow.AddSeconds(8);
+		while (!synced && DateTime.UtcNow < end) Engine.step();
+		Console.SetOut(old);
+		Assert.True(synced, "DIAG " + Singleton<Globals>.instance.isGaiaLinkedToFacebook + " " + Gaia.sessionKey + "\n" + log);
 	}
 
 	static bool popupShown<T>() where T : Component { return PopupManager.getInstance().getPopup<T>().gameObject.activeSelf; }

@@ -14,8 +14,6 @@ public class MenuTests
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid().ToString("N")));
 		Engine.reset();
 		Host.setup();
-		// The menu scene file holds the menu, its PopupManager and the popups.
-		Engine.registerScene(Host.MAIN_MENU_SCENE, typeof(SceneFile));
 		Host.start();
 		DateTime end = DateTime.UtcNow.AddSeconds(20);
 		while (MainGameManager.getInstance() == null) Engine.step();

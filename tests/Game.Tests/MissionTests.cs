@@ -109,6 +109,7 @@ public class MissionTests
 		missions = boot(dir);
 		int rewards = missions.getCurrentMissionList().Sum(m => m.getObjectiveReward(Constants.MissionDifficultyIds.EASY));
 
+		SaveHandler.SaveData dbgSave = SaveHandler.instance.saveData;
 		Object.FindObjectOfType<MainMenu>().play();
 		Engine.run(4f);
 		GameObject.Find("PauseButton").GetComponent<Button>().onClick.Invoke();
@@ -127,13 +128,15 @@ public class MissionTests
 			if (continuePopup != null) continuePopup.skip();
 		}
 
-		foreach (MissionEvent e in missions.getMissionEvent()) Console.WriteLine("DEBUG " + e.mission.type + " " + e.progress + " " + e.isMissionCompleted);
+		Console.WriteLine("DEBUG same save " + ReferenceEquals(dbgSave, SaveHandler.instance.saveData) + " " + dbgSave.playerExp);
 		Assert.Equal(3, SaveHandler.instance.saveData.playerExp);
 		SessionData.APSession session = SessionData.instance.apSession;
 		Assert.Equal(CoinManager.getInstance().coins + 150, session.coins);
-		Object.FindObjectOfType<DebriefingPopup>().interrupRolling();
-		Assert.Equal(rewards.ToString(), text("Missions"));
-		Assert.Equal(session.coins.ToString(), text("Coins"));
+		DebriefingPopup results = Object.FindObjectOfType<DebriefingPopup>();
+		Engine.step();
+		results.interrupRolling();
+		Assert.Equal(rewards.ToString(), results.transform.Find("Missions").GetComponent<Text>().text);
+		Assert.Equal(session.coins.ToString(), results.transform.Find("Coins").GetComponent<Text>().text);
 		Assert.NotNull(Object.FindObjectOfType<SlidingPopup>());
 		Assert.NotNull(GameObject.Find("m_starImage"));
 

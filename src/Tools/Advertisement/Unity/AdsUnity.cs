@@ -123,14 +123,14 @@ namespace Tools.Advertisement.Unity
 				return;
 			}
 			
-			if(this.canShowAds(p_adName == string.Empty ? DEFAULT_VIDEO_ZONE : p_adName))
+			if(this.canShowAds(string.IsNullOrEmpty(p_adName) ? DEFAULT_VIDEO_ZONE : p_adName))
 			{
 				Log.info("[TOOLS] UnityAds Showing Video!");
 				
 				ShowOptions showOptions = new ShowOptions();
 				showOptions.resultCallback = handleResultCallback;
 				
-				UnityEngine.Advertisements.Advertisement.Show(p_adName == string.Empty ? DEFAULT_VIDEO_ZONE : p_adName, showOptions);
+				UnityEngine.Advertisements.Advertisement.Show(string.IsNullOrEmpty(p_adName) ? DEFAULT_VIDEO_ZONE : p_adName, showOptions);
 				m_isVideoShowing = true;
 			}
 			else
@@ -204,7 +204,7 @@ namespace Tools.Advertisement.Unity
 		// Inherited from Ads
 		public override bool isVideoReady(string p_adName)
 		{
-			m_isVideoReady = UnityEngine.Advertisements.Advertisement.IsReady(p_adName == string.Empty ? DEFAULT_VIDEO_ZONE : p_adName);
+			m_isVideoReady = UnityEngine.Advertisements.Advertisement.IsReady(string.IsNullOrEmpty(p_adName) ? DEFAULT_VIDEO_ZONE : p_adName);
 			return m_isVideoReady;
 		}
 		

@@ -1,0 +1,132 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class RunTests
+{
+	// Boots to the main menu on a fresh save folder and presses Play, with or without the tutorial.
+	static void play(bool p_tutorial)
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "run-" + Guid.NewGuid().ToString("N")));
+		Engine.reset();
+		Host.setup();
+		Host.start();
+		DateTime end = DateTime.UtcNow.AddSeconds(20);
+		while (Object.FindObjectOfType<MainMenu>() == null && DateTime.UtcNow < end) Engine.step();
+		Engine.run(1f);
+		MainMenu menu = Object.FindObjectOfType<MainMenu>();
+		if (p_tutorial) menu.confirmTutorials();
+		else { menu.disableTutorials(); menu.play(); }
+		Engine.run(2f);
+		Assert.NotNull(GameHandler.instance);
+	}
+
+	// Runs frames until the popup of type T is up, at most p_seconds of game time.
+	static T until<T>(float p_seconds) where T : Component
+	{
+		for (int i = 0; i < p_seconds * 60; i++)
+		{
+			T popup = PopupManager.getInstance().getPopup<T>();
+			if (popup.gameObject.activeSelf) return popup;
+			Engine.step();
+		}
+		throw new Exception(typeof(T).Name + " did not come up");
+	}
+
+	static int figure(DebriefingPopup p_results, string p_name)
+	{
+		return int.Parse(p_results.transform.Find(p_name).GetComponent<Text>().text);
+	}
+
+	// The hero runs and collects coins until the landslide catches it; a rewarded ad continues the
+	// run; the second catch shows the results, whose total adds up its parts; Home banks the coins.
+	[Fact]
+	public void runContinuesOnceThenShowsResultsAndBanksCoins()
+	{
+		play(false);
+		MainCharacterController hero = Object.FindObjectOfType<MainCharacterController>();
+
+		ContinuePopup offer = until<ContinuePopup>(300f);
+		Assert.True(hero.hasStumbled);
+		float caughtAt = hero.distanceTravelled;
+		offer.use();
+		Engine.run(5f);
+		Assert.False(hero.hasStumbled);
+		Assert.True(hero.distanceTravelled > caughtAt);
+
+		DebriefingPopup results = until<DebriefingPopup>(300f);
+		Assert.False(PopupManager.getInstance().getPopup<ContinuePopup>().gameObject.activeSelf);
+		results.interrupRolling();
+		SessionData.APSession session = SessionData.instance.apSession;
+		Assert.True(session.coins > 0);
+		Assert.Equal(session.coins, figure(results, "Coins"));
+		Assert.Equal((session.distance * Constants.UNIT_TO_KM).ToString("F"), results.transform.Find("Distance").GetComponent<Text>().text);
+		Assert.Equal(session.score, figure(results, "Total"));
+		Assert.Equal(session.score, (int)session.distance + figure(results, "Spins") + figure(results, "Friends") + figure(results, "Missions"));
+		Assert.Equal(session.score, SaveHandler.instance.saveData.currentHighScore);
+
+		int coins = SaveHandler.instance.saveData.inventoryCoins;
+		results.homeButton();
+		Engine.run(3f);
+		Assert.Equal(coins + session.coins, SaveHandler.instance.saveData.inventoryCoins);
+		Assert.NotNull(Object.FindObjectOfType<MainMenu>());
+	}
+
+	// The tutorial is a looping chain of blocks with its triggers; it ends in the results like a
+	// run, and is not offered again.
+	[Fact]
+	public void tutorialRunEndsInResultsAndTurnsTheTutorialOff()
+	{
+		play(true);
+		Assert.Equal(SCENE.TUTORIAL, MainGameManager.getInstance().scene);
+		Assert.NotEmpty(Object.FindObjectsOfType<TutorialFriendSpawner>());
+
+		until<ContinuePopup>(300f).skip();
+		until<DebriefingPopup>(5f);
+		Assert.True(SessionData.instance.apSession.distance > 0f);
+		Assert.False(SaveHandler.instance.appSaveData.isTutorialEnabled);
+	}
+
+	// With a forced difficulty that no template has, the terrain still grows instead of rerolling
+	// for ever.
+	[Fact]
+	public void terrainKeepsGrowingWhenNoTemplateFitsTheDifficulty()
+	{
+		play(false);
+		TerrainHandler terrain = Object.FindObjectOfType<TerrainHandler>();
+		terrain.forceDifficulty(true, 9);
+		int spawned = terrain.blocksSpawned;
+		Engine.run(8f);
+		Assert.True(terrain.blocksSpawned > spawned + 2);
+	}
+
+	// Once every fragment is owned, a gift is a powerup refresh, coins or a spin at 12.5%, 75% and
+	// 12.5%.
+	[Fact]
+	public void mysteryGiftOddsFollowTheTable()
+	{
+		play(false);
+		SaveHandler.SaveData save = SaveHandler.instance.saveData;
+		for (int costume = 0; costume < 4; costume++)
+			for (int fragment = 0; fragment < 5; fragment++)
+				save.unlockCostumeFragment((SnoopyCostumeType)costume, (CostumeFragment)fragment);
+
+		const int DRAWS = 4000;
+		int coinGifts = 0, spinGifts = 0;
+		for (int i = 0; i < DRAWS; i++)
+		{
+			int coins = CoinManager.getInstance().coins;
+			save.inventorySpin = 0;
+			MysteryGiftManager.getInstance().awardGift();
+			if (CoinManager.getInstance().coins > coins) coinGifts++;
+			else if (save.inventorySpin == 1) spinGifts++;
+		}
+		int refreshGifts = DRAWS - coinGifts - spinGifts;
+		Assert.InRange(coinGifts * 100.0 / DRAWS, 72.0, 78.0);
+		Assert.InRange(refreshGifts * 100.0 / DRAWS, 10.5, 14.5);
+		Assert.InRange(spinGifts * 100.0 / DRAWS, 10.5, 14.5);
+	}
+}
