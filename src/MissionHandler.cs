@@ -1006,7 +1006,6 @@ public class MissionHandler : MonoBehaviour
         string message_template = getInstance().getMissionDescription(m_currentMissions[p_missionIdx]);
         string message = string.Format(message_template, m_currentMissions[p_missionIdx].getObjectiveCount(m_diff));
         SaveHandler.instance.saveData.playerExp++;
-Console.WriteLine("DEBUG completed " + p_missionIdx + " " + message + " exp " + SaveHandler.instance.saveData.playerExp);
 
 		PopupManager.getInstance().showSlidingPopup(message, true);
 

@@ -643,7 +643,7 @@ public class PluginManager : Singleton<PluginManager>
         var bFormatter = new BinaryFormatter();
 
         SaveHandler.SaveData saveData = (SaveHandler.SaveData)bFormatter.Deserialize(stream);
-        SaveHandler.instance.saveData.copy(saveData);System.Console.WriteLine("DEBUG syncdown exp " + saveData.playerExp);
+        SaveHandler.instance.saveData.copy(saveData);
         SaveHandler.instance.save(SaveHandler.SAVE_SAVEDATA);
         stream.Close();
 

@@ -123,6 +123,7 @@ public static class Program
 		if (target == null) { say("no active object " + p_name); return; }
 		Button button = target.GetComponent<Button>();
 		Toggle toggle = target.GetComponent<Toggle>();
+		if ((button != null && !button.interactable) || (toggle != null && !toggle.interactable)) { say(p_name + " is not interactable"); return; }
 		if (button != null) button.onClick.Invoke();
 		else if (toggle != null) toggle.isOn = !toggle.isOn;
 		else { say(p_name + " has no Button or Toggle"); return; }

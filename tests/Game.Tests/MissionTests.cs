@@ -109,7 +109,6 @@ public class MissionTests
 		missions = boot(dir);
 		int rewards = missions.getCurrentMissionList().Sum(m => m.getObjectiveReward(Constants.MissionDifficultyIds.EASY));
 
-		SaveHandler.SaveData dbgSave = SaveHandler.instance.saveData;
 		Object.FindObjectOfType<MainMenu>().play();
 		Engine.run(4f);
 		GameObject.Find("PauseButton").GetComponent<Button>().onClick.Invoke();
@@ -128,7 +127,6 @@ public class MissionTests
 			if (continuePopup != null) continuePopup.skip();
 		}
 
-		Console.WriteLine("DEBUG same save " + ReferenceEquals(dbgSave, SaveHandler.instance.saveData) + " " + dbgSave.playerExp);
 		Assert.Equal(3, SaveHandler.instance.saveData.playerExp);
 		SessionData.APSession session = SessionData.instance.apSession;
 		Assert.Equal(CoinManager.getInstance().coins + 150, session.coins);

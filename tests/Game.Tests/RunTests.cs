@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -11,6 +12,9 @@ public class RunTests
 	static void play(bool p_tutorial)
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "run-" + Guid.NewGuid().ToString("N")));
+		// The block templates are kept in statics, which outlive the reset of the engine's world.
+		TerrainHandler terrain = Object.FindObjectOfType<TerrainHandler>();
+		if (terrain != null) terrain.unloadBlocks();
 		Engine.reset();
 		Host.setup();
 		Host.start();
@@ -59,7 +63,12 @@ public class RunTests
 
 		DebriefingPopup results = until<DebriefingPopup>(300f);
 		Assert.False(PopupManager.getInstance().getPopup<ContinuePopup>().gameObject.activeSelf);
-		results.interrupRolling();
+		// A tap shows the final figures at once.
+		Engine.run(1f);
+		Engine.setMouseButton(0, true);
+		Engine.step();
+		Engine.setMouseButton(0, false);
+		Engine.step();
 		SessionData.APSession session = SessionData.instance.apSession;
 		Assert.True(session.coins > 0);
 		Assert.Equal(session.coins, figure(results, "Coins"));
@@ -90,17 +99,24 @@ public class RunTests
 		Assert.False(SaveHandler.instance.appSaveData.isTutorialEnabled);
 	}
 
-	// With a forced difficulty that no template has, the terrain still grows instead of rerolling
-	// for ever.
+	// With a forced difficulty that no template has, a block is still added, from the list its roll
+	// asks for, even when that list lacks the previous block.
 	[Fact]
-	public void terrainKeepsGrowingWhenNoTemplateFitsTheDifficulty()
+	public void terrainAddsABlockWhenNoTemplateFitsTheDifficulty()
 	{
 		play(false);
 		TerrainHandler terrain = Object.FindObjectOfType<TerrainHandler>();
 		terrain.forceDifficulty(true, 9);
-		int spawned = terrain.blocksSpawned;
-		Engine.run(8f);
-		Assert.True(terrain.blocksSpawned > spawned + 2);
+		int[] always = Enumerable.Repeat(100, 50).ToArray(), never = new int[50];
+		for (int i = 0; i < 5; i++)
+		{
+			terrain.setGiftRates(always);
+			terrain.setSpeedBoostRates(never);
+			Assert.True(terrain.spawnBlock(false).hasPickup(Constants.PickupsId.MYSTERY_GIFT));
+			terrain.setGiftRates(never);
+			terrain.setSpeedBoostRates(always);
+			Assert.True(terrain.spawnBlock(false).hasPickup(Constants.PickupsId.SPEED_BOOST));
+		}
 	}
 
 	// Once every fragment is owned, a gift is a powerup refresh, coins or a spin at 12.5%, 75% and
