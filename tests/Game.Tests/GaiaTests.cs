@@ -78,12 +78,8 @@ public class GaiaTests : IDisposable
 		bool synced = false;
 		PluginManager.s_onGaiaSyncUpComplete = p_ok => synced = p_ok;
 		MainGameManager.getInstance().onSyncComplete = () => synced = true;
-		var log = new StringWriter(); var old = Console.Out; Console.SetOut(log);
 		Object.FindObjectOfType<MainMenu>().facebookButtonLogin();
-		DateTime end = DateTime.UtcNow.AddSeconds(8);
-		while (!synced && DateTime.UtcNow < end) Engine.step();
-		Console.SetOut(old);
-		Assert.True(synced, "DIAG " + Singleton<Globals>.instance.isGaiaLinkedToFacebook + " " + Gaia.sessionKey + "\n" + log);
+		until(() => synced);
 	}
 
 	static bool popupShown<T>() where T : Component { return PopupManager.getInstance().getPopup<T>().gameObject.activeSelf; }

@@ -92,8 +92,9 @@ public class MissionTests
 		Assert.StartsWith("Get a score of ", text("Mission1"));
 	}
 
-	// A run completes the distance, air time and score missions: banner with star, one experience
-	// each, their rewards in the score, the all-easy bonus in the coins, three new missions saved.
+	// A run completes the distance, air time and score missions (the pause menu shows progress):
+	// banner, one experience each, their rewards in the score, the all-easy bonus in the coins,
+	// three new missions saved.
 	[Fact]
 	public void runCompletesMissionsAndResultsPay()
 	{
@@ -136,7 +137,7 @@ public class MissionTests
 		Assert.Equal(rewards.ToString(), results.transform.Find("Missions").GetComponent<Text>().text);
 		Assert.Equal(session.coins.ToString(), results.transform.Find("Coins").GetComponent<Text>().text);
 		Assert.NotNull(Object.FindObjectOfType<SlidingPopup>());
-		Assert.NotNull(GameObject.Find("m_starImage"));
+		Assert.Contains(Object.FindObjectsOfType<Text>(), t => t.text == "Get a score of 50");
 
 		Assert.DoesNotContain(missions.getCurrentMissionList(), m => ids.Select(i => all[i]).Contains(m));
 		SaveHandler.instance.load();

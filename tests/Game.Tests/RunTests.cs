@@ -12,10 +12,9 @@ public class RunTests
 	static void play(bool p_tutorial)
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "run-" + Guid.NewGuid().ToString("N")));
-		// The block templates are kept in statics, which outlive the reset of the engine's world.
-		TerrainHandler terrain = Object.FindObjectOfType<TerrainHandler>();
-		if (terrain != null) terrain.unloadBlocks();
 		Engine.reset();
+		// The block templates are kept in statics, which outlive the reset of the engine's world.
+		new GameObject().AddComponent<TerrainHandler>().unloadBlocks();
 		Host.setup();
 		Host.start();
 		DateTime end = DateTime.UtcNow.AddSeconds(20);
@@ -57,8 +56,11 @@ public class RunTests
 		Assert.True(hero.hasStumbled);
 		float caughtAt = hero.distanceTravelled;
 		offer.use();
-		Engine.run(5f);
+		for (int i = 0; i < 600 && offer.gameObject.activeSelf; i++) Engine.step();
+		// The ad has run to its end: the hero is up and running again.
+		Assert.False(offer.gameObject.activeSelf);
 		Assert.False(hero.hasStumbled);
+		Engine.run(1f);
 		Assert.True(hero.distanceTravelled > caughtAt);
 
 		DebriefingPopup results = until<DebriefingPopup>(300f);
