@@ -126,6 +126,8 @@ public class RunTests
 	[Fact]
 	public void mysteryGiftOddsFollowTheTable()
 	{
+		// The gift cheat's forced reward is a static that outlives a test.
+		MysteryGiftManager.forcedReward = MysteryGiftType.NONE;
 		play(false);
 		SaveHandler.SaveData save = SaveHandler.instance.saveData;
 		for (int costume = 0; costume < 4; costume++)

@@ -77,16 +77,19 @@ namespace com.ixrovan.gaia
 					return "1";
 				case "100":
 					events.AddRange(rest.Split(';'));
+					Console.WriteLine("[gaia native] events: " + rest);
 					return "1";
 				case "120":
 					if(notificationsEnabled)
 					{
 						notifications[int.Parse(args[1])] = (args[2], int.Parse(args[3]));
+						Console.WriteLine("[gaia native] notification " + args[1] + " in " + args[3] + " min: " + args[2]);
 					}
 					return "1";
 				case "121":
 					notifications.Remove(int.Parse(args[1]));
 					cancelledNotifications.Add(int.Parse(args[1]));
+					Console.WriteLine("[gaia native] notification " + args[1] + " cancelled");
 					return "1";
 				case "122":
 					notificationsEnabled = args[1] == "1";
