@@ -61,6 +61,8 @@ namespace UnityEngine
 
         public static void reset()
         {
+            // the old world is unloaded as a scene is: OnDisable and OnDestroy run
+            foreach (GameObject go in s_gameObjects.ToArray()) if (go.m_transform.m_parent is null) destroyNow(go, true);
             foreach (GameObject go in s_gameObjects) { go.m_destroyed = true; foreach (Component c in go.m_components) c.m_destroyed = true; }
             foreach (Object o in Object.s_assets) o.m_destroyed = true;
             s_gameObjects.Clear(); s_components.Clear(); Object.s_assets.Clear();

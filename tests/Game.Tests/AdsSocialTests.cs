@@ -13,8 +13,8 @@ public class AdsSocialTests
 	static MainMenu boot()
 	{
 		Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "ads-" + Guid.NewGuid().ToString("N")));
 		Engine.reset();
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "ads-" + Guid.NewGuid().ToString("N")));
 		Host.setup();
 		Host.start();
 		DateTime end = DateTime.UtcNow.AddSeconds(20);

@@ -12,8 +12,8 @@ public class BootTests
 	public void firstLaunchBootsToMenuWithForcedDailySpin()
 	{
 		string dataDir = Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		Engine.reset();
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		Host.setup();
 		Host.start();
 		DateTime end = DateTime.UtcNow.AddSeconds(20);

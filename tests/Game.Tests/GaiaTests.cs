@@ -52,18 +52,11 @@ public class GaiaTests : IDisposable
 	}
 
 	// The player closes the running game: the quit messages, then every object goes (OnDisable, OnDestroy).
-	static void close()
-	{
-		Application.Quit();
-		foreach (Object go in Resources.FindObjectsOfTypeAll(typeof(GameObject))) Object.DestroyImmediate(go);
-	}
-
 	// Launches the game on the save folder p_dataDir, on device p_device, up to the main menu.
 	void launch(string p_dataDir, string p_device = "phone-a")
 	{
-		close();
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", p_dataDir);
 		Engine.reset();
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", p_dataDir);
 		Host.setup();
 		m_native = new GaiaPlugin(p_device);
 		Engine.registerJavaClass(GaiaService.GAIA_JAVA_CLASS, m_native);

@@ -11,8 +11,8 @@ public class MenuTests
 	// persistent managers exist, before the menu's first frame.
 	static MainMenu boot(Action p_beforeMenu = null)
 	{
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid().ToString("N")));
 		Engine.reset();
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid().ToString("N")));
 		Host.setup();
 		Host.start();
 		DateTime end = DateTime.UtcNow.AddSeconds(20);

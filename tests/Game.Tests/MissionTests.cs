@@ -17,8 +17,8 @@ public class MissionTests
 	// Launches the game on the given save folder and runs until the menu and the missions are up.
 	static MissionHandler boot(string p_dataDir)
 	{
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", p_dataDir);
 		Engine.reset();
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", p_dataDir);
 		Host.setup();
 		Host.start();
 		DateTime end = DateTime.UtcNow.AddSeconds(20);

@@ -11,8 +11,8 @@ public class RunTests
 	// Boots to the main menu on a fresh save folder and presses Play, with or without the tutorial.
 	static void play(bool p_tutorial)
 	{
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "run-" + Guid.NewGuid().ToString("N")));
 		Engine.reset();
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "run-" + Guid.NewGuid().ToString("N")));
 		// The block templates are kept in statics, which outlive the reset of the engine's world.
 		new GameObject().AddComponent<TerrainHandler>().unloadBlocks();
 		Host.setup();
