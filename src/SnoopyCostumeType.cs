@@ -1,5 +1,5 @@
 /// <summary>
-/// Snoopy's costumes. The names are saved as text, so they must not change. SCOUT to PIRATE (0 to 3)
+/// The hero's costumes. The names are saved as text, so they must not change. SCOUT to PIRATE (0 to 3)
 /// follow Constants.Themes minus one; DEFAULT lies outside 0..4, so Enum.GetValues lists it last.
 /// </summary>
 public enum SnoopyCostumeType

@@ -119,6 +119,8 @@ public static class Program
 
 	static void tap(string p_name)
 	{
+		// A finger lands a frame after what it sees appeared, when its Start has wired it.
+		frame();
 		GameObject target = GameObject.Find(p_name);
 		if (target == null) { say("no active object " + p_name); return; }
 		Button button = target.GetComponent<Button>();
