@@ -71,7 +71,7 @@ public static class Program
 		HashSet<Object> shown = new HashSet<Object>();
 		foreach (MonoBehaviour mb in Object.FindObjectsOfType<MonoBehaviour>())
 		{
-			if (!(mb is IPopup) && !(mb is SlidingPopup)) continue;
+			if (!(mb is IPopup) && !(mb is SlidingPopup) && !(mb is ContinuePopup)) continue;
 			shown.Add(mb);
 			if (!s_popups.Contains(mb)) say("popup shown: " + describe(mb));
 		}
