@@ -380,6 +380,9 @@ public class GameHandler : MonoBehaviour
 	private void onContinue()
 	{
 		m_continuePopup.onSkip = null;
+		// A hero thrown off a ride is caught in the air: it starts again on the ground, as at the start.
+		Vector3 caught = m_hero.transform.position;
+		m_hero.transform.position = new Vector3(caught.x, m_terrain.getPointAtX(caught.x).y + 1.0f, caught.z);
 		m_hero.resetCharacter();
 		m_hero.recover();
 		m_hero.startRunning();
