@@ -102,9 +102,10 @@ namespace UnityEngine
             foreach (Entry e in liveEntries())
             {
                 if ((layerMask & (1 << e.collider.gameObject.layer)) == 0) continue;
-                if (!e.shape.raycast(origin, dir, out float t, out Vector2 normal) || t > best) continue;
-                if (hit.m_collider != null && t == best) continue;
-                best = t;
+                if (!e.shape.raycast(origin, dir, out float t, out Vector2 normal) || t > best + 1e-4f) continue;
+                // where two colliders meet at a corner, the surface that faces the ray most is hit
+                if (hit.m_collider != null && t > best - 1e-4f && Vector2.Dot(normal, dir) >= Vector2.Dot(hit.m_normal, dir)) continue;
+                best = Mathf.Min(t, best);
                 hit.m_collider = e.collider;
                 hit.m_point = origin + dir * t;
                 hit.m_normal = normal;

@@ -144,10 +144,13 @@ namespace UnityEngine
                 float den = cross(dir, e);
                 if (Mathf.Abs(den) < 1e-12f) return;
                 float tt = cross(p0 - origin, e) / den, u = cross(p0 - origin, dir) / den;
-                if (tt < 0f || u < 0f || u > 1f || tt >= bestT) return;
-                bestT = tt;
-                bestN = new Vector2(-e.y, e.x).normalized;
-                if (Vector2.Dot(bestN, dir) > 0f) bestN = -bestN;
+                if (tt < 0f || u < 0f || u > 1f || tt > bestT + 1e-4f) return;
+                Vector2 n = new Vector2(-e.y, e.x).normalized;
+                if (Vector2.Dot(n, dir) > 0f) n = -n;
+                // at a corner the surface that faces the ray most is the one hit
+                if (tt > bestT - 1e-4f && Vector2.Dot(n, dir) >= Vector2.Dot(bestN, dir)) return;
+                bestT = Mathf.Min(tt, bestT);
+                bestN = n;
             });
             t = bestT;
             normal = bestN;
