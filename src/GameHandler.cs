@@ -199,8 +199,7 @@ public class GameHandler : MonoBehaviour
 			yield return null;
 		}
 
-		Vector3 start = m_hero.transform.position;
-		m_hero.transform.position = new Vector3(start.x, m_terrain.getPointAtX(start.x).y + 1.0f, start.z);
+		putHeroOnGround();
 		m_hero.resetCharacter();
 		m_hero.resetDistanceCounter();
 		m_hero.enableSFX();
@@ -381,14 +380,19 @@ public class GameHandler : MonoBehaviour
 	{
 		m_continuePopup.onSkip = null;
 		// A hero thrown off a ride is caught in the air: it starts again on the ground, as at the start.
-		Vector3 caught = m_hero.transform.position;
-		m_hero.transform.position = new Vector3(caught.x, m_terrain.getPointAtX(caught.x).y + 1.0f, caught.z);
+		putHeroOnGround();
 		m_hero.resetCharacter();
 		m_hero.recover();
 		m_hero.startRunning();
 		m_landslide.startMoving();
 		PowerupHandler.instance.onContinue();
 		m_isRunning = true;
+	}
+
+	private void putHeroOnGround()
+	{
+		Vector3 position = m_hero.transform.position;
+		m_hero.transform.position = new Vector3(position.x, m_terrain.getPointAtX(position.x).y + 1.0f, position.z);
 	}
 
 	private void showResults()
