@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json;
+using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -146,6 +147,7 @@ namespace UnityEngine
                 return list;
             }
             if (typeof(Object).IsAssignableFrom(t)) return reference(v, t, ctx);
+            if (typeof(UnityEventBase).IsAssignableFrom(t)) return persistentCalls(v, t, ctx);
             if (t.IsValueType && v.ValueKind == JsonValueKind.Array)
             {
                 JsonElement[] parts = v.EnumerateArray().ToArray();
@@ -160,6 +162,21 @@ namespace UnityEngine
                 return o;
             }
             throw new FormatException("cannot read " + v.GetRawText() + " as " + t.Name);
+        }
+
+        // an event's inspector wiring: [{"target": path in the prefab (none: the live object of the type), "method": "Type.method", "arg": fixed argument}]
+        static object persistentCalls(JsonElement v, Type t, Prefab ctx)
+        {
+            UnityEventBase ev = (UnityEventBase)Activator.CreateInstance(t, true);
+            foreach (JsonElement c in v.EnumerateArray())
+            {
+                string method = c.GetProperty("method").GetString();
+                PersistentCall call = new PersistentCall { type = method.Substring(0, method.LastIndexOf('.')), method = method.Substring(method.LastIndexOf('.') + 1) };
+                if (c.TryGetProperty("target", out JsonElement target) && (call.target = ctx?.find(target.GetString())) is null) throw new FormatException("no object at '" + target.GetString() + "'");
+                if (c.TryGetProperty("arg", out JsonElement arg)) call.argument = arg.ValueKind == JsonValueKind.String ? arg.GetString() : arg.GetRawText();
+                ev.m_persistent.Add(call);
+            }
+            return ev;
         }
 
         // a reference to an engine object: a path inside the prefab, a Resources path, an art placeholder name, or an inline object

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -85,7 +86,8 @@ namespace UnityEngine
             if (v is Object o) return map.TryGetValue(o, out object m) ? m : o;
             Type vt = v.GetType();
             if (vt.IsPrimitive || vt.IsEnum || v is string || v is decimal) return v;
-            if (v is Delegate || depth > 7 || isEvent(vt)) return SKIP;
+            if (v is UnityEventBase ev) return copyEvent(ev, map);
+            if (v is Delegate || depth > 7) return SKIP;
             if (vt.IsArray)
             {
                 Array a = (Array)v;
@@ -111,10 +113,13 @@ namespace UnityEngine
             return SKIP;
         }
 
-        static bool isEvent(Type t)
+        // a new event with the persistent listeners, their targets re-pointed into the copy; runtime listeners are not copied
+        static UnityEventBase copyEvent(UnityEventBase ev, Dictionary<object, object> map)
         {
-            for (; t != null; t = t.BaseType) if (t.Namespace == "UnityEngine.Events") return true;
-            return false;
+            UnityEventBase n = (UnityEventBase)Activator.CreateInstance(ev.GetType(), true);
+            foreach (PersistentCall c in ev.m_persistent)
+                n.m_persistent.Add(new PersistentCall { target = (GameObject)copyValue(c.target, map, 0), type = c.type, method = c.method, argument = c.argument });
+            return n;
         }
     }
 }
