@@ -1,13 +1,31 @@
-// Engine stand-in: UnityEngine Animator (parameters and the state last played or triggered; no clips, no transitions).
+// Engine stand-in: UnityEngine Animator (parameters and the state last played or triggered; no clips). With a controller asset it
+// plays its states by time: each lasts its length, then goes to its next state; a trigger enters the state that names it.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
     public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
 
+    // an animator controller asset (Resources JSON); the first state is the entry state
     public class RuntimeAnimatorController : Object
     {
+        [Serializable]
+        internal class State
+        {
+            [SerializeField] internal string name = null;
+            [SerializeField] internal float length = 0f;     // seconds; 0: stays until played or triggered away
+            [SerializeField] internal string next = null;
+            [SerializeField] internal string trigger = null;
+            [SerializeField] internal StateMachineBehaviour[] behaviours = null;
+        }
+
+        [SerializeField] internal State[] states = null;
+
         public RuntimeAnimatorController() { }
+
+        internal State find(Func<State, bool> p_match) { return states?.FirstOrDefault(p_match); }
     }
 
     public struct AnimatorStateInfo
@@ -28,10 +46,16 @@ namespace UnityEngine
         private static readonly Dictionary<int, string> s_names = new Dictionary<int, string>();
         private readonly Dictionary<string, object> m_params = new Dictionary<string, object>();
         private string m_state;
+        private float m_stateTime;
+        private RuntimeAnimatorController m_controller;
 
         public float speed { get; set; } = 1f;
         public AnimatorUpdateMode updateMode { get; set; }
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public RuntimeAnimatorController runtimeAnimatorController
+        {
+            get { return m_controller; }
+            set { m_controller = value; m_state = value?.states?.FirstOrDefault()?.name; m_stateTime = 0f; }
+        }
 
         // a stable hash (FNV-1a of the name); hashes map back to the names they came from
         public static int StringToHash(string name)
@@ -50,7 +74,12 @@ namespace UnityEngine
 
         private T get<T>(string name) { return m_params.TryGetValue(name, out object v) && v is T t ? t : default(T); }
 
-        public void SetTrigger(string name) { m_params[name] = true; m_state = name; }
+        public void SetTrigger(string name)
+        {
+            m_params[name] = true;
+            if (m_controller == null) m_state = name;
+            else if (m_controller.find(st => st.trigger == name) is RuntimeAnimatorController.State entered) { m_params[name] = false; enter(entered.name); }
+        }
         public void SetTrigger(int id) { SetTrigger(nameOf(id)); }
         public void ResetTrigger(string name) { m_params[name] = false; }
         public void ResetTrigger(int id) { ResetTrigger(nameOf(id)); }
@@ -67,10 +96,29 @@ namespace UnityEngine
         public int GetInteger(string name) { return get<int>(name); }
         public int GetInteger(int id) { return GetInteger(nameOf(id)); }
 
-        public void Play(string stateName) { m_state = stateName; }
-        public void Play(string stateName, int layer) { m_state = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { m_state = stateName; }
-        public void Play(int stateNameHash) { m_state = nameOf(stateNameHash); }
+        public void Play(string stateName) { enter(stateName); }
+        public void Play(string stateName, int layer) { enter(stateName); }
+        public void Play(string stateName, int layer, float normalizedTime) { enter(stateName); }
+        public void Play(int stateNameHash) { enter(nameOf(stateNameHash)); }
+
+        // leaving a state tells its behaviours (OnStateExit), entering one tells its own (OnStateEnter)
+        private void enter(string p_state)
+        {
+            RuntimeAnimatorController.State from = m_controller?.find(st => st.name == m_state), to = m_controller?.find(st => st.name == p_state);
+            foreach (StateMachineBehaviour b in from?.behaviours ?? new StateMachineBehaviour[0]) b?.OnStateExit(this, new AnimatorStateInfo(StringToHash(from.name)), 0);
+            m_state = p_state;
+            m_stateTime = 0f;
+            foreach (StateMachineBehaviour b in to?.behaviours ?? new StateMachineBehaviour[0]) b?.OnStateEnter(this, new AnimatorStateInfo(StringToHash(to.name)), 0);
+        }
+
+        // after the scripts' Update, as Unity's animation step
+        private void LateUpdate()
+        {
+            RuntimeAnimatorController.State current = m_controller?.find(st => st.name == m_state);
+            if (current == null || current.length <= 0f || string.IsNullOrEmpty(current.next)) return;
+            m_stateTime += (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
+            if (m_stateTime >= current.length) enter(current.next);
+        }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(StringToHash(m_state)); }
     }
