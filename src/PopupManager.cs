@@ -1,13 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the scene's popups. A popup the scene lacks is created, inactive, under this object on a
-/// GameObject named as in Constants.POPUP_NAMES / GENERIC_POPUP_NAMES.
+/// Shows the scene's popups, which the scene holds (inactive) under this object.
 /// </summary>
 public class PopupManager : MonoBehaviour
 {
-	private const string SLIDING_POPUP_NAME = "SlidingPopup";
-
 	private static PopupManager s_instance = null;
 	public static PopupManager getInstance()
 	{
@@ -32,12 +29,12 @@ public class PopupManager : MonoBehaviour
 
 	public T showPopup<T>(Constants.Popups p_popup) where T : Component, IPopup
 	{
-		return show(getPopup<T>(Constants.POPUP_NAMES[(int)p_popup]));
+		return show(getPopup<T>());
 	}
 
 	public T showGenericPopup<T>(Constants.GenericPopup p_popup) where T : Component, IPopup
 	{
-		return show(getPopup<T>(Constants.GENERIC_POPUP_NAMES[(int)p_popup]));
+		return show(getPopup<T>());
 	}
 
 	/// <summary>
@@ -45,7 +42,7 @@ public class PopupManager : MonoBehaviour
 	/// </summary>
 	public T getPopup<T>() where T : Component
 	{
-		return getPopup<T>(typeof(T).Name);
+		return GetComponentInChildren<T>(true);
 	}
 
 	public bool isGenericPopupOpen()
@@ -62,13 +59,7 @@ public class PopupManager : MonoBehaviour
 
 	public void showSlidingPopup(string p_text, bool p_star)
 	{
-		SlidingPopup popup = getPopup<SlidingPopup>(SLIDING_POPUP_NAME);
-		// The banner looks up its own Animator when it starts.
-		if (null == popup.GetComponent<Animator>())
-		{
-			popup.gameObject.AddComponent<Animator>();
-		}
-		popup.show(p_text, p_star);
+		getPopup<SlidingPopup>().show(p_text, p_star);
 	}
 
 	/// <summary>
@@ -80,19 +71,5 @@ public class PopupManager : MonoBehaviour
 		p_popup.onCancel = null;
 		p_popup.active(true);
 		return p_popup;
-	}
-
-	private T getPopup<T>(string p_name) where T : Component
-	{
-		T[] popups = GetComponentsInChildren<T>(true);
-		if (popups.Length > 0)
-		{
-			return popups[0];
-		}
-
-		GameObject popupObject = new GameObject(p_name);
-		popupObject.SetActive(false);
-		popupObject.transform.SetParent(transform);
-		return popupObject.AddComponent<T>();
 	}
 }

@@ -30,7 +30,7 @@ public class AdsSocialTests
 	{
 		p_menu.disableTutorials();
 		p_menu.play();
-		for (int i = 0; i < 60 * 300 && (PopupManager.getInstance() == null || !popup<ContinuePopup>().gameObject.activeSelf); i++) Engine.step();
+		for (int i = 0; i < 60 * 300 && Object.FindObjectOfType<ContinuePopup>() == null; i++) Engine.step();
 		Assert.True(popup<ContinuePopup>().gameObject.activeSelf);
 		return popup<ContinuePopup>();
 	}

@@ -259,6 +259,22 @@ public class MenuTests
 		Assert.True(GameObject.Find("BannerStar") != null);
 	}
 
+	// The banner's animator slides it out a few seconds later; the next banner can then show.
+	[Fact]
+	public void bannerSlidesOutAndTheNextOneShows()
+	{
+		boot();
+		PopupManager.getInstance().showSlidingPopup("Mission complete", true);
+		Engine.run(1f);
+		Assert.Equal("Mission complete", text("BannerText"));
+		Engine.run(4f);
+		Assert.Null(Object.FindObjectOfType<SlidingPopup>());
+
+		PopupManager.getInstance().showSlidingPopup("Daily mission complete", false);
+		Engine.run(1f);
+		Assert.Equal("Daily mission complete", text("BannerText"));
+	}
+
 	[Fact]
 	public void cheatConsoleRunsTypedCommands()
 	{
