@@ -103,6 +103,7 @@ public static class Program
 		{
 			case "wait": frames(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
 			case "tap": tap(arg); break;
+			case "type": type(words[1], arg.Substring(words[1].Length).Trim()); break;
 			case "call": call(words.Skip(1).ToArray()); break;
 			case "key": Engine.pressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); frame(); break;
 			case "touch":
@@ -113,7 +114,7 @@ public static class Program
 				break;
 			case "screen": screen(); break;
 			case "quit": Application.Quit(); break;
-			default: say("commands: wait S | tap NAME | call TYPE.METHOD [ARGS] | key KEYCODE | touch [S] | screen | quit"); break;
+			default: say("commands: wait S | tap NAME | type NAME TEXT | call TYPE.METHOD [ARGS] | key KEYCODE | touch [S] | screen | quit"); break;
 		}
 	}
 
@@ -129,6 +130,19 @@ public static class Program
 		if (button != null) button.onClick.Invoke();
 		else if (toggle != null) toggle.isOn = !toggle.isOn;
 		else { say(p_name + " has no Button or Toggle"); return; }
+		frame();
+	}
+
+	// Sets the text of an input field and ends the edit, as a keyboard would.
+	static void type(string p_name, string p_text)
+	{
+		frame();
+		GameObject target = GameObject.Find(p_name);
+		InputField field = target != null ? target.GetComponent<InputField>() : null;
+		if (field == null) { say("no active input field " + p_name); return; }
+		if (!field.interactable) { say(p_name + " is not interactable"); return; }
+		field.text = p_text;
+		field.onEndEdit.Invoke(field.text);
 		frame();
 	}
 
