@@ -9,7 +9,7 @@ public class MenuTests
 {
 	// Boots from the splash to the main menu on a fresh save folder; p_beforeMenu runs once the
 	// persistent managers exist, before the menu's first frame.
-	static MainMenu boot(Action p_beforeMenu = null)
+	internal static MainMenu boot(Action p_beforeMenu = null)
 	{
 		Engine.reset();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid().ToString("N")));
@@ -24,7 +24,7 @@ public class MenuTests
 	}
 
 	// As a player's tap, it comes a frame after the button shows, once the button's Start has run.
-	static void tap(string p_name)
+	internal static void tap(string p_name)
 	{
 		Engine.step();
 		Button button = GameObject.Find(p_name).GetComponent<Button>();
@@ -34,7 +34,7 @@ public class MenuTests
 	}
 
 	static T popup<T>() where T : Component { return PopupManager.getInstance().getPopup<T>(); }
-	static string text(string p_name) { return GameObject.Find(p_name).GetComponent<Text>().text; }
+	internal static string text(string p_name) { return GameObject.Find(p_name).GetComponent<Text>().text; }
 
 	// Spins the forced daily spin and closes the wheel, which ends the reward phase.
 	static void spinAndClose()
@@ -45,7 +45,7 @@ public class MenuTests
 		tap("RewardClose");
 	}
 
-	static SlidingMenu openGarage(int p_tab)
+	internal static SlidingMenu openGarage(int p_tab)
 	{
 		SlidingMenu menu = Object.FindObjectOfType<SlidingMenu>();
 		menu.toggle();
