@@ -114,9 +114,17 @@ public class DebriefingLeaderboards : MonoBehaviour {
         m_leaderboardInfoArray = new LeaderboardInfo[MAX_PLAYER_SCORE];
     }
 
+    void OnDestroy() {
+
+        Gaia.OnSocialLeaderboardsImageLoaded -= onLeaderboardImageLoaded;
+        Gaia.OnGlobalLeaderboardsImageLoaded -= onLeaderboardImageLoaded;
+        PluginManager.s_onGaiaRequestLeaderboardComplete -= onRequestLeaderboardGlobalComplete;
+        PluginManager.s_onGaiaRequestSocialLeaderboardComplete -= onRequestLeaderboardSocialComplete;
+    }
+
     private void requestGlobalLeaderboads() {
-        // A handler is added on every request and never removed here, so repeated tab switches add
-        // repeated subscriptions.
+        // The handler is added on every request and removes itself once it has run; OnDestroy
+        // removes one still waiting when the panel goes.
         PluginManager.s_onGaiaRequestLeaderboardComplete += onRequestLeaderboardGlobalComplete;
         Singleton<PluginManager>.instance.gaiaRequestLeaderboardScores(AltaRex.LeaderboardScope.GLOBAL, GAIA_LABEL_LEADER_EN, MAX_PLAYER_SCORE, true, 1);
     }
@@ -128,6 +136,7 @@ public class DebriefingLeaderboards : MonoBehaviour {
     }
 
     private void onRequestLeaderboardGlobalComplete(List<AltaRex.LeaderboardData> p_leaderboardDataList) {
+        PluginManager.s_onGaiaRequestLeaderboardComplete -= onRequestLeaderboardGlobalComplete;
 
         // Works on a copy so later changes to the caller's list do not affect the loop.
         List<AltaRex.LeaderboardData> _leaderboardDataList = new List<AltaRex.LeaderboardData>(p_leaderboardDataList);
@@ -142,6 +151,7 @@ public class DebriefingLeaderboards : MonoBehaviour {
     }
 
     private void onRequestLeaderboardSocialComplete(List<AltaRex.LeaderboardData> p_leaderboardDataList) {
+        PluginManager.s_onGaiaRequestSocialLeaderboardComplete -= onRequestLeaderboardSocialComplete;
         List<AltaRex.LeaderboardData> _leaderboardDataList = new List<AltaRex.LeaderboardData>(p_leaderboardDataList);
 
         MainGameManager.getInstance().leaderboardSocialInfo.Clear();

@@ -11,6 +11,15 @@ public class RunTests
 	// Boots to the main menu on a fresh save folder and presses Play, with or without the tutorial.
 	static void play(bool p_tutorial)
 	{
+		MainMenu menu = boot();
+		if (p_tutorial) menu.confirmTutorials();
+		else { menu.disableTutorials(); menu.play(); }
+		Engine.run(2f);
+		Assert.NotNull(GameHandler.instance);
+	}
+
+	static MainMenu boot()
+	{
 		Engine.reset();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "run-" + Guid.NewGuid().ToString("N")));
 		// The block templates are kept in statics, which outlive the reset of the engine's world.
@@ -20,11 +29,7 @@ public class RunTests
 		DateTime end = DateTime.UtcNow.AddSeconds(20);
 		while (Object.FindObjectOfType<MainMenu>() == null && DateTime.UtcNow < end) Engine.step();
 		Engine.run(1f);
-		MainMenu menu = Object.FindObjectOfType<MainMenu>();
-		if (p_tutorial) menu.confirmTutorials();
-		else { menu.disableTutorials(); menu.play(); }
-		Engine.run(2f);
-		Assert.NotNull(GameHandler.instance);
+		return Object.FindObjectOfType<MainMenu>();
 	}
 
 	// Runs frames until the popup of type T is up, at most p_seconds of game time.
@@ -84,6 +89,40 @@ public class RunTests
 		Engine.run(3f);
 		Assert.Equal(coins + session.coins, SaveHandler.instance.saveData.inventoryCoins);
 		Assert.NotNull(Object.FindObjectOfType<MainMenu>());
+	}
+
+	// With Facebook linked, each run's results send the score and fill both boards; the second run
+	// in a session does so like the first, after the first results and their boards are gone.
+	[Fact]
+	public void secondResultsInASessionFillTheirLeaderboards()
+	{
+		MainMenu menu = boot();
+		menu.disableTutorials();
+		menu.facebookButtonLogin();
+		for (int i = 0; i < 600 && !Singleton<Globals>.instance.isGaiaLinkedToFacebook; i++) Engine.step();
+		TextWriter stderr = Console.Error;
+		StringWriter errors = new StringWriter();
+		for (int run = 0; run < 2; run++)
+		{
+			MainGameManager.getInstance().leaderboardSocialInfo.Clear();
+			Object.FindObjectOfType<MainMenu>().play();
+			Engine.run(2f);
+			until<ContinuePopup>(300f).skip();
+			DebriefingPopup results = until<DebriefingPopup>(5f);
+			Console.SetError(errors);
+			try
+			{
+				for (int i = 0; i < 600 && MainGameManager.getInstance().leaderboardSocialInfo.Count == 0; i++) Engine.step();
+				Assert.NotEqual("--", results.transform.Find("Leaderboards/Fb/Score0").GetComponent<Text>().text);
+				results.transform.Find("Leaderboards/GlobalTab").GetComponent<Button>().onClick.Invoke();
+				Engine.run(1f);
+				Assert.NotEqual("--", results.transform.Find("Leaderboards/Global/Score0").GetComponent<Text>().text);
+			}
+			finally { Console.SetError(stderr); }
+			Assert.Equal("", errors.ToString());
+			results.homeButton();
+			Engine.run(3f);
+		}
 	}
 
 	// The tutorial is a looping chain of blocks with its triggers; it ends in the results like a
