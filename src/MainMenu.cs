@@ -94,6 +94,9 @@ public class MainMenu : MonoBehaviour
 
         Globals.getTracking().sendLogScreenChange("MAIN_MENU");
 
+        // show banner ad (hidden on play)
+        Singleton<PluginManager>.instance.showBannerAd();
+
         // Facebook login callback
         MainGameManager.getInstance().onFacebookLogginCallback = showFbButton;
 
