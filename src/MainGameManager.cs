@@ -3,6 +3,7 @@ using UnityEngine.SceneManagement;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Tools.SNS;
 
 /// <summary>
 /// Persistent manager: runs the boot (strings, audio, plugins with Gaia, version check), loads the
@@ -134,6 +135,7 @@ public class MainGameManager : MonoBehaviour
 		PluginManager.s_onFacebookAuthComplete = (p_loggedIn) => { m_fbLoggedIn = p_loggedIn; done = true; };
 		PluginManager.s_onGaiaSyncDownComplete = onGaiaSyncDownComplete;
 		Singleton<PluginManager>.instance.facebookLogin();
+		SnsManager.registerCallback(SnsEventId.ON_LOGOUT_FINISHED, onFacebookLogout);
 
 		while (!done)
 		{
@@ -143,6 +145,18 @@ public class MainGameManager : MonoBehaviour
 		if (null != m_onFacebookLogginCallback)
 		{
 			m_onFacebookLogginCallback(!m_fbLoggedIn);
+		}
+	}
+
+	/// <summary>
+	/// A logout (PluginManager.facebookLogout) clears the flag and shows the login button again.
+	/// </summary>
+	private void onFacebookLogout()
+	{
+		m_fbLoggedIn = false;
+		if (null != m_onFacebookLogginCallback)
+		{
+			m_onFacebookLogginCallback(true);
 		}
 	}
 
