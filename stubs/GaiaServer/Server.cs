@@ -1,5 +1,7 @@
 // Stands in for the maker's Gaia web server: janus, agon, hephaestus, hesperia and ricah over HTTP on 127.0.0.1.
 // Request: GET|POST <base><service>/<request>?key=<session key>&flags=<flags> (a POST body replaces flags).
+// GET <base><facebook id>/picture (Facebook's picture host, which WWW sends here) answers a small plain PNG.
+// What it keeps between launches (all but sessions) is in one JSON file: GAIA_SERVER_STATE, else gaia-server.json beside the save folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,6 +12,7 @@ using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
 using System.Web;
+using UnityEngine;
 
 namespace GaiaServer
 {
@@ -18,6 +21,12 @@ namespace GaiaServer
 		public const int DEFAULT_PORT = 8787;
 		public const string URL_VAR = "GAIA_SERVER_URL";
 		public const string DATA_VAR = "GAIA_SERVER_DATA";
+		public const string STATE_VAR = "GAIA_SERVER_STATE";
+		const string STATE_FILE = "gaia-server.json";
+		const int PICTURE_SIZE = 8;
+
+		static readonly JsonSerializerOptions s_json = new JsonSerializerOptions { IncludeFields = true };
+		static readonly byte[] s_picture = ImageCodec.encodePng(PICTURE_SIZE, PICTURE_SIZE, Enumerable.Repeat(new Color32(128, 128, 128, 255), PICTURE_SIZE * PICTURE_SIZE).ToArray());
 
 		// XML replies start with a declaration: the module parsers read past the first node before they look for their element.
 		const string XML_DECLARATION = "<?xml version=\"1.0\" encoding=\"utf-8\"?>";
@@ -28,23 +37,41 @@ namespace GaiaServer
 		HttpListener m_listener;
 		readonly object m_lock = new object();
 		readonly Dictionary<string, string> m_sessions = new Dictionary<string, string>();			// session key -> device
-		readonly Dictionary<string, string> m_facebookOf = new Dictionary<string, string>();		// device -> fb id
-		readonly Dictionary<string, string> m_facebookNames = new Dictionary<string, string>();	// fb id -> name
-		readonly Dictionary<string, long[]> m_logins = new Dictionary<string, long[]>();			// device -> consecutive, last, previous
-		readonly Dictionary<string, Dictionary<string, long>> m_scores = new Dictionary<string, Dictionary<string, long>>();
-		readonly Dictionary<string, string> m_saves = new Dictionary<string, string>();			// account -> cloud save
-		readonly HashSet<string> m_claimed = new HashSet<string>();
+		State m_state = new State();
+		string m_stateFile;
+		string m_stateWritten;
+
+		public class State
+		{
+			public Dictionary<string, string> facebookOf = new Dictionary<string, string>();		// device -> fb id
+			public Dictionary<string, string> facebookNames = new Dictionary<string, string>();	// fb id -> name
+			public Dictionary<string, long[]> logins = new Dictionary<string, long[]>();			// device -> consecutive, last, previous
+			public Dictionary<string, Dictionary<string, long>> scores = new Dictionary<string, Dictionary<string, long>>();
+			public Dictionary<string, string> saves = new Dictionary<string, string>();			// account -> cloud save
+			public HashSet<string> claimed = new HashSet<string>();
+		}
 
 		public string url { get; private set; }
 
-		// Starts on GAIA_SERVER_URL (default http://127.0.0.1:8787/), with the data file named by GAIA_SERVER_DATA if any.
+		// Starts on GAIA_SERVER_URL (default http://127.0.0.1:8787/), with the data file named by GAIA_SERVER_DATA if any
+		// and the state its file holds.
 		public static Server startDefault()
 		{
 			var server = new Server();
 			string file = Environment.GetEnvironmentVariable(DATA_VAR);
 			if(!string.IsNullOrEmpty(file))
 			{
-				server.data = JsonSerializer.Deserialize<ServerData>(File.ReadAllText(file), new JsonSerializerOptions { IncludeFields = true });
+				server.data = JsonSerializer.Deserialize<ServerData>(File.ReadAllText(file), s_json);
+			}
+			server.m_stateFile = Environment.GetEnvironmentVariable(STATE_VAR);
+			if(string.IsNullOrEmpty(server.m_stateFile))
+			{
+				server.m_stateFile = Path.Combine(Path.GetDirectoryName(Application.persistentDataPath.TrimEnd('/')), STATE_FILE);
+			}
+			if(File.Exists(server.m_stateFile))
+			{
+				server.m_stateWritten = File.ReadAllText(server.m_stateFile);
+				server.m_state = JsonSerializer.Deserialize<State>(server.m_stateWritten, s_json);
 			}
 			string envUrl = Environment.GetEnvironmentVariable(URL_VAR);
 			server.startAt(string.IsNullOrEmpty(envUrl) ? "http://127.0.0.1:" + DEFAULT_PORT + "/" : envUrl);
@@ -82,10 +109,18 @@ namespace GaiaServer
 				string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
 				string[] path = context.Request.Url.AbsolutePath.Substring(new Uri(url).AbsolutePath.Length).Split('/');
 				var query = HttpUtility.ParseQueryString(context.Request.Url.Query);
+				if(path.Length == 2 && path[1] == "picture")
+				{
+					context.Response.ContentType = "image/png";
+					context.Response.OutputStream.Write(s_picture, 0, s_picture.Length);
+					context.Response.Close();
+					continue;
+				}
 				string reply;
 				lock(m_lock)
 				{
 					reply = path.Length < 2 ? "-1" : answer(path[0], path[1], query["key"] ?? "", body.Length > 0 ? body : query["flags"] ?? "");
+					saveState();
 				}
 				byte[] bytes = Encoding.UTF8.GetBytes(reply.StartsWith("<") ? XML_DECLARATION + reply : reply);
 				context.Response.ContentType = "text/plain; charset=utf-8";
@@ -94,11 +129,23 @@ namespace GaiaServer
 			}
 		}
 
+		// Writes the state when a request changed it, through a file of its own that then takes the state file's name,
+		// so no reader sees half of it.
+		void saveState()
+		{
+			string json = JsonSerializer.Serialize(m_state, s_json);
+			if(json == m_stateWritten) return;
+			string temp = m_stateFile + "." + Guid.NewGuid().ToString("N");
+			File.WriteAllText(temp, json);
+			File.Move(temp, m_stateFile, true);
+			m_stateWritten = json;
+		}
+
 		long unixSeconds() { return (long)(clock() - DateTime.UnixEpoch).TotalSeconds; }
 
 		string account(string p_device)
 		{
-			return m_facebookOf.TryGetValue(p_device, out string fb) ? "fb:" + fb : "device:" + p_device;
+			return m_state.facebookOf.TryGetValue(p_device, out string fb) ? "fb:" + fb : "device:" + p_device;
 		}
 
 		string answer(string p_service, string p_request, string p_key, string p_flags)
@@ -121,12 +168,12 @@ namespace GaiaServer
 			{
 				case "janus/1":
 					if(flags.Length < 3 || flags[0].Length == 0) return "-1";
-					m_facebookOf[device] = flags[0];
-					m_facebookNames[flags[0]] = Uri.UnescapeDataString(flags[2]);
+					m_state.facebookOf[device] = flags[0];
+					m_state.facebookNames[flags[0]] = Uri.UnescapeDataString(flags[2]);
 					m_sessions.Remove(p_key);
 					return newSession(device);
 				case "janus/2":
-					long[] login = m_logins[device];
+					long[] login = m_state.logins[device];
 					return "<session device=\"" + SecurityElement.Escape(device) + "\" consecutive=\"" + login[0] + "\" last=\"" + login[2] + "\"/>";
 				case "janus/6":
 					var fields = new List<string> { Guid.NewGuid().ToString("N"), data.flurryKey, "" };
@@ -147,10 +194,10 @@ namespace GaiaServer
 					}
 					return invitables.Append("</invitables>").ToString();
 				case "hesperia/1":
-					m_saves[account(device)] = p_flags;
+					m_state.saves[account(device)] = p_flags;
 					return "1";
 				case "hesperia/2":
-					return m_saves.TryGetValue(account(device), out string save) ? save : "a";
+					return m_state.saves.TryGetValue(account(device), out string save) ? save : "a";
 				case "hesperia/4":
 					bool update = data.updateLink.Length > 0 && int.TryParse(flags[0], out int version) && version < data.latestVersion;
 					// Sent with bare "&": Hesperia escapes the version reply before parsing.
@@ -165,7 +212,7 @@ namespace GaiaServer
 					}
 					return items.Append("</items>").ToString();
 				case "ricah/3":
-					if(!data.vouchers.TryGetValue(p_flags, out string prize) || !m_claimed.Add(account(device) + "|" + p_flags)) return "-1";
+					if(!data.vouchers.TryGetValue(p_flags, out string prize) || !m_state.claimed.Add(account(device) + "|" + p_flags)) return "-1";
 					return "1|" + prize;
 			}
 			return "-1";
@@ -175,9 +222,9 @@ namespace GaiaServer
 		{
 			if(p_device.Length == 0) return "-1";
 			long now = unixSeconds();
-			if(!m_logins.TryGetValue(p_device, out long[] login))
+			if(!m_state.logins.TryGetValue(p_device, out long[] login))
 			{
-				m_logins[p_device] = new long[] { 1, now, 0 };
+				m_state.logins[p_device] = new long[] { 1, now, 0 };
 			}
 			else
 			{
@@ -199,9 +246,9 @@ namespace GaiaServer
 		string submitScore(string p_account, string[] p_flags)
 		{
 			if(p_flags.Length < 3 || !double.TryParse(p_flags[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double value)) return "-1";
-			if(!m_scores.TryGetValue(p_flags[1], out var board))
+			if(!m_state.scores.TryGetValue(p_flags[1], out var board))
 			{
-				m_scores[p_flags[1]] = board = new Dictionary<string, long>();
+				m_state.scores[p_flags[1]] = board = new Dictionary<string, long>();
 			}
 			long score = (long)Math.Round(value);
 			// "1" keeps the better score, "0" overwrites.
@@ -218,7 +265,7 @@ namespace GaiaServer
 		string scores(string p_account, string[] p_flags, bool p_social)
 		{
 			if(p_flags.Length < 4 || !int.TryParse(p_flags[1], out int count)) return "-1";
-			m_scores.TryGetValue(p_flags[0], out var board);
+			m_state.scores.TryGetValue(p_flags[0], out var board);
 			var rows = (board ?? new Dictionary<string, long>()).Where(row => !p_social || row.Key.StartsWith("fb:"));
 			var sorted = (p_flags[3] == "1" ? rows.OrderByDescending(row => row.Value) : rows.OrderBy(row => row.Value)).ToList();
 			int rank = sorted.FindIndex(row => row.Key == p_account) + 1;
@@ -231,7 +278,7 @@ namespace GaiaServer
 			foreach(var row in shown)
 			{
 				string fb = row.Key.StartsWith("fb:") ? row.Key.Substring(3) : "";
-				string name = SecurityElement.Escape(fb.Length > 0 && m_facebookNames.TryGetValue(fb, out string n) ? n : row.Key.Substring(row.Key.IndexOf(':') + 1));
+				string name = SecurityElement.Escape(fb.Length > 0 && m_state.facebookNames.TryGetValue(fb, out string n) ? n : row.Key.Substring(row.Key.IndexOf(':') + 1));
 				xml.Append(p_social
 					? "<score name=\"" + name + "\" score=\"" + row.Value + "\"><first_name>" + name + "</first_name><picture>https://graph.facebook.com/" + fb + "/picture</picture></score>"
 					: "<score name=\"" + name + "\" score=\"" + row.Value + "\" picture=\"" + fb + "\"></score>");

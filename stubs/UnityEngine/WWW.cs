@@ -1,4 +1,5 @@
 // Stands in for the legacy UnityEngine.WWW: a GET through HttpClient for http(s) URLs, a file read otherwise, awaited by a coroutine.
+// Facebook's picture host is served from this machine: FACEBOOK_GRAPH_URL, else the Gaia server stand-in's GAIA_SERVER_URL.
 using System;
 using System.IO;
 using System.Linq;
@@ -18,12 +19,24 @@ namespace UnityEngine
         byte[] m_bytes = new byte[0];
         string m_error;
 
+        public const string GRAPH_URL_VAR = "FACEBOOK_GRAPH_URL";
+        const string GRAPH_HOST = "graph.facebook.com";
+
         public WWW(string url)
         {
             this.url = url;
-            m_task = Task.Run(() => fetch(url));
+            m_task = Task.Run(() => fetch(onThisMachine(url)));
             s_inFlight[m_task] = true;
             m_task.ContinueWith(t => s_inFlight.TryRemove(t, out _));
+        }
+
+        static string onThisMachine(string u)
+        {
+            if (!Uri.TryCreate(u, UriKind.Absolute, out Uri uri) || !uri.Host.Equals(GRAPH_HOST, StringComparison.OrdinalIgnoreCase)) return u;
+            string local = Environment.GetEnvironmentVariable(GRAPH_URL_VAR);
+            if (string.IsNullOrEmpty(local)) local = Environment.GetEnvironmentVariable("GAIA_SERVER_URL");
+            if (string.IsNullOrEmpty(local)) local = "http://127.0.0.1:8787/";
+            return local.TrimEnd('/') + uri.PathAndQuery;
         }
 
         async Task fetch(string u)

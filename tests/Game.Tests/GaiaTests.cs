@@ -31,6 +31,7 @@ public class GaiaTests : IDisposable
 			File.WriteAllText(file, p_serverData);
 		}
 		Environment.SetEnvironmentVariable(GaiaServer.Server.DATA_VAR, file);
+		ServerState.fresh();
 		Host.setup();
 		Environment.SetEnvironmentVariable(GaiaServer.Server.DATA_VAR, null);
 	}
@@ -40,6 +41,7 @@ public class GaiaTests : IDisposable
 	{
 		Host.stop();
 		Environment.SetEnvironmentVariable(GaiaServer.Server.URL_VAR, s_serverUrl);
+		ServerState.fresh();
 	}
 
 	static string newDataDir() { return Path.Combine(Path.GetTempPath(), "gaia-" + Guid.NewGuid().ToString("N")); }
