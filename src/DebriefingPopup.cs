@@ -93,12 +93,6 @@ public class DebriefingPopup : Popup
         base.onPopupClose();
     }
 
-    public override System.Action onConfirm
-    {
-        get { return m_onConfirm; }
-        set { m_onConfirm = value; }
-    }
-
      /// <summary>
     /// Starts to Roll the number to their respective text.
     /// </summary>

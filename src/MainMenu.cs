@@ -118,7 +118,7 @@ public class MainMenu : MonoBehaviour
 
     void Update()
     {
-        if ( Input.GetKeyDown( KeyCode.Escape ) && !m_menu.isShowing && !PopupManager.getInstance().getPopup<RewardPopup>().gameObject.activeSelf && !PopupManager.getInstance().isGenericPopupOpen() )
+        if ( Input.GetKeyDown( KeyCode.Escape ) && !m_menu.isShowing && !PopupManager.getInstance().getPopup<RewardPopup>().gameObject.activeSelf )
         {
             AudioManager.getInstance().playSfx( Sfx.SE_BACK );
             var yesNoPopup = PopupManager.getInstance().showGenericPopup<YesNoPopup>( Constants.GenericPopup.YES_NO_POPUP );

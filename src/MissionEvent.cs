@@ -81,7 +81,9 @@ public class MissionEvent
 
 		/// <summary>
 		/// This sets the flag and then pushes a zero-valued event through whichever handler
-		/// initEvent registered, so the handler's "|| m_cheat" check fires completion.
+		/// initEvent registered, so the handler's "|| m_cheat" check fires completion. PARTY
+		/// missions register no cheat action, so nothing happens for them until their next real
+		/// event.
 		/// </summary>
 		public void cheatComplete ()
 		{
@@ -213,10 +215,8 @@ public class MissionEvent
 
 						if (m_mission.partyMissionType == PartyMissionTypeIds.GET_A_SCORE) {
 								m_partyValueChangedEvent.addEvent (partyGetAScoreMissionEvent);
-								m_cheatActionIntParam = partyGetAScoreMissionEvent;
 						} else if (m_mission.partyMissionType == PartyMissionTypeIds.PARTY_WITH_MFA) {
 								m_partyValueChangedEvent.addEvent (partyWithMFAMissionEvent);
-								m_cheatActionIntParam = partyWithMFAMissionEvent;
 						}
 						break;
 				default:

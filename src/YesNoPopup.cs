@@ -50,12 +50,10 @@ public class YesNoPopup : GenericPopup
 	// Update is called once per frame
 	void Update ()
 	{
-		// The press that opened this popup is not taken as its answer.
-		if (canCancelWithBackButton && !m_updateOnce && Input.GetKeyDown (KeyCode.Escape))
+		if (canCancelWithBackButton && Input.GetKeyDown (KeyCode.Escape))
 		{
 			cancel();
 		}
-		m_updateOnce = false;
 	}
 	
 	// =============================================================

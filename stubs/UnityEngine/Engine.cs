@@ -138,9 +138,10 @@ namespace UnityEngine
             return true;
         }
 
+        // a behaviour enabled while the message goes round gets it from the next frame on, as in Unity
         static void broadcast(string name, bool runningOnly, params object[] args)
         {
-            foreach (Component c in s_components.ToArray())
+            foreach (Component c in s_components.Where(x => !runningOnly || x.m_running && x.m_started).ToArray())
             {
                 if (c.m_destroyed) continue;
                 if (runningOnly ? !(c.m_running && c.m_started) : !c.m_gameObject.activeInHierarchy) continue;

@@ -13,7 +13,7 @@ public class AdsSocialTests
 	static MainMenu boot()
 	{
 		Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
-		Engine.reset();
+		World.reset();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "ads-" + Guid.NewGuid().ToString("N")));
 		Host.setup();
 		Host.start();

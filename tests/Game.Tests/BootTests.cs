@@ -12,7 +12,7 @@ public class BootTests
 	public void firstLaunchBootsToMenuWithForcedDailySpin()
 	{
 		string dataDir = Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N"));
-		Engine.reset();
+		World.reset();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		Host.setup();
 		Host.start();

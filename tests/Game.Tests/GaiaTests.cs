@@ -57,7 +57,7 @@ public class GaiaTests : IDisposable
 	// Launches the game on the save folder p_dataDir, on device p_device, up to the main menu.
 	void launch(string p_dataDir, string p_device = "phone-a")
 	{
-		Engine.reset();
+		World.reset();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", p_dataDir);
 		Host.setup();
 		m_native = new GaiaPlugin(p_device);

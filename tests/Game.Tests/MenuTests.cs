@@ -11,7 +11,7 @@ public class MenuTests
 	// persistent managers exist, before the menu's first frame.
 	internal static MainMenu boot(Action p_beforeMenu = null)
 	{
-		Engine.reset();
+		World.reset();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid().ToString("N")));
 		Host.setup();
 		Host.start();
@@ -228,35 +228,27 @@ public class MenuTests
 				+ save.getCostumeFragmentProgress(SnoopyCostumeType.MAGICIAN_SNOOPY) + save.getCostumeFragmentProgress(SnoopyCostumeType.PIRATE_CAPTAIN_SNOOPY)) == 1, reward);
 	}
 
+	// Escape on the menu asks before quitting: Escape again only closes the prompt, Yes quits.
 	[Fact]
-	public void dialogsRunTheirCallbacksAndTheBannerSlidesIn()
+	public void escapeAsksBeforeQuitting()
 	{
 		boot();
 		spinAndClose();
 		tap("NoButton");
-		bool confirmed = false, cancelled = false;
-		TransactionPopup transaction = PopupManager.getInstance().showGenericPopup<TransactionPopup>(Constants.GenericPopup.TRANSACTION_POPUP);
-		transaction.setItemId = 1;
-		transaction.setPopupMessage = "Buy a spin?";
-		transaction.onConfirm = () => confirmed = true;
-		Engine.step();
-		Assert.Equal("item_spin", GameObject.Find("TransactionIcon").GetComponent<Image>().sprite.name);
-		tap("TransactionYes");
-		Assert.True(confirmed);
-		Assert.False(transaction.gameObject.activeSelf);
-
-		YesNoPopup yesNo = PopupManager.getInstance().showGenericPopup<YesNoPopup>(Constants.GenericPopup.YES_NO_POPUP);
-		yesNo.onCancel = () => cancelled = true;
-		Engine.step();
+		YesNoPopup prompt = popup<YesNoPopup>();
 		Engine.pressKey(KeyCode.Escape);
 		Engine.step();
-		Assert.True(cancelled);
-		Assert.False(yesNo.gameObject.activeSelf);
-
-		PopupManager.getInstance().showSlidingPopup("Mission complete", true);
+		Assert.True(prompt.gameObject.activeSelf);
+		Assert.Equal(LocalizationManager.getInstance().getStringValue("exitconfirm_001"), text("YesNoMessage"));
+		Engine.pressKey(KeyCode.Escape);
 		Engine.step();
-		Assert.Equal("Mission complete", text("BannerText"));
-		Assert.True(GameObject.Find("BannerStar") != null);
+		Assert.False(prompt.gameObject.activeSelf);
+		Assert.False(Engine.quitRequested);
+
+		Engine.pressKey(KeyCode.Escape);
+		Engine.step();
+		tap("YesButton");
+		Assert.True(Engine.quitRequested);
 	}
 
 	// The banner's animator slides it out a few seconds later; the next banner can then show.

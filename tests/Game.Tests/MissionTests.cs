@@ -17,7 +17,7 @@ public class MissionTests
 	// Launches the game on the given save folder and runs until the menu and the missions are up.
 	static MissionHandler boot(string p_dataDir)
 	{
-		Engine.reset();
+		World.reset();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", p_dataDir);
 		Host.setup();
 		Host.start();

@@ -23,7 +23,7 @@ public class PhysicsTests
 	[Fact]
 	public void runnerLandsOnSlopeRunsDownItAndPassesATrigger()
 	{
-		Engine.reset();
+		World.reset();
 		int groundLayer = LayerMask.NameToLayer("Ground");
 
 		// A block whose top falls from (-21, 8) to (21, -8), on the ground layer.

@@ -20,7 +20,7 @@ public class RunTests
 
 	static MainMenu boot()
 	{
-		Engine.reset();
+		World.reset();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "run-" + Guid.NewGuid().ToString("N")));
 		// The block templates are kept in statics, which outlive the reset of the engine's world.
 		new GameObject().AddComponent<TerrainHandler>().unloadBlocks();

@@ -10,13 +10,22 @@ namespace Tools.Advertisement
 	/// </summary>
 	public static class AdsManager {
 
+		private static AdsBridge						m_adsBridge										= null;
+
         /// <summary>
-        /// Each call finds or creates the live bridge object, so it must run on the main thread.
+        /// Touching any member creates or finds the bridge object in the scene, so first use must
+        /// happen on the main thread while a scene is loaded.
         /// </summary>
-		private static AdsBridge						m_adsBridge										{ get { return AdsBridge.instance; } }
+        static AdsManager()
+        {
+			if (null == m_adsBridge)
+				m_adsBridge												= AdsBridge.instance;
+		}
 
 		public static void setAdProvider(AdProviderId p_adProviderId)
 		{
+			// m_adsBridge is captured once; if that bridge is later destroyed, calls here still go
+			// to the old reference.
 			m_adsBridge.setAdProvider(p_adProviderId);
 		}
 

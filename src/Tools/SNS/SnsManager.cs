@@ -9,10 +9,19 @@ namespace Tools.SNS
 	/// </summary>
 	public static class SnsManager
 	{
+		private static SnsBridge s_instance;
+
 		/// <summary>
-		/// The live bridge, found or created again once a previous one is destroyed.
+		/// Runs on first use of any member, so the bridge instance is fixed before a call is
+		/// forwarded.
 		/// </summary>
-		private static SnsBridge s_instance { get { return SnsBridge.instance; } }
+		static SnsManager()
+		{
+			if (null == s_instance)
+			{
+				s_instance = SnsBridge.instance;
+			}
+		}
 
 		public static void initialize(Tools.Utils.Parameters p_args)
 		{
