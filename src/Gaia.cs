@@ -186,7 +186,10 @@ public class Gaia : Singleton< Gaia > {
 
         // AddComponent runs Awake at once, so the module instances exist by the time these
         // subscriptions are made. They are made once, however often initialize is called.
-        if (m_subscribed) return;
+        if (m_subscribed)
+        {
+            return;
+        }
         m_subscribed = true;
         Agon.getInstance().onRequestComplete += responseCallback;
         GaiaClass.Janus.getInstance().onRequestComplete += responseCallback;

@@ -1,6 +1,5 @@
 // Stands in for what a Unity build holds besides the scripts: the scene list with each scene's root objects, and the Gaia server and native library beside the game.
 using System;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -28,7 +27,7 @@ public static class Host
 			typeof(MainGameManager), typeof(SplashScreen));
 		// The menu's scene file (Resources/Scenes/MainMenuScene) holds MainMenu, its PopupManager and popups.
 		Engine.registerScene(MAIN_MENU_SCENE, typeof(SceneFile));
-		Type[] runScene = new[] { typeof(SceneFile), typeof(PopupManager), typeof(MainMenu).Assembly.GetType("GameHandler") }.Where(t => t != null).ToArray();
+		Type[] runScene = new[] { typeof(SceneFile), typeof(PopupManager), typeof(GameHandler) };
 		Engine.registerScene("APScene", runScene);
 		Engine.registerScene("TutorialScene", runScene);
 	}

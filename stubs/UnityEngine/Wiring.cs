@@ -1,4 +1,4 @@
-// Stands in for what a Unity scene's serialized data gives a new component: its references, art and empty lists (see DESIGN "Scene wiring").
+// Stands in for what a Unity scene's serialized data gives a new component: its references, art and empty lists.
 using System;
 using System.Collections;
 using System.Collections.Generic;

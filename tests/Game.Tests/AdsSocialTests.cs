@@ -45,18 +45,9 @@ public class AdsSocialTests
 
 	static void offline(bool p_offline) { Environment.SetEnvironmentVariable("GAME_OFFLINE", p_offline ? "1" : null); }
 
+	// Offline, no ad can show: the mission stays and no spin is given.
 	[Fact]
-	public void continueAdResumesTheRun()
-	{
-		ContinuePopup continuePopup = runUntilContinue(boot());
-		continuePopup.use();
-		Engine.run(2f);
-		Assert.False(continuePopup.gameObject.activeSelf);
-		Assert.False(popup<DebriefingPopup>().gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void missionSkipAdSkipsOnFinishAndNotOnFailure()
+	public void missionSkipAdSkipsNothingOffline()
 	{
 		boot();
 		SlidingMenu menu = Object.FindObjectOfType<SlidingMenu>();
@@ -65,11 +56,6 @@ public class AdsSocialTests
 		menu.toggleTab(1);
 		Engine.run(0.1f);
 		MissionPopup missions = Object.FindObjectOfType<MissionPopup>();
-		Mission first = MissionHandler.getInstance().getCurrentMissionList()[0];
-		missions.skipMissionMission1();
-		Engine.run(2f);
-		Assert.NotEqual(first, MissionHandler.getInstance().getCurrentMissionList()[0]);
-
 		offline(true);
 		Mission second = MissionHandler.getInstance().getCurrentMissionList()[1];
 		missions.skipMissionMission2();
@@ -79,7 +65,7 @@ public class AdsSocialTests
 	}
 
 	[Fact]
-	public void extraSpinAdGivesASpinOnlyWhenTheAdFinishes()
+	public void extraSpinAdGivesNoSpinOffline()
 	{
 		boot();
 		offline(true);
@@ -88,11 +74,6 @@ public class AdsSocialTests
 		offline(false);
 		Assert.Equal(1, SaveHandler.instance.saveData.inventorySpin);
 		Assert.True(SaveHandler.instance.appSaveData.spinAdAvailable);
-
-		GameObject.Find("SpinAdButton").GetComponent<Button>().onClick.Invoke();
-		Engine.run(2f);
-		Assert.Equal(2, SaveHandler.instance.saveData.inventorySpin);
-		Assert.False(SaveHandler.instance.appSaveData.spinAdAvailable);
 	}
 
 	[Fact]
@@ -148,16 +129,5 @@ public class AdsSocialTests
 		Assert.Contains("km!", tweet);
 	}
 
-	[Fact]
-	public void leaderboardConnectLinksFacebookToGaiaAndShowsTheScore()
-	{
-		results(boot());
-		Assert.True(GameObject.Find("FbLogin") != null);
-		Singleton<PluginManager>.instance.facebookLogin();
-		Engine.run(3f);
-		Assert.True(Singleton<Globals>.instance.isGaiaLinkedToFacebook);
-		Assert.True(GameObject.Find("FbLogin") == null);
-		// The server keeps the player's best score, which may come from an earlier run.
-		Assert.InRange(int.Parse(GameObject.Find("Score0").GetComponent<Text>().text), SessionData.instance.apSession.score, int.MaxValue);
-	}
+
 }

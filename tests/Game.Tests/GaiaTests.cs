@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Issue 7's Gaia jobs as the game runs them, against the server stand-in that Host starts.
+// The Gaia jobs as the game runs them, against the server stand-in that Host starts.
 public class GaiaTests : IDisposable
 {
 	static readonly string s_serverUrl = Environment.GetEnvironmentVariable(GaiaServer.Server.URL_VAR);
@@ -53,7 +53,6 @@ public class GaiaTests : IDisposable
 		Assert.True(p_done());
 	}
 
-	// The player closes the running game: the quit messages, then every object goes (OnDisable, OnDestroy).
 	// Launches the game on the save folder p_dataDir, on device p_device, up to the main menu.
 	void launch(string p_dataDir, string p_device = "phone-a")
 	{
@@ -124,34 +123,35 @@ public class GaiaTests : IDisposable
 		Assert.Equal(string.Empty, MainGameManager.getInstance().newsMessage);
 	}
 
+	// A run's results send its score; connecting Facebook there links the account to Gaia, and both
+	// boards then show the run's score, the only one on a new server.
 	[Fact]
-	public void submittedScoreFillsTheGlobalAndSocialLeaderboardRows()
+	public void resultsConnectFacebookAndShowTheRunsScoreOnBothBoards()
 	{
 		serve();
 		launch(newDataDir());
-		linkFacebook();
-		foreach (int score in new[] { 1500, 900 })
-		{
-			bool submitted = false;
-			PluginManager.s_onGaiaSubmitScoreComplete = p_ok => submitted = p_ok;
-			Singleton<PluginManager>.instance.gaiaSubmitScore(score, "DD_LEADERBOARDS_1", 1);
-			until(() => submitted);
-		}
-
-		// The debriefing popup's leaderboards, as the run's popups prefab holds them.
-		GameObject prefab = Resources.Load<GameObject>("Game/Popups");
-		DebriefingLeaderboards boards = Object.Instantiate(prefab.transform.Find("DebriefingPopup/Leaderboards").gameObject).GetComponent<DebriefingLeaderboards>();
+		MainMenu menu = Object.FindObjectOfType<MainMenu>();
+		menu.disableTutorials();
+		menu.play();
+		ContinuePopup offer = null;
+		for (int i = 0; i < 60 * 300 && (offer = Object.FindObjectOfType<ContinuePopup>()) == null; i++) Engine.step();
+		offer.skip();
 		Engine.step();
-		boards.requestLeaderboards();
-		boards.showGlobalLeaderBoards();
-		until(() => MainGameManager.getInstance().leaderboardGlobalInfo.Count > 0 && MainGameManager.getInstance().leaderboardSocialInfo.Count > 0);
-		Engine.step();
+		Transform boards = Object.FindObjectOfType<DebriefingLeaderboards>().transform;
+		Assert.True(GameObject.Find("FbLogin") != null);
 
+		Singleton<PluginManager>.instance.facebookLogin();
+		until(() => Singleton<Globals>.instance.isGaiaLinkedToFacebook && MainGameManager.getInstance().leaderboardSocialInfo.Count > 0);
+		Engine.step();
+		Assert.True(GameObject.Find("FbLogin") == null);
+		string score = SessionData.instance.apSession.score.ToString();
+		Assert.Equal(score, boards.Find("Fb/Score0").GetComponent<Text>().text);
+		boards.Find("GlobalTab").GetComponent<Button>().onClick.Invoke();
+		until(() => MainGameManager.getInstance().leaderboardGlobalInfo.Count > 0);
+		Engine.step();
 		Assert.Equal(1, Gaia.getRank(AltaRex.LeaderboardScope.GLOBAL));
-		Assert.Equal(1, Gaia.getRank(AltaRex.LeaderboardScope.SOCIAL));
-		Assert.Equal("1500", boards.transform.Find("Global/Score0").GetComponent<Text>().text);
-		Assert.Equal("1500", boards.transform.Find("Fb/Score0").GetComponent<Text>().text);
-		Assert.Equal("--", boards.transform.Find("Global/Score1").GetComponent<Text>().text);
+		Assert.Equal(score, boards.Find("Global/Score0").GetComponent<Text>().text);
+		Assert.Equal("--", boards.Find("Global/Score1").GetComponent<Text>().text);
 	}
 
 	[Fact]

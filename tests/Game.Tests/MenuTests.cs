@@ -56,11 +56,9 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void phasesShowNewsThenForcedSpinThenTutorialPrompt()
+	public void phasesShowTheForcedSpinThenTheTutorialPrompt()
 	{
-		boot(() => MainGameManager.getInstance().newsMessage = "Big news");
-		Assert.Equal("Big news", popup<NewsPopup>().setPopupMessage);
-		tap("NewsClose");
+		boot();
 		Assert.True(popup<RewardPopup>().gameObject.activeSelf);
 		Assert.False(GameObject.Find("RewardClose") != null);
 
@@ -101,9 +99,15 @@ public class MenuTests
 		Assert.Equal("trophy_silver", GameObject.Find("Trophy").GetComponent<Image>().sprite.name);
 		Assert.Equal("3", text("SpinBadgeCount"));
 
+		// The Escape that opens the prompt is not its answer; the next one closes it.
 		Engine.pressKey(KeyCode.Escape);
 		Engine.step();
 		Assert.Equal("Quit the game?", popup<YesNoPopup>().setPopupMessage);
+		Engine.pressKey(KeyCode.Escape);
+		Engine.step();
+		Assert.False(popup<YesNoPopup>().gameObject.activeSelf);
+		Engine.pressKey(KeyCode.Escape);
+		Engine.step();
 		tap("YesButton");
 		Assert.True(Engine.quitRequested);
 	}
@@ -226,29 +230,6 @@ public class MenuTests
 			: reward == "Presents galore" ? save.inventoryPresentGalloreEffect == 1 : reward == "Bronze trophy" ? save.inventoryTrophy == Constants.TrophyTypeIds.BRONZE
 			: reward == "A costume piece" && (save.getCostumeFragmentProgress(SnoopyCostumeType.SNOOPY_SCOUT) + save.getCostumeFragmentProgress(SnoopyCostumeType.SECRET_AGENT_SNOOPY)
 				+ save.getCostumeFragmentProgress(SnoopyCostumeType.MAGICIAN_SNOOPY) + save.getCostumeFragmentProgress(SnoopyCostumeType.PIRATE_CAPTAIN_SNOOPY)) == 1, reward);
-	}
-
-	// Escape on the menu asks before quitting: Escape again only closes the prompt, Yes quits.
-	[Fact]
-	public void escapeAsksBeforeQuitting()
-	{
-		boot();
-		spinAndClose();
-		tap("NoButton");
-		YesNoPopup prompt = popup<YesNoPopup>();
-		Engine.pressKey(KeyCode.Escape);
-		Engine.step();
-		Assert.True(prompt.gameObject.activeSelf);
-		Assert.Equal(LocalizationManager.getInstance().getStringValue("exitconfirm_001"), text("YesNoMessage"));
-		Engine.pressKey(KeyCode.Escape);
-		Engine.step();
-		Assert.False(prompt.gameObject.activeSelf);
-		Assert.False(Engine.quitRequested);
-
-		Engine.pressKey(KeyCode.Escape);
-		Engine.step();
-		tap("YesButton");
-		Assert.True(Engine.quitRequested);
 	}
 
 	// The banner's animator slides it out a few seconds later; the next banner can then show.

@@ -1,3 +1,4 @@
+// Part of the Prime31 AdMob plugin stand-in (moved from the first commit unchanged): the banner types.
 using UnityEngine;
 
 

@@ -1,3 +1,4 @@
+// Part of the Unity Ads stand-in (moved from the first commit unchanged): the result of a shown ad.
 namespace UnityEngine.Advertisements
 {
   public enum ShowResult
