@@ -26,6 +26,10 @@ public class GameHandler : MonoBehaviour
 	private const int SPIN_SCORE = 100;
 	private const int RIDE_SCORE = 250;
 
+	// The run's character for each friend of the Equip tab, in CharacterFriendsIds order: the
+	// hero alone, Peppermint Patty, and Shermy, who has no character in the run.
+	private static readonly Constants.CharacterIds[] EQUIPPED_FRIENDS = { Constants.CharacterIds.CHARID_NONE, Constants.CharacterIds.CHARID_PATTY, Constants.CharacterIds.CHARID_NONE };
+
 	private static GameHandler s_instance = null;
 
 	private bool m_isTutorial;
@@ -161,6 +165,7 @@ public class GameHandler : MonoBehaviour
 		SessionData.instance.apSession.reset();
 		SessionData.BriefingData briefing = SessionData.instance.briefingSession;
 		PowerupHandler.instance.setPowerups(briefing.equippedPowerups.ToArray());
+		Constants.CharacterIds friend = EQUIPPED_FRIENDS[(int)briefing.equippedFriend];
 		briefing.finalize();
 
 		SaveHandler.SaveData save = SaveHandler.instance.saveData;
@@ -206,6 +211,13 @@ public class GameHandler : MonoBehaviour
 		m_hero.startRunning();
 		m_landslide.startMoving();
 		m_landslide.onTouchTarget = onDeath;
+
+		// The friend paid for in the Equip tab stands where the hero starts, so the hero rides it.
+		if (friend != Constants.CharacterIds.CHARID_NONE)
+		{
+			spawnFriend(m_terrain.getPointAtX(m_hero.transform.position.x), friend, false);
+			MissionHandler.getInstance().onStartWithFriendsValueChanged(save.currentCostume, friend, 1);
+		}
 
 		AudioManager.getInstance().playBgm(m_themeHandler.bgm);
 		m_isRunning = true;
