@@ -398,6 +398,7 @@ public class GameHandler : MonoBehaviour
 		m_hero.startRunning();
 		m_landslide.startMoving();
 		PowerupHandler.instance.onContinue();
+		MissionHandler.getInstance().onUseContinueValueChanged(SaveHandler.instance.saveData.currentCostume, m_ride);
 		m_isRunning = true;
 	}
 
@@ -444,7 +445,7 @@ public class GameHandler : MonoBehaviour
 
 	/// <summary>
 	/// Tells the missions what changed since the last frame: the distance in km, the coins, the
-	/// time in the air, each Woodstock picked up, with the friend being ridden.
+	/// time in the air, the time played, each Woodstock picked up, with the friend being ridden.
 	/// </summary>
 	private void updateMissions(float p_distance)
 	{
@@ -464,6 +465,7 @@ public class GameHandler : MonoBehaviour
 		{
 			missions.onAirTimeChanged(costume, m_ride, Time.deltaTime, woodstocks);
 		}
+		missions.onSpendMinutesPlayingValueChanged(costume, m_ride, Time.deltaTime);
 		if (woodstocks > m_missionWoodstocks)
 		{
 			missions.onWoodstockEquippedValueChanged(costume, m_ride, woodstocks);

@@ -108,6 +108,7 @@ public class PowerupHandler : MonoBehaviour
         if (null != m_powerups[p_idx])
         {
             m_powerups[p_idx].activate();
+            MissionHandler.getInstance().onUsePowerupValueChanged();
         }
     }
 

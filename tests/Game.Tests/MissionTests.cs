@@ -199,11 +199,8 @@ public class MissionTests
 
 		int coins = save.inventoryCoins;
 		int doubleCoins = save.inventoryDoubleCoinEffect;
-		for (int i = 0; i < daily.objectiveCount; i++)
-		{
-			if (daily.type == Constants.DailyMissionTypeIds.PLAY_X_TIMES) missions.onPlaySeveralTimesValueChanged();
-			else missions.onFinishedMissionValueChanged(SnoopyCostumeType.DEFAULT, Constants.CharacterIds.CHARID_NONE, 1);
-		}
+		// Drawn at random among every type; the console's cheat completes any of them.
+		missions.autoCompleteDailyMission();
 		Assert.True(missions.isDailyMissionCompleted());
 		Assert.Equal(coins + daily.coinReward, save.inventoryCoins);
 		Assert.Equal(doubleCoins + daily.doubleCoinReward, save.inventoryDoubleCoinEffect);
