@@ -57,6 +57,8 @@ public class GameHandler : MonoBehaviour
 	private float m_missionDistance = 0.0f;
 	private int m_missionCoins = 0;
 	private int m_missionWoodstocks = 0;
+	// The speed-boost extra the background was last given.
+	private float m_backgroundBoost = 0.0f;
 	private float m_nextDifficultyDistance = DIFFICULTY_DISTANCE;
 	private float m_nextThemeDistance = THEME_DISTANCE;
 
@@ -193,6 +195,8 @@ public class GameHandler : MonoBehaviour
 
 		BackgroundManager.getInstance().load();
 		BackgroundManager.getInstance().forceChangeTheme(m_theme);
+		BackgroundManager.getInstance().speed(m_hero.defaultMaxSpeed);
+		BackgroundManager.getInstance().additionalSpeed(m_backgroundBoost);
 		ParticleEffectManager.getInstance().load();
 
 		m_friendManager.setReferencePoint(m_hero.transform);
@@ -274,6 +278,14 @@ public class GameHandler : MonoBehaviour
 		}
 
 		m_terrain.setSpeedBoostRates(PowerupHandler.instance.isActive(Constants.PowerupIds.PWRUP_SPEEDBOOST) ? Constants.SPEEDBOOST_SPAWN_RATE_MORE : Constants.SPEEDBOOST_SPAWN_RATE_NORMAL);
+
+		// Sent only when it changes: a theme transition speeds up the middleground the same way.
+		float boost = m_hero.speedBoostOn ? m_hero.speedBoostAdditionalSpeed : 0.0f;
+		if (boost != m_backgroundBoost)
+		{
+			m_backgroundBoost = boost;
+			BackgroundManager.getInstance().additionalSpeed(boost);
+		}
 
 		// A rider moves with the friend it sits on, so only a hero on foot is shifted.
 		if (Mathf.Abs(m_hero.transform.position.x) > TELEPORT_DISTANCE && null == m_hero.transform.parent)

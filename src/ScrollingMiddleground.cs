@@ -40,7 +40,7 @@ public class ScrollingMiddleground : Scroll
 
     public void setScrollSpeedToDefault()
     {
-        m_scrollingSpeed = SingletonAsset<BackgroundSettings>.instance.getDefaultBgScrollSpeed();
+        m_scrollingSpeed = SingletonAsset<BackgroundSettings>.instance.getDefaultMgScrollSpeed();
     }
 
 	// Use this for initialization.	
