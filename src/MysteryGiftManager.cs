@@ -285,7 +285,7 @@ public class MysteryGiftManager : MonoBehaviour {
     	{
     		if(forcedReward == MysteryGiftType.COSTUME_FRAGMENT)
     		{
-    			chanceRate 	= costumeRate;
+    			chanceRate 	= costumeRate * 0.5f;
     		}
     		else if(forcedReward == MysteryGiftType.POWER_UP_REFRESH)
     		{
@@ -332,6 +332,9 @@ public class MysteryGiftManager : MonoBehaviour {
     	else if(chanceRate > refreshRate && chanceRate <= coin150Rate)
     	{
     		int randGift 		= m_coinGifIdxtList[Random.Range(0, m_coinGifIdxtList.Count)];
+    		// A forced coin gift is the one of that amount.
+    		if(forcedReward != MysteryGiftType.NONE)
+    			randGift 		= m_giftAvailableList.FindIndex(p_item => p_item.giftType == forcedReward);
     		spotIdx 			= randGift;
     	}
     	else if(chanceRate > coin150Rate && chanceRate <= spinRate)
