@@ -8,8 +8,9 @@ using Object = UnityEngine.Object;
 
 public class RunTests
 {
-	// Boots to the main menu on a fresh save folder and presses Play, with or without the tutorial.
-	static void play(bool p_tutorial)
+	// Boots to the main menu on a fresh save folder and presses Play, with or without the tutorial;
+	// p_equip stands for the Equip tab's choice.
+	static void play(bool p_tutorial, Action<SessionData.BriefingData> p_equip = null)
 	{
 		Engine.reset();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "run-" + Guid.NewGuid().ToString("N")));
@@ -21,6 +22,7 @@ public class RunTests
 		while (Object.FindObjectOfType<MainMenu>() == null && DateTime.UtcNow < end) Engine.step();
 		Engine.run(1f);
 		MainMenu menu = Object.FindObjectOfType<MainMenu>();
+		if (p_equip != null) p_equip(SessionData.instance.briefingSession);
 		if (p_tutorial) menu.confirmTutorials();
 		else { menu.disableTutorials(); menu.play(); }
 		Engine.run(2f);
@@ -99,6 +101,39 @@ public class RunTests
 		until<DebriefingPopup>(5f);
 		Assert.True(SessionData.instance.apSession.distance > 0f);
 		Assert.False(SaveHandler.instance.appSaveData.isTutorialEnabled);
+	}
+
+	// Best Friends Forever and Flying Ace, bought in the briefing, get the run's first two buttons:
+	// the first keeps the companions on for its time, the second brings the flying vehicle to the
+	// hero, who rides it.
+	[Fact]
+	public void boughtFriendsForeverAndFlyingAceAreButtonsThatProtectAndFly()
+	{
+		play(false, p_briefing => p_briefing.equippedPowerups.AddRange(new[] { Constants.PowerupIds.PWRUP_BFF, Constants.PowerupIds.PWRUP_FLYINGACE }));
+		MainCharacterController hero = Object.FindObjectOfType<MainCharacterController>();
+		PickupCharacterHolder companions = hero.GetComponent<PickupCharacterHolder>();
+		Button friends = GameObject.Find("Button0").GetComponent<Button>(), ace = GameObject.Find("Button1").GetComponent<Button>();
+		Assert.True(friends.interactable && ace.interactable);
+		Assert.False(companions.protectPassengers);
+
+		friends.onClick.Invoke();
+		Assert.True(companions.protectPassengers);
+		ace.onClick.Invoke();
+		Engine.run(0.5f);
+		Assert.True(hero.isMfa);
+		Engine.run(10f);
+		Assert.False(companions.protectPassengers);
+		Assert.False(friends.GetComponent<Image>().enabled);
+	}
+
+	// The friend paid for in the Equip tab stands where the run starts, and the hero rides it.
+	[Fact]
+	public void runStartsOnTheEquippedFriend()
+	{
+		play(false, p_briefing => p_briefing.equippedFriend = CharacterFriendsIds.PEPPERMINT_PATTY);
+		Engine.run(0.5f);
+		DriverCharacter ride = Object.FindObjectOfType<MainCharacterController>().GetComponent<PassengerCharacter>().driver;
+		Assert.Equal(Constants.CharacterIds.CHARID_PATTY, ride.id);
 	}
 
 	// With a forced difficulty that no template has, a block is still added, from the list its roll
