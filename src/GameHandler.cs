@@ -195,6 +195,7 @@ public class GameHandler : MonoBehaviour
 
 		BackgroundManager.getInstance().load();
 		BackgroundManager.getInstance().forceChangeTheme(m_theme);
+		// The background outlives a run: a boost left from the last one is cleared.
 		BackgroundManager.getInstance().speed(m_hero.defaultMaxSpeed);
 		BackgroundManager.getInstance().additionalSpeed(m_backgroundBoost);
 		ParticleEffectManager.getInstance().load();
