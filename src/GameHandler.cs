@@ -26,6 +26,10 @@ public class GameHandler : MonoBehaviour
 	private const int SPIN_SCORE = 100;
 	private const int RIDE_SCORE = 250;
 
+	// The run's character for each friend of the Equip tab, in CharacterFriendsIds order: the
+	// hero alone, Peppermint Patty, and Shermy, who has no character in the run.
+	private static readonly Constants.CharacterIds[] EQUIPPED_FRIENDS = { Constants.CharacterIds.CHARID_NONE, Constants.CharacterIds.CHARID_PATTY, Constants.CharacterIds.CHARID_NONE };
+
 	private static GameHandler s_instance = null;
 
 	private bool m_isTutorial;
@@ -53,6 +57,8 @@ public class GameHandler : MonoBehaviour
 	private float m_missionDistance = 0.0f;
 	private int m_missionCoins = 0;
 	private int m_missionWoodstocks = 0;
+	// The speed-boost extra the background was last given.
+	private float m_backgroundBoost = 0.0f;
 	private float m_nextDifficultyDistance = DIFFICULTY_DISTANCE;
 	private float m_nextThemeDistance = THEME_DISTANCE;
 
@@ -161,6 +167,7 @@ public class GameHandler : MonoBehaviour
 		SessionData.instance.apSession.reset();
 		SessionData.BriefingData briefing = SessionData.instance.briefingSession;
 		PowerupHandler.instance.setPowerups(briefing.equippedPowerups.ToArray());
+		Constants.CharacterIds friend = EQUIPPED_FRIENDS[(int)briefing.equippedFriend];
 		briefing.finalize();
 
 		SaveHandler.SaveData save = SaveHandler.instance.saveData;
@@ -188,6 +195,9 @@ public class GameHandler : MonoBehaviour
 
 		BackgroundManager.getInstance().load();
 		BackgroundManager.getInstance().forceChangeTheme(m_theme);
+		// The background outlives a run: a boost left from the last one is cleared.
+		BackgroundManager.getInstance().speed(m_hero.defaultMaxSpeed);
+		BackgroundManager.getInstance().additionalSpeed(m_backgroundBoost);
 		ParticleEffectManager.getInstance().load();
 
 		m_friendManager.setReferencePoint(m_hero.transform);
@@ -206,6 +216,13 @@ public class GameHandler : MonoBehaviour
 		m_hero.startRunning();
 		m_landslide.startMoving();
 		m_landslide.onTouchTarget = onDeath;
+
+		// The friend paid for in the Equip tab stands where the hero starts, so the hero rides it.
+		if (friend != Constants.CharacterIds.CHARID_NONE)
+		{
+			spawnFriend(m_terrain.getPointAtX(m_hero.transform.position.x), friend, false);
+			MissionHandler.getInstance().onStartWithFriendsValueChanged(save.currentCostume, friend, 1);
+		}
 
 		AudioManager.getInstance().playBgm(m_themeHandler.bgm);
 		m_isRunning = true;
@@ -262,6 +279,14 @@ public class GameHandler : MonoBehaviour
 		}
 
 		m_terrain.setSpeedBoostRates(PowerupHandler.instance.isActive(Constants.PowerupIds.PWRUP_SPEEDBOOST) ? Constants.SPEEDBOOST_SPAWN_RATE_MORE : Constants.SPEEDBOOST_SPAWN_RATE_NORMAL);
+
+		// Sent only when it changes: a theme transition speeds up the middleground the same way.
+		float boost = m_hero.speedBoostOn ? m_hero.speedBoostAdditionalSpeed : 0.0f;
+		if (boost != m_backgroundBoost)
+		{
+			m_backgroundBoost = boost;
+			BackgroundManager.getInstance().additionalSpeed(boost);
+		}
 
 		// A rider moves with the friend it sits on, so only a hero on foot is shifted.
 		if (Mathf.Abs(m_hero.transform.position.x) > TELEPORT_DISTANCE && null == m_hero.transform.parent)
@@ -386,6 +411,7 @@ public class GameHandler : MonoBehaviour
 		m_hero.startRunning();
 		m_landslide.startMoving();
 		PowerupHandler.instance.onContinue();
+		MissionHandler.getInstance().onUseContinueValueChanged(SaveHandler.instance.saveData.currentCostume, m_ride);
 		m_isRunning = true;
 	}
 
@@ -432,7 +458,7 @@ public class GameHandler : MonoBehaviour
 
 	/// <summary>
 	/// Tells the missions what changed since the last frame: the distance in km, the coins, the
-	/// time in the air, each Woodstock picked up, with the friend being ridden.
+	/// time in the air, the time played, each Woodstock picked up, with the friend being ridden.
 	/// </summary>
 	private void updateMissions(float p_distance)
 	{
@@ -452,6 +478,7 @@ public class GameHandler : MonoBehaviour
 		{
 			missions.onAirTimeChanged(costume, m_ride, Time.deltaTime, woodstocks);
 		}
+		missions.onSpendMinutesPlayingValueChanged(costume, m_ride, Time.deltaTime);
 		if (woodstocks > m_missionWoodstocks)
 		{
 			missions.onWoodstockEquippedValueChanged(costume, m_ride, woodstocks);
