@@ -5,7 +5,8 @@ using UnityEngine.UI;
 
 public class MissionPopup : Tab {
     /// <summary>
-    /// Example: progress 2 of 5 gives "(2/5)", which is then appended to the daily description.
+    /// Example: progress 2 of 5 gives "(2/5)", which is then placed into the daily description
+    /// format.
     /// </summary>
     private static string DAILYMISSION_STRING_FORMAT = "({0}/{1})";
 
@@ -170,7 +171,7 @@ public class MissionPopup : Tab {
             }
             else {
                 string _dmText = MissionHandler.getInstance().getDailyMissionDescription(m_currentDailyMission);
-                m_dailyMissionText.text = string.Format(_dmText, m_currentDailyMission.objectiveCount) + " " + _missionProgress;
+                m_dailyMissionText.text = string.Format(_dmText, _missionProgress);
             }
 
             m_dailyMissionRewardIcon.gameObject.SetActive(true);

@@ -195,7 +195,7 @@ public class MissionTests
 		openMissionsTab();
 		TimeSpan left = TimeSpan.Parse(text("DailyMissionTimer"));
 		Assert.InRange(left, TimeSpan.Zero, TimeSpan.FromHours(24));
-		Assert.Equal(string.Format(missions.getDailyMissionDescription(daily), daily.objectiveCount) + " (" + 0f.ToString(missions.missionStringFormat(daily.type)) + "/" + daily.objectiveCount + ")", text("DailyMissionText"));
+		Assert.Equal(string.Format(missions.getDailyMissionDescription(daily), "(" + 0f.ToString(missions.missionStringFormat(daily.type)) + "/" + daily.objectiveCount + ")"), text("DailyMissionText"));
 
 		int coins = save.inventoryCoins;
 		int doubleCoins = save.inventoryDoubleCoinEffect;
