@@ -10,7 +10,7 @@ namespace UnityEngine
         public AndroidJavaException(string message, Exception inner = null) : base(message, inner) { }
     }
 
-    public class AndroidJavaClass : IDisposable
+    public class AndroidJavaClass
     {
         readonly string m_className;
         readonly object m_standIn;
@@ -25,16 +25,6 @@ namespace UnityEngine
 
         public void CallStatic(string methodName, params object[] args) { call(methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { return convert<T>(call(methodName, args)); }
-        public T GetStatic<T>(string fieldName)
-        {
-            Type t = m_standIn.GetType();
-            FieldInfo f = t.GetField(fieldName);
-            if (f != null) return convert<T>(f.GetValue(m_standIn));
-            PropertyInfo p = t.GetProperty(fieldName);
-            if (p != null) return convert<T>(p.GetValue(m_standIn));
-            throw new AndroidJavaException("java.lang.NoSuchFieldError: " + m_className + "." + fieldName);
-        }
-        public void Dispose() { }
 
         object call(string methodName, object[] args)
         {

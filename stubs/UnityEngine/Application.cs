@@ -21,7 +21,6 @@ namespace UnityEngine
             }
         }
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
         public static NetworkReachability internetReachability
         {
             get
@@ -86,9 +85,7 @@ namespace UnityEngine
         internal static readonly bool[] s_mouseWanted = new bool[3];
         static readonly bool[] s_mouseHeld = new bool[3], s_mouseDown = new bool[3];
 
-        public static Vector3 mousePosition { get { return new Vector3(Screen.width / 2f, Screen.height / 2f, 0f); } }
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_down.Contains(key); }
         public static bool GetMouseButton(int button) { return s_mouseHeld[button]; }
         public static bool GetMouseButtonDown(int button) { return s_mouseDown[button]; }
 

@@ -15,17 +15,13 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject?.m_transform; } }
         public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
-        public bool CompareTag(string tag) { return m_gameObject.CompareTag(tag); }
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
-        public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
         public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
 
         internal virtual bool isEnabledSelf { get { return true; } }
     }
@@ -38,7 +34,6 @@ namespace UnityEngine
             get { return m_enabled; }
             set { if (m_enabled == value) return; m_enabled = value; if (!(m_gameObject is null)) Engine.refreshComponent(this); }
         }
-        public bool isActiveAndEnabled { get { return m_running; } }
         internal override bool isEnabledSelf { get { return m_enabled; } }
     }
 
@@ -55,9 +50,6 @@ namespace UnityEngine
             return Coroutines.start(this, routine);
         }
         public void StopCoroutine(Coroutine routine) { Coroutines.stop(this, routine, null); }
-        public void StopAllCoroutines() { Coroutines.stopAll(this); }
-        public void Invoke(string methodName, float time) { Engine.queueInvoke(this, methodName, time); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object
@@ -80,7 +72,6 @@ namespace UnityEngine
     public abstract class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 

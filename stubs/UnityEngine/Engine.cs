@@ -15,7 +15,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> s_gameObjects = new List<GameObject>();
         internal static readonly List<Component> s_components = new List<Component>(); // in-scene components, creation order
         static readonly List<KeyValuePair<Object, float>> s_destroyQueue = new List<KeyValuePair<Object, float>>();
-        static readonly List<Tuple<MonoBehaviour, string, float>> s_invokes = new List<Tuple<MonoBehaviour, string, float>>();
         static readonly Dictionary<string, Type[]> s_scenes = new Dictionary<string, Type[]>();
         static readonly ConcurrentQueue<string[]> s_nativeMessages = new ConcurrentQueue<string[]>();
         internal static readonly List<AsyncOperation> s_pendingOps = new List<AsyncOperation>();
@@ -46,7 +45,6 @@ namespace UnityEngine
                 runStarts();
             }
             broadcast("Update", true);
-            runInvokes();
             Coroutines.resume(Coroutines.Wait.NextFrame);
             broadcast("LateUpdate", true);
             Coroutines.resume(Coroutines.Wait.EndOfFrame);
@@ -66,7 +64,7 @@ namespace UnityEngine
             foreach (GameObject go in s_gameObjects) { go.m_destroyed = true; foreach (Component c in go.m_components) c.m_destroyed = true; }
             foreach (Object o in Object.s_assets) o.m_destroyed = true;
             s_gameObjects.Clear(); s_components.Clear(); Object.s_assets.Clear();
-            s_destroyQueue.Clear(); s_invokes.Clear(); s_scenes.Clear(); s_pendingOps.Clear();
+            s_destroyQueue.Clear(); s_scenes.Clear(); s_pendingOps.Clear();
             while (s_nativeMessages.TryDequeue(out _)) { }
             Coroutines.clear();
             Resources.clearCache();
@@ -83,7 +81,6 @@ namespace UnityEngine
         public static void setMouseButton(int button, bool held) { Input.s_mouseWanted[button] = held; }
         public static void pressKey(KeyCode key) { lock (Input.s_pressed) Input.s_pressed.Add(key); }
         public static void sendApplicationFocus(bool focus) { broadcast("OnApplicationFocus", false, focus); }
-        public static void sendApplicationPause(bool pause) { broadcast("OnApplicationPause", false, pause); }
         public static void registerJavaClass(string javaClassName, object standIn) { lock (s_javaClasses) s_javaClasses[javaClassName] = standIn; }
         public static void UnitySendMessage(string gameObjectName, string methodName, string message)
         {
@@ -266,29 +263,13 @@ namespace UnityEngine
         static void destroyComponent(Component c, bool callbacks, bool detach)
         {
             if (c.m_destroyed) return;
-            if (c is MonoBehaviour mb) { Coroutines.stopAll(mb); s_invokes.RemoveAll(i => i.Item1 == mb); }
+            if (c is MonoBehaviour mb) Coroutines.stopAll(mb);
             if (callbacks && c.m_running) { c.m_running = false; sendMessage(c, "OnDisable"); }
             if (callbacks && c.m_awoken) sendMessage(c, "OnDestroy");
             c.m_running = false;
             c.m_destroyed = true;
             s_components.Remove(c);
             if (detach) c.m_gameObject.m_components.Remove(c);
-        }
-
-        // ---------------------------------------------------------------- Invoke
-        internal static void queueInvoke(MonoBehaviour mb, string method, float delay)
-        {
-            s_invokes.Add(Tuple.Create(mb, method, Time.time + delay));
-        }
-        static void runInvokes()
-        {
-            foreach (var i in s_invokes.ToArray())
-            {
-                if (i.Item3 > Time.time || !s_invokes.Remove(i) || !Object.alive(i.Item1)) continue;
-                MethodInfo m = findMessage(i.Item1.GetType(), i.Item2, 0);
-                if (m != null) invoke(i.Item1, m, null);
-                else Debug.LogError("Trying to Invoke method: " + i.Item1.GetType().Name + "." + i.Item2 + " couldn't be called.");
-            }
         }
 
         // ---------------------------------------------------------------- end of frame

@@ -16,10 +16,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool inScene)
         {
             m_name = name;
@@ -45,7 +41,6 @@ namespace UnityEngine
         }
         public string tag { get { return m_tag; } set { m_tag = value; } }
         public int layer { get; set; }
-        public bool CompareTag(string tag) { return m_tag == tag; }
 
         public void SetActive(bool value)
         {
@@ -97,8 +92,6 @@ namespace UnityEngine
             foreach (Transform child in m_transform.m_children) child.m_gameObject.collectInto(list, type, true, includeInactive);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;

@@ -26,7 +26,6 @@ namespace UnityEngine
             set { if (this is Component c && !(c.m_gameObject is null)) c.m_gameObject.m_name = value; else m_name = value; }
         }
         public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() { return m_id; }
         public override string ToString() { return (name ?? "") + " (" + GetType().FullName + ")"; }
 
         internal static bool alive(Object o)
@@ -50,8 +49,6 @@ namespace UnityEngine
         // ---- Instantiate
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.instantiate(original, null, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.instantiate(original, null, position, rotation); }
-        public static Object Instantiate(Object original) { return Cloner.instantiate(original, null, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.instantiate(original, null, position, rotation); }
 
         // ---- Destroy
         public static void Destroy(Object obj) { Destroy(obj, 0f); }

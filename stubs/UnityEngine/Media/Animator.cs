@@ -34,10 +34,6 @@ namespace UnityEngine
 
         internal AnimatorStateInfo(int hash) { m_hash = hash; }
 
-        public int shortNameHash { get { return m_hash; } }
-        public int fullPathHash { get { return m_hash; } }
-        public float normalizedTime { get { return 0f; } }
-        public float length { get { return 0f; } }
         public bool IsName(string name) { return m_hash != 0 && Animator.StringToHash(name) == m_hash; }
     }
 
@@ -72,8 +68,6 @@ namespace UnityEngine
             lock (s_names) return s_names.TryGetValue(id, out string n) ? n : id.ToString();
         }
 
-        private T get<T>(string name) { return m_params.TryGetValue(name, out object v) && v is T t ? t : default(T); }
-
         public void SetTrigger(string name)
         {
             m_params[name] = true;
@@ -81,25 +75,11 @@ namespace UnityEngine
             else if (m_controller.find(st => st.trigger == name) is RuntimeAnimatorController.State entered) { m_params[name] = false; enter(entered.name); }
         }
         public void SetTrigger(int id) { SetTrigger(nameOf(id)); }
-        public void ResetTrigger(string name) { m_params[name] = false; }
-        public void ResetTrigger(int id) { ResetTrigger(nameOf(id)); }
         public void SetBool(string name, bool value) { m_params[name] = value; }
-        public void SetBool(int id, bool value) { SetBool(nameOf(id), value); }
-        public bool GetBool(string name) { return get<bool>(name); }
-        public bool GetBool(int id) { return GetBool(nameOf(id)); }
         public void SetFloat(string name, float value) { m_params[name] = value; }
-        public void SetFloat(int id, float value) { SetFloat(nameOf(id), value); }
-        public float GetFloat(string name) { return get<float>(name); }
-        public float GetFloat(int id) { return GetFloat(nameOf(id)); }
         public void SetInteger(string name, int value) { m_params[name] = value; }
-        public void SetInteger(int id, int value) { SetInteger(nameOf(id), value); }
-        public int GetInteger(string name) { return get<int>(name); }
-        public int GetInteger(int id) { return GetInteger(nameOf(id)); }
 
         public void Play(string stateName) { enter(stateName); }
-        public void Play(string stateName, int layer) { enter(stateName); }
-        public void Play(string stateName, int layer, float normalizedTime) { enter(stateName); }
-        public void Play(int stateNameHash) { enter(nameOf(stateNameHash)); }
 
         // leaving a state tells its behaviours (OnStateExit), entering one tells its own (OnStateEnter)
         private void enter(string p_state)

@@ -23,8 +23,6 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
-        public bool playOnAwake { get; set; } = true;
 
         public AudioClip clip
         {

@@ -7,12 +7,6 @@ namespace UnityEngine
 
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public int cullingMask { get; set; } = -1;
-        public float depth { get; set; }
 
         // width over height: the screen's unless set
         public float aspect
@@ -24,7 +18,5 @@ namespace UnityEngine
             }
             set { m_aspect = value; }
         }
-
-        public void ResetAspect() { m_aspect = -1f; }
     }
 }

@@ -40,19 +40,6 @@ namespace UnityEngine
             bounds = b;
         }
 
-        public void RecalculateNormals()
-        {
-            Vector3[] n = new Vector3[m_vertices.Length];
-            for (int i = 0; i + 2 < m_triangles.Length; i += 3)
-            {
-                int a = m_triangles[i], b = m_triangles[i + 1], c = m_triangles[i + 2];
-                Vector3 f = Vector3.Cross(m_vertices[b] - m_vertices[a], m_vertices[c] - m_vertices[a]);
-                n[a] += f; n[b] += f; n[c] += f;
-            }
-            for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-            m_normals = n;
-        }
-
         internal Mesh duplicate()
         {
             Mesh m = new Mesh { name = name + " Instance" };

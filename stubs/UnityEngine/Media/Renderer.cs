@@ -9,9 +9,7 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
         public int sortingOrder { get; set; }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
         public Material sharedMaterial
         {
@@ -19,23 +17,11 @@ namespace UnityEngine
             set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_materials.Clone(); }
-            set { m_materials = value == null ? new Material[0] : (Material[])value.Clone(); }
-        }
-
         // a renderer works on its own copies of its shared materials once it asks for them, as in play mode
         public Material material
         {
             get { own(); return sharedMaterial; }
             set { sharedMaterial = value; if (value != null) value.m_owner = this; }
-        }
-
-        public Material[] materials
-        {
-            get { own(); return sharedMaterials; }
-            set { sharedMaterials = value; foreach (Material m in m_materials) if (m != null) m.m_owner = this; }
         }
 
         private void own()
@@ -76,9 +62,6 @@ namespace UnityEngine
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
 
         internal override Bounds localBounds { get { return sprite != null ? sprite.bounds : base.localBounds; } }
     }
@@ -87,10 +70,6 @@ namespace UnityEngine
     {
         public float time { get; set; } = 5f;
         public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public bool emitting { get; set; } = true;
         public void Clear() { }
     }
 }

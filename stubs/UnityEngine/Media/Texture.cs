@@ -4,16 +4,12 @@ using System;
 namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-    public enum FilterMode { Point, Bilinear, Trilinear }
 
     public class Texture : Object
     {
         public Texture() { }
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
 
     public sealed class Texture2D : Texture
@@ -53,12 +49,6 @@ namespace UnityEngine
         {
             if (colors == null || colors.Length != m_width * m_height) throw new ArgumentException("SetPixels32: the array size does not match the texture");
             m_pixels = (Color32[])colors.Clone();
-        }
-        public Color GetPixel(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, m_width - 1);
-            y = Mathf.Clamp(y, 0, m_height - 1);
-            return pixels[y * m_width + x];
         }
         public void SetPixel(int x, int y, Color color)
         {
@@ -107,7 +97,6 @@ namespace UnityEngine
 
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect { get { return rect; } }
         public Vector2 pivot { get; private set; }   // in pixels from the rect's corner
         public float pixelsPerUnit { get; private set; }
 

@@ -12,19 +12,6 @@ namespace UnityEngine
         public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 
-        // The world box around the shape (empty at the object's position when it has none).
-        public Bounds bounds
-        {
-            get
-            {
-                Shape2D s = worldShape();
-                if (s == null) return new Bounds(transform.position, Vector3.zero);
-                return new Bounds((s.min + s.max) * 0.5f, s.max - s.min);
-            }
-        }
-
-        public bool IsTouching(Collider2D collider) { return Physics2D.touching(this, c => c == collider); }
-
         public bool IsTouchingLayers(int layerMask = Physics2D.AllLayers)
         {
             return Physics2D.touching(this, c => ((1 << c.gameObject.layer) & layerMask) != 0);

@@ -12,11 +12,9 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        internal Collider2D m_collider, m_otherCollider;
+        internal Collider2D m_collider;
         internal ContactPoint2D[] m_contacts;
 
-        public Collider2D collider { get { return m_collider; } }
-        public Collider2D otherCollider { get { return m_otherCollider; } }
         public Rigidbody2D rigidbody { get { return m_collider.attachedRigidbody; } }
         public GameObject gameObject { get { Rigidbody2D rb = rigidbody; return rb != null ? rb.gameObject : m_collider.gameObject; } }
         public ContactPoint2D[] contacts { get { return m_contacts; } }
@@ -32,7 +30,5 @@ namespace UnityEngine
         public Vector2 point { get { return m_point; } }
         public Vector2 normal { get { return m_normal; } }
         public float distance { get { return m_distance; } }
-
-        public static implicit operator bool(RaycastHit2D hit) { return hit.m_collider != null; }
     }
 }

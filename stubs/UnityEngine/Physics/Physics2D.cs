@@ -311,7 +311,7 @@ namespace UnityEngine
             else
             {
                 message = "OnCollision" + phase + "2D";
-                arg = new Collision2D { m_collider = other, m_otherCollider = self, m_contacts = exit ? new ContactPoint2D[0] : contact.points };
+                arg = new Collision2D { m_collider = other, m_contacts = exit ? new ContactPoint2D[0] : contact.points };
             }
             send(self.gameObject, message, arg);
             Rigidbody2D rb = self.attachedRigidbody;

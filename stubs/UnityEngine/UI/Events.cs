@@ -11,7 +11,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     // a listener wired in the data: a public method of a component on the target object, with a fixed argument or else the event's own
     internal sealed class PersistentCall
@@ -46,11 +45,8 @@ namespace UnityEngine.Events
         internal readonly List<Delegate> m_calls = new List<Delegate>();
         internal readonly List<PersistentCall> m_persistent = new List<PersistentCall>();
 
-        // as in Unity, the persistent listeners stay
-        public void RemoveAllListeners() { m_calls.Clear(); }
         internal void add(Delegate d) { if (d != null) m_calls.Add(d); }
-        internal void remove(Delegate d) { m_calls.Remove(d); }
-        // a copy, so a listener may add or remove listeners while the event runs
+        // a copy, so a listener may add listeners while the event runs
         internal Delegate[] calls() { return m_calls.ToArray(); }
         // as in Unity, they run before the runtime listeners
         internal void invokePersistent(params object[] p_args) { foreach (PersistentCall c in m_persistent.ToArray()) c.invoke(p_args); }
@@ -60,7 +56,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { add(call); }
-        public void RemoveListener(UnityAction call) { remove(call); }
         public void Invoke() { invokePersistent(); foreach (Delegate d in calls()) ((UnityAction)d)(); }
     }
 
@@ -68,15 +63,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { add(call); }
-        public void RemoveListener(UnityAction<T0> call) { remove(call); }
         public void Invoke(T0 arg0) { invokePersistent(arg0); foreach (Delegate d in calls()) ((UnityAction<T0>)d)(arg0); }
-    }
-
-    [Serializable]
-    public abstract class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { remove(call); }
-        public void Invoke(T0 arg0, T1 arg1) { invokePersistent(arg0, arg1); foreach (Delegate d in calls()) ((UnityAction<T0, T1>)d)(arg0, arg1); }
     }
 }

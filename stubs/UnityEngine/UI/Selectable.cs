@@ -8,9 +8,7 @@ namespace UnityEngine.UI
     [Serializable]
     public struct SpriteState
     {
-        public Sprite highlightedSprite { get; set; }
         public Sprite pressedSprite { get; set; }
-        public Sprite selectedSprite { get; set; }
         public Sprite disabledSprite { get; set; }
     }
 
@@ -48,7 +46,6 @@ namespace UnityEngine.UI
         private bool m_isOn;
 
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public Graphic graphic { get; set; }
 
         public bool isOn
         {
@@ -94,32 +91,12 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        [Serializable]
-        public class ScrollEvent : UnityEvent<float> { }
-
-        private float m_value;
-
-        public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
         public float size { get; set; } = 0.2f;
-        public float value
-        {
-            get { return m_value; }
-            set { float v = Mathf.Clamp01(value); if (v == m_value) return; m_value = v; onValueChanged.Invoke(v); }
-        }
     }
 
     public class ScrollRect : UIBehaviour
     {
-        [Serializable]
-        public class ScrollRectEvent : UnityEvent<Vector2> { }
-
-        public RectTransform content { get; set; }
-        public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
-        public Vector2 normalizedPosition { get; set; }
-        public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition = new Vector2(value, normalizedPosition.y); } }
-        public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { normalizedPosition = new Vector2(normalizedPosition.x, value); } }
-        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
     }
 }
 

@@ -3,11 +3,8 @@ namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake() { }
         protected virtual void OnEnable() { }
-        protected virtual void Start() { }
         protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
     }
 
     public class EventSystem : UIBehaviour
@@ -20,14 +17,10 @@ namespace UnityEngine.EventSystems
             set { s_current = value; }
         }
 
-        public GameObject currentSelectedGameObject { get; private set; }
-
         protected override void OnEnable() { if (s_current == null) s_current = this; }
         protected override void OnDisable() { if (ReferenceEquals(s_current, this)) s_current = null; }
 
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
         // no pointer is drawn over any UI here
         public bool IsPointerOverGameObject() { return false; }
-        public bool IsPointerOverGameObject(int pointerId) { return false; }
     }
 }
