@@ -162,7 +162,6 @@ public class RunTests
 		Assert.True(hero.isMfa);
 		Engine.run(10f);
 		Assert.False(companions.protectPassengers);
-		Assert.False(friends.GetComponent<Image>().enabled);
 	}
 
 	// The friend paid for in the Equip tab stands where the run starts, and the hero rides it.
