@@ -1,6 +1,5 @@
 // Ads and social jobs from a fresh launch, through the game's popups, PluginManager and the Tools layer.
 using System;
-using System.IO;
 using Tools.Advertisement;
 using Tools.SNS;
 using UnityEngine;
@@ -13,14 +12,9 @@ public class AdsSocialTests
 	static MainMenu boot()
 	{
 		Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
-		World.reset();
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "ads-" + Guid.NewGuid().ToString("N")));
-		Host.setup();
-		Host.start();
-		DateTime end = DateTime.UtcNow.AddSeconds(20);
-		while (Object.FindObjectOfType<MainMenu>() == null && DateTime.UtcNow < end) Engine.step();
-		Engine.run(2f);
-		return Object.FindObjectOfType<MainMenu>();
+		MainMenu menu = MenuTests.boot();
+		Engine.run(1f);
+		return menu;
 	}
 
 	static T popup<T>() where T : Component { return PopupManager.getInstance().getPopup<T>(); }

@@ -20,18 +20,10 @@ public class RunTests
 		Assert.NotNull(GameHandler.instance);
 	}
 
+	// The block templates are kept in statics, which outlive the reset of the engine's world.
 	static MainMenu boot()
 	{
-		World.reset();
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "run-" + Guid.NewGuid().ToString("N")));
-		// The block templates are kept in statics, which outlive the reset of the engine's world.
-		new GameObject().AddComponent<TerrainHandler>().unloadBlocks();
-		Host.setup();
-		Host.start();
-		DateTime end = DateTime.UtcNow.AddSeconds(20);
-		while (Object.FindObjectOfType<MainMenu>() == null && DateTime.UtcNow < end) Engine.step();
-		Engine.run(1f);
-		return Object.FindObjectOfType<MainMenu>();
+		return MenuTests.boot(() => new GameObject().AddComponent<TerrainHandler>().unloadBlocks());
 	}
 
 	// Runs frames until the popup of type T is up, at most p_seconds of game time.
