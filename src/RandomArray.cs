@@ -32,7 +32,7 @@ public class RandomArray
 
 	/// <summary>
 	/// Weighted pick that returns an index with chance weight divided by total. It returns -1 when
-	/// there are no values and 0 when there is one. For example, with weights {1,3} and rand 2, 2
+	/// there are no values or no weight and 0 when there is one. For example, with weights {1,3} and rand 2, 2
 	/// minus 1 is 1 and 1 minus 3 is below zero, so index 1 is picked.
 	/// </summary>
 	public int rand()
@@ -63,8 +63,8 @@ public class RandomArray
 			}
 		}
 		
-		// Reached only when the weights sum to zero or less, and then it returns the array length.
-		return i;
+		// Reached only when the weights sum to zero or less: nothing can be picked.
+		return -1;
 	}
 	
     /* <summary>
