@@ -126,7 +126,11 @@ public static class Program
 		if (target == null) { say("no active object " + p_name); return; }
 		Button button = target.GetComponent<Button>();
 		Toggle toggle = target.GetComponent<Toggle>();
-		if ((button != null && !button.interactable) || (toggle != null && !toggle.interactable)) { say(p_name + " is not interactable"); return; }
+		// As the event system, a CanvasGroup on the control or a parent that is not interactable or blocks no raycasts locks it.
+		bool locked = false;
+		for (Transform t = target.transform; t != null; t = t.parent)
+			locked |= t.gameObject.GetComponents<CanvasGroup>().Any(g => g.enabled && (!g.interactable || !g.blocksRaycasts));
+		if (locked || (button != null && !button.interactable) || (toggle != null && !toggle.interactable)) { say(p_name + " is not interactable"); return; }
 		if (button != null) button.onClick.Invoke();
 		else if (toggle != null) toggle.isOn = !toggle.isOn;
 		else { say(p_name + " has no Button or Toggle"); return; }
