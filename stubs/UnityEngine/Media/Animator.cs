@@ -45,7 +45,6 @@ namespace UnityEngine
         private float m_stateTime;
         private RuntimeAnimatorController m_controller;
 
-        public float speed { get; set; } = 1f;
         public AnimatorUpdateMode updateMode { get; set; }
         public RuntimeAnimatorController runtimeAnimatorController
         {
@@ -96,7 +95,7 @@ namespace UnityEngine
         {
             RuntimeAnimatorController.State current = m_controller?.find(st => st.name == m_state);
             if (current == null || current.length <= 0f || string.IsNullOrEmpty(current.next)) return;
-            m_stateTime += (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
+            m_stateTime += (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
             if (m_stateTime >= current.length) enter(current.next);
         }
 

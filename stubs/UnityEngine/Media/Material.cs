@@ -19,12 +19,10 @@ namespace UnityEngine
         {
             name = source.name;
             shader = source.shader;
-            renderQueue = source.renderQueue;
             foreach (KeyValuePair<string, object> p in source.m_props) m_props[p.Key] = p.Value;
         }
 
         public Shader shader { get; set; }
-        public int renderQueue { get; set; } = 2000;
 
         public void SetFloat(string name, float value) { m_props[name] = value; }
         public void SetTextureOffset(string name, Vector2 value) { m_props[name + "_ST.offset"] = value; }

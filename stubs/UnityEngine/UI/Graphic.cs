@@ -15,8 +15,8 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public virtual string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
-        public float lineSpacing { get; set; } = 1f;
+        public int fontSize { get; } = 14;
+        public float lineSpacing { get; } = 1f;
 
         // plain layout: one line of fontSize per text line, no wrapping
         public virtual float preferredHeight

@@ -63,29 +63,16 @@ namespace UnityEngine.UI
     {
         [Serializable]
         public class SubmitEvent : UnityEvent<string> { }
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string> { }
 
         private string m_text = "";
 
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public TouchScreenKeyboardType keyboardType { get; set; }
-        public int characterLimit { get; set; }
-        public Text textComponent { get; set; }
 
         public string text
         {
             get { return m_text; }
-            set
-            {
-                string v = value ?? "";
-                if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
-                if (v == m_text) return;
-                m_text = v;
-                if (textComponent != null) textComponent.text = v;
-                onValueChanged.Invoke(v);
-            }
+            set { m_text = value ?? ""; }
         }
     }
 
