@@ -10,13 +10,13 @@ public class RunTests
 {
 	// Boots to the main menu on a fresh save folder and presses Play, with or without the tutorial;
 	// p_equip stands for the Equip tab's choice.
-	static void play(bool p_tutorial, Action<SessionData.BriefingData> p_equip = null)
+	static void play(bool p_tutorial, Action<SessionData.BriefingData> p_equip = null, float p_seconds = 2f)
 	{
 		MainMenu menu = boot();
 		if (p_equip != null) p_equip(SessionData.instance.briefingSession);
 		if (p_tutorial) menu.confirmTutorials();
 		else { menu.disableTutorials(); menu.play(); }
-		Engine.run(2f);
+		Engine.run(p_seconds);
 		Assert.NotNull(GameHandler.instance);
 	}
 
@@ -160,8 +160,8 @@ public class RunTests
 	[Fact]
 	public void runStartsOnTheEquippedFriend()
 	{
-		play(false, p_briefing => p_briefing.equippedFriend = CharacterFriendsIds.PEPPERMINT_PATTY);
-		Engine.run(0.5f);
+		// A mound further on may knock the hero off his ride, so look while he is still on it.
+		play(false, p_briefing => p_briefing.equippedFriend = CharacterFriendsIds.PEPPERMINT_PATTY, 1f);
 		DriverCharacter ride = Object.FindObjectOfType<MainCharacterController>().GetComponent<PassengerCharacter>().driver;
 		Assert.Equal(Constants.CharacterIds.CHARID_PATTY, ride.id);
 	}
