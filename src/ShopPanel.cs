@@ -170,23 +170,6 @@ public class ShopPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Whether the costume-piece roll can give a piece: some costume whose pieces can be won is
-    /// not finished.
-    /// </summary>
-    private bool isCostumeFragmentLeft()
-    {
-        foreach (ShopData costume in SingletonAsset<ShopSettings>.instance.costumePanelShopData)
-        {
-            if (costume.isFragmentAttainable && !SaveHandler.instance.saveData.isCostumeFragmentsComplete(getCostumeType(costume)))
-            {
-                return true;
-            }
-        }
-
-        return false;
-    }
-
-    /// <summary>
     /// The price in the store's item list, or an empty text while the list does not hold the item.
     /// </summary>
     private string getStorePrice(string p_itemId)
@@ -244,7 +227,7 @@ public class ShopPanel : MonoBehaviour
         {
             buyWithMoney(p_data);
         }
-        else if (p_data.shopScript == "Action:CostumeFragment" && !isCostumeFragmentLeft())
+        else if (p_data.shopScript == "Action:CostumeFragment" && !SingletonAsset<ShopSettings>.instance.isCostumeFragmentLeft())
         {
             m_dialogPopup.showOkPopup(LocalizationManager.getInstance().getStringValue("shop_costume_pieces_done"));
         }

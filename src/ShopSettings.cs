@@ -150,6 +150,40 @@ public class ShopSettings : SingletonAsset<ShopSettings>, IInspectorGUI
     /// </summary>
     private void unlockRandomCostumeFragment()
     {
+        System.Collections.Generic.List<int> costumeRandomWeight = getCostumeFragmentWeights();
+        RandomArray costumeRand = new RandomArray(costumeRandomWeight.ToArray());
+        int randomIndex = costumeRand.rand();
+
+        // -1 is treated as no costume left to roll, and nothing is granted.
+        if(randomIndex == -1)
+        {
+            //All costume fragments complete!
+            return;
+        }
+
+        SnoopyCostumeType randomCostumeType = (SnoopyCostumeType)randomIndex;
+
+        CostumeFragment nextFrag = SaveHandler.instance.saveData.getNextUnattainedCostumeFragment(randomCostumeType);
+
+        SaveHandler.instance.saveData.unlockCostumeFragment(randomCostumeType, nextFrag);
+        SaveHandler.instance.save(1);
+
+        costumeRandomWeight.Clear();
+    }
+
+    /// <summary>
+    /// Whether the costume-piece roll can give a piece: some costume it can pick is not finished.
+    /// </summary>
+    public bool isCostumeFragmentLeft()
+    {
+        return getCostumeFragmentWeights().Exists(p_weight => p_weight > 0);
+    }
+
+    /// <summary>
+    /// The costume-piece roll's weight for each costume type.
+    /// </summary>
+    private System.Collections.Generic.List<int> getCostumeFragmentWeights()
+    {
         //Chances are based on the number of remaining costume fragments
         System.Collections.Generic.List<int> costumeRandomWeight = new System.Collections.Generic.List<int>();
         int completeFragCount = 5;
@@ -178,23 +212,6 @@ public class ShopSettings : SingletonAsset<ShopSettings>, IInspectorGUI
             costumeRandomWeight.Add(completeFragCount - fragmentProgress);
         }
 
-        RandomArray costumeRand = new RandomArray(costumeRandomWeight.ToArray());
-        int randomIndex = costumeRand.rand();
-
-        // -1 is treated as no costume left to roll, and nothing is granted.
-        if(randomIndex == -1)
-        {
-            //All costume fragments complete!
-            return;
-        }
-
-        SnoopyCostumeType randomCostumeType = (SnoopyCostumeType)randomIndex;
-
-        CostumeFragment nextFrag = SaveHandler.instance.saveData.getNextUnattainedCostumeFragment(randomCostumeType);
-
-        SaveHandler.instance.saveData.unlockCostumeFragment(randomCostumeType, nextFrag);
-        SaveHandler.instance.save(1);
-
-        costumeRandomWeight.Clear();
+        return costumeRandomWeight;
     }
 }
