@@ -126,15 +126,22 @@ public static class Program
 		if (target == null) { say("no active object " + p_name); return; }
 		Button button = target.GetComponent<Button>();
 		Toggle toggle = target.GetComponent<Toggle>();
-		// As the event system, a CanvasGroup on the control or a parent that is not interactable or blocks no raycasts locks it.
-		bool locked = false;
-		for (Transform t = target.transform; t != null; t = t.parent)
-			locked |= t.gameObject.GetComponents<CanvasGroup>().Any(g => g.enabled && (!g.interactable || !g.blocksRaycasts));
-		if (locked || (button != null && !button.interactable) || (toggle != null && !toggle.interactable)) { say(p_name + " is not interactable"); return; }
+		if (refused(p_name, target, button != null ? button : toggle)) return;
 		if (button != null) button.onClick.Invoke();
 		else if (toggle != null) toggle.isOn = !toggle.isOn;
 		else { say(p_name + " has no Button or Toggle"); return; }
 		frame();
+	}
+
+	// As the event system, a control is refused while it, or a CanvasGroup on it or a parent, is not
+	// interactable; a group that blocks no raycasts locks it too.
+	static bool refused(string p_name, GameObject p_target, Selectable p_control)
+	{
+		bool locked = p_control != null && !p_control.interactable;
+		for (Transform t = p_target.transform; t != null; t = t.parent)
+			locked |= t.gameObject.GetComponents<CanvasGroup>().Any(g => g.enabled && (!g.interactable || !g.blocksRaycasts));
+		if (locked) say(p_name + " is not interactable");
+		return locked;
 	}
 
 	// Sets the text of an input field and ends the edit, as a keyboard would.
@@ -144,7 +151,7 @@ public static class Program
 		GameObject target = GameObject.Find(p_name);
 		InputField field = target != null ? target.GetComponent<InputField>() : null;
 		if (field == null) { say("no active input field " + p_name); return; }
-		if (!field.interactable) { say(p_name + " is not interactable"); return; }
+		if (refused(p_name, target, field)) return;
 		field.text = p_text;
 		field.onEndEdit.Invoke(field.text);
 		frame();
