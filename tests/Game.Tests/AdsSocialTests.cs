@@ -44,11 +44,7 @@ public class AdsSocialTests
 	public void missionSkipAdSkipsNothingOffline()
 	{
 		boot();
-		SlidingMenu menu = Object.FindObjectOfType<SlidingMenu>();
-		menu.toggle();
-		menu.onSlideIn();
-		menu.toggleTab(1);
-		Engine.run(0.1f);
+		MenuTests.openGarage(1);
 		MissionPopup missions = Object.FindObjectOfType<MissionPopup>();
 		offline(true);
 		Mission second = MissionHandler.getInstance().getCurrentMissionList()[1];

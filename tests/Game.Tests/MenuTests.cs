@@ -49,7 +49,7 @@ public class MenuTests
 	{
 		SlidingMenu menu = Object.FindObjectOfType<SlidingMenu>();
 		menu.toggle();
-		menu.onSlideIn();
+		Engine.run(0.6f);
 		if (p_tab != 0) menu.toggleTab(p_tab);
 		Engine.run(0.1f);
 		return menu;

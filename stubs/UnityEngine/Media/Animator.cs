@@ -1,5 +1,6 @@
 // Engine stand-in: UnityEngine Animator (parameters and the state last played or triggered; no clips). With a controller asset it
-// plays its states by time: each lasts its length, then goes to its next state; a trigger enters the state that names it.
+// plays its states by time: each lasts its length, sends its end event (as a clip's event at its last frame), then goes to its
+// next state; a trigger enters the state that names it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,6 +18,7 @@ namespace UnityEngine
             [SerializeField] internal string name = null;
             [SerializeField] internal float length = 0f;     // seconds; 0: stays until played or triggered away
             [SerializeField] internal string next = null;
+            [SerializeField] internal string endEvent = null; // a method sent to the object's scripts when the length has run
             [SerializeField] internal string trigger = null;
             [SerializeField] internal StateMachineBehaviour[] behaviours = null;
         }
@@ -94,9 +96,11 @@ namespace UnityEngine
         private void LateUpdate()
         {
             RuntimeAnimatorController.State current = m_controller?.find(st => st.name == m_state);
-            if (current == null || current.length <= 0f || string.IsNullOrEmpty(current.next)) return;
+            if (current == null || current.length <= 0f || m_stateTime >= current.length) return;
             m_stateTime += (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
-            if (m_stateTime >= current.length) enter(current.next);
+            if (m_stateTime < current.length) return;
+            if (!string.IsNullOrEmpty(current.endEvent)) gameObject.SendMessage(current.endEvent, null, SendMessageOptions.RequireReceiver);
+            if (!string.IsNullOrEmpty(current.next)) enter(current.next);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(StringToHash(m_state)); }
