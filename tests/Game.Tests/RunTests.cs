@@ -156,6 +156,27 @@ public class RunTests
 		Assert.False(companions.protectPassengers);
 	}
 
+	// Safe Landing, bought and turned on, bounces the hero off a landing too steep to run on (as
+	// the hero's collision calls it); the second bounce ends it.
+	[Fact]
+	public void safeLandingBouncesTheHeroTwiceThenEnds()
+	{
+		play(false, p_briefing => p_briefing.equippedPowerups.Add(Constants.PowerupIds.PWRUP_SAFELANDING));
+		MainCharacterController hero = Object.FindObjectOfType<MainCharacterController>();
+		Rigidbody2D body = hero.GetComponent<Rigidbody2D>();
+		SafeLanding safeLanding = Object.FindObjectOfType<SafeLanding>();
+		GameObject.Find("Button0").GetComponent<Button>().onClick.Invoke();
+		for (int landing = 0; landing < 2; landing++)
+		{
+			Assert.True(PowerupHandler.instance.isActive(Constants.PowerupIds.PWRUP_SAFELANDING));
+			float fall = body.velocity.y;
+			safeLanding.triggerSafeLanding(hero, Vector3.up);
+			Assert.True(body.velocity.y > fall + 4f);
+			Engine.run(1f);
+		}
+		Assert.False(PowerupHandler.instance.isActive(Constants.PowerupIds.PWRUP_SAFELANDING));
+	}
+
 	// The friend paid for in the Equip tab stands where the run starts, and the hero rides it.
 	[Fact]
 	public void runStartsOnTheEquippedFriend()
