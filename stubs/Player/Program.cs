@@ -112,9 +112,10 @@ public static class Program
 				Engine.setMouseButton(0, false);
 				frame();
 				break;
+			case "focus": Engine.sendApplicationFocus(bool.Parse(words[1])); frame(); break;
 			case "screen": screen(); break;
 			case "quit": Application.Quit(); break;
-			default: say("commands: wait S | tap NAME | type NAME TEXT | call TYPE.METHOD [ARGS] | key KEYCODE | touch [S] | screen | quit"); break;
+			default: say("commands: wait S | tap NAME | type NAME TEXT | call TYPE.METHOD [ARGS] | key KEYCODE | touch [S] | focus true/false | screen | quit"); break;
 		}
 	}
 
