@@ -8,6 +8,7 @@ public class CoinManager : MonoBehaviour
 	private static CoinManager s_instance = null;
 
 	private int m_coins = 0;
+	private int m_giftCoins = 0;
 
 	public static CoinManager getInstance()
 	{
@@ -19,6 +20,14 @@ public class CoinManager : MonoBehaviour
 		get { return m_coins; }
 	}
 
+	/// <summary>
+	/// The part of coins that mystery gifts gave.
+	/// </summary>
+	public int giftCoins
+	{
+		get { return m_giftCoins; }
+	}
+
 	public void addCoins(int p_coins)
 	{
 		m_coins += p_coins;
@@ -27,6 +36,7 @@ public class CoinManager : MonoBehaviour
 	public void addCoinsFromMysteryGift(int p_coins)
 	{
 		m_coins += p_coins;
+		m_giftCoins += p_coins;
 	}
 
 	private void Awake()

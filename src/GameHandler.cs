@@ -52,6 +52,7 @@ public class GameHandler : MonoBehaviour
 	private int m_spinScore = 0;
 	private int m_rides = 0;
 	private int m_blocksSeen = 0;
+	private float m_startTime = 0.0f;
 	// What the missions were last told: the friend ridden, distance, coins and Woodstocks.
 	private Constants.CharacterIds m_ride = Constants.CharacterIds.CHARID_NONE;
 	private float m_missionDistance = 0.0f;
@@ -168,6 +169,9 @@ public class GameHandler : MonoBehaviour
 		SessionData.BriefingData briefing = SessionData.instance.briefingSession;
 		PowerupHandler.instance.setPowerups(briefing.equippedPowerups.ToArray());
 		Constants.CharacterIds friend = EQUIPPED_FRIENDS[(int)briefing.equippedFriend];
+		// Logged while the briefing still holds the choice and the passive effects are not yet used up.
+		Globals.getTracking().sendLogEquipBriefing();
+		Globals.getTracking().sendLogEnterActionPhase();
 		briefing.finalize();
 
 		SaveHandler.SaveData save = SaveHandler.instance.saveData;
@@ -225,6 +229,7 @@ public class GameHandler : MonoBehaviour
 		}
 
 		AudioManager.getInstance().playBgm(m_themeHandler.bgm);
+		m_startTime = Time.time;
 		m_isRunning = true;
 	}
 
@@ -391,7 +396,7 @@ public class GameHandler : MonoBehaviour
 		{
 			m_hasContinued = true;
 			m_continuePopup.onAdFinished = onContinue;
-			m_continuePopup.onSkip = showResults;
+			m_continuePopup.onSkip = onSkipContinue;
 			m_continuePopup.show();
 			m_continuePopup.startTimer(Constants.CONTINUE_COUNTDOWN, Constants.CONTINUE_DELAY);
 		}
@@ -401,9 +406,16 @@ public class GameHandler : MonoBehaviour
 		}
 	}
 
+	private void onSkipContinue()
+	{
+		Globals.getTracking().sendLogUseContinueWithSkip();
+		showResults();
+	}
+
 	private void onContinue()
 	{
 		m_continuePopup.onSkip = null;
+		Globals.getTracking().sendLogUseContinueWithAdView();
 		// A hero thrown off a ride is caught in the air: it starts again on the ground, as at the start.
 		putHeroOnGround();
 		m_hero.resetCharacter();
@@ -438,11 +450,20 @@ public class GameHandler : MonoBehaviour
 		session.scoreFromSpins = m_spinScore;
 		session.distance = m_hero.distanceTravelled;
 
+		TrackingData tracking = Globals.getTracking();
 		if (m_isTutorial)
 		{
 			SaveHandler.instance.appSaveData.isTutorialEnabled = false;
 			SaveHandler.instance.save(SaveHandler.SAVE_BOTH);
+			tracking.sendLogInteractiveTutorial(Time.time - m_startTime);
 		}
+
+		tracking.sessionDistance = km;
+		tracking.coinsEarnedNormally = CoinManager.getInstance().coins - CoinManager.getInstance().giftCoins;
+		tracking.coinsThroughMysteryGift = CoinManager.getInstance().giftCoins;
+		tracking.totalCoins = coins;
+		tracking.sendLogGameOver(Time.time - m_startTime, m_terrain.currentDifficulty);
+		tracking.resetGameVariables();
 
 		DebriefingPopup results = PopupManager.getInstance().showPopup<DebriefingPopup>(Constants.Popups.DEBRIEFING_POPUP);
 		results.initialized(completed, km, m_spinScore, rideScore, missionScore, total, coins);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -36,6 +37,15 @@ public class RunTests
 			Engine.step();
 		}
 		throw new Exception(typeof(T).Name + " did not come up");
+	}
+
+	// The analytics buffered so far, as the native library gets them when the app loses focus.
+	static List<string> flushedEvents()
+	{
+		com.ixrovan.gaia.GaiaPlugin native = new com.ixrovan.gaia.GaiaPlugin();
+		Engine.registerJavaClass(GaiaService.GAIA_JAVA_CLASS, native);
+		Engine.sendApplicationFocus(false);
+		return native.events;
 	}
 
 	static int figure(DebriefingPopup p_results, string p_name)
@@ -77,6 +87,12 @@ public class RunTests
 		Assert.Equal(session.score, figure(results, "Total"));
 		Assert.Equal(session.score, (int)session.distance + figure(results, "Spins") + figure(results, "Friends") + figure(results, "Missions"));
 		Assert.Equal(session.score, SaveHandler.instance.saveData.currentHighScore);
+		// The run's analytics: its briefing, the continue by ad, and the results' distance and coins.
+		List<string> events = flushedEvents();
+		Assert.Contains(events, e => e.StartsWith("001|EventName|EquipBriefing|"));
+		Assert.Contains(events, e => e.StartsWith("001|EventName|EnterActionPhase|"));
+		Assert.Contains("001|EventName|UseContinue|Continue|AD_VIEW", events);
+		Assert.Contains(events, e => e.StartsWith("001|EventName|GameOver|") && e.Contains("|CurrentDistance|" + (session.distance * Constants.UNIT_TO_KM).ToString("0.000") + "|") && e.Contains("|TotalCoins|" + session.coins + "|"));
 
 		int coins = SaveHandler.instance.saveData.inventoryCoins;
 		results.homeButton();
@@ -131,6 +147,9 @@ public class RunTests
 		until<ContinuePopup>(300f).skip();
 		until<DebriefingPopup>(5f);
 		Assert.True(SessionData.instance.apSession.distance > 0f);
+		List<string> events = flushedEvents();
+		Assert.Contains("001|EventName|UseContinue|Continue|SKIP", events);
+		Assert.Contains(events, e => e.StartsWith("001|EventName|InteractiveTutorial|TimeSpent|") && int.Parse(e.Split('|').Last()) > 0);
 		Assert.False(SaveHandler.instance.appSaveData.isTutorialEnabled);
 	}
 
