@@ -108,7 +108,7 @@ public class TerrainBlock : MonoBehaviour
 	{
 		foreach (PickupSpawner p in m_pickups)
 		{
-			if( p_pickupType == p.type )
+			if( null != p && p_pickupType == p.type )
 			{
 				p.resetPickup();
 				p.spawnPickup(true);
@@ -173,10 +173,11 @@ public class TerrainBlock : MonoBehaviour
 			}
 		}
 
-		// Under ALL_MUTUALLY_EXCLUSIVE one spawned pickup skips the obstacle pass entirely,
-		// including their resets.
+		// Under ALL_MUTUALLY_EXCLUSIVE one spawned pickup skips the obstacle pass; the obstacles are
+		// only reset.
 		if( alreadySpawned )
 		{
+			resetObstacles();
 			return;
 		}
 
@@ -300,9 +301,9 @@ public class TerrainBlock : MonoBehaviour
 	{
 		// This section calculates half-width (from dead center) for this block
 		var sprRend = GetComponent<SpriteRenderer>();
-		// Width in world units is texture pixels divided by pixels per unit, halved for distance
+		// Width in world units is the sprite's pixels divided by pixels per unit, halved for distance
 		// from centre. Example: 512 px at 100 ppu gives 2.56.
-		m_halfWidth = sprRend.sprite.texture.width/sprRend.sprite.pixelsPerUnit * 0.5f;
+		m_halfWidth = sprRend.sprite.rect.width/sprRend.sprite.pixelsPerUnit * 0.5f;
 	}
 
 	private void OnDestroy()

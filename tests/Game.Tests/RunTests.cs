@@ -254,4 +254,32 @@ public class RunTests
 		Assert.InRange(refreshGifts * 100.0 / DRAWS, 10.5, 14.5);
 		Assert.InRange(spinGifts * 100.0 / DRAWS, 10.5, 14.5);
 	}
+
+	// A block takes its width from its sprite's own region of a sheet; in a block that allows one
+	// object, a spawned pickup hides an obstacle left from before.
+	[Fact]
+	public void blocksSpaceBySpriteRegionAndKeepOneObjectWhenExclusive()
+	{
+		play(false);
+		TerrainBlock[] plain = new TerrainBlock[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject block = new GameObject();
+			block.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(512, 512), new Rect(0f, 0f, 128f, 512f), new Vector2(0.5f, 0.5f), 100f);
+			plain[i] = block.AddComponent<TerrainBlock>();
+		}
+		Engine.step();
+		plain[1].setPreviousBlock(plain[0]);
+		plain[1].moveAfterPreviousBlock();
+		Assert.Equal(1.28f, plain[1].transform.position.x - plain[0].transform.position.x, 3);
+
+		TerrainBlock exclusive = Object.Instantiate(Resources.Load<GameObject>("Game/Blocks/block4a")).GetComponent<TerrainBlock>();
+		System.Reflection.FieldInfo exclusivity = typeof(TerrainBlock).GetField("m_exclusivity", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		exclusivity.SetValue(exclusive, Enum.ToObject(exclusivity.FieldType, 2));
+		GameObject mound = exclusive.transform.Find("Obstacle0/Mound").gameObject;
+		mound.SetActive(true);
+		exclusive.spawnObjects();
+		Assert.True(exclusive.transform.Find("Coin0/Pickup").gameObject.activeSelf);
+		Assert.False(mound.activeSelf);
+	}
 }
