@@ -58,10 +58,10 @@ public class TerrainHandler : MonoBehaviour
 	/// </summary>
 	static private IEnumerator staticLoadBlocks(string[] p_blockPaths, int p_minimumBlocks)
 	{
-		m_isLoadingBlocks = true;
-
-		// Starts from empty so indices in the pickup lists line up with m_prefabBlocks.
+		// Starts from empty so indices in the pickup lists line up with m_prefabBlocks. The flag is
+		// set after it, as the unload clears it.
 		staticUnloadBlocks ();
+		m_isLoadingBlocks = true;
 
 		int totalBlocks = 0;
 		bool isDone = false;
@@ -608,7 +608,8 @@ public class TerrainHandler : MonoBehaviour
 	
 	void OnDestroy ()
 	{
-		if (flagUnload)
+		// A load still running ends with its handler, so it is unloaded for the next one to start.
+		if (flagUnload || m_isLoadingBlocks)
 		{
 			unloadBlocks ();
 		}

@@ -282,4 +282,20 @@ public class RunTests
 		Assert.True(exclusive.transform.Find("Coin0/Pickup").gameObject.activeSelf);
 		Assert.False(mound.activeSelf);
 	}
+
+	// A second load asked for while the templates are loading starts no second loader, so each
+	// gift roll still gets a block with a gift slot.
+	[Fact]
+	public void blocksLoadOnceWhenAskedTwiceWhileLoading()
+	{
+		play(false);
+		TerrainHandler terrain = Object.FindObjectOfType<TerrainHandler>();
+		terrain.unloadBlocks();
+		terrain.loadBlocks();
+		terrain.loadBlocks();
+		Engine.run(1f);
+		terrain.setGiftRates(Enumerable.Repeat(100, 50).ToArray());
+		terrain.setSpeedBoostRates(new int[50]);
+		for (int i = 0; i < 20; i++) Assert.True(terrain.spawnBlock(false).hasPickup(Constants.PickupsId.MYSTERY_GIFT));
+	}
 }
