@@ -59,11 +59,18 @@ public class PowerupHandler : MonoBehaviour
         m_activateablePowerups  = new List<Constants.PowerupIds>(p_equippedPowerups);
 
         int numShownButton = 0;
-        while (numShownButton < m_activateablePowerups.Count && numShownButton < m_powerupButtons.Count)
+        while (numShownButton < m_activateablePowerups.Count)
         {
             int powerupIdx = (int)m_activateablePowerups[numShownButton];
             if (null != m_powerups[powerupIdx])
             {
+                // Past the last button only a passive powerup is set up; the others stay as they are.
+                if (numShownButton >= m_powerupButtons.Count && !m_powerups[powerupIdx].isPassivePowerup)
+                {
+                    ++numShownButton;
+                    continue;
+                }
+
                 m_powerups[powerupIdx].enabled = true;
                 m_powerups[powerupIdx].initialize();
 
@@ -125,7 +132,7 @@ public class PowerupHandler : MonoBehaviour
             return false;
         }
 
-        if (null == m_equippedPowerups && m_powerups[powerupIdx].isPassivePowerup)
+        if (m_powerups[powerupIdx].isPassivePowerup)
         {
             return true;
         }

@@ -298,4 +298,22 @@ public class RunTests
 		terrain.setSpeedBoostRates(new int[50]);
 		for (int i = 0; i < 20; i++) Assert.True(terrain.spawnBlock(false).hasPickup(Constants.PickupsId.MYSTERY_GIFT));
 	}
+
+	// Past the run's buttons, a passive power-up still starts, and a missing one is dropped, so a
+	// refresh or a continue passes it by.
+	[Fact]
+	public void powerupsPastTheButtonsStartWhenPassiveAndDropWhenMissing()
+	{
+		play(false);
+		PowerupHandler handler = PowerupHandler.instance;
+		const System.Reflection.BindingFlags FIELD = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+		List<Powerup> powerups = (List<Powerup>)typeof(PowerupHandler).GetField("m_powerups", FIELD).GetValue(handler);
+		Powerup landing = powerups[(int)Constants.PowerupIds.PWRUP_SAFELANDING];
+		typeof(Powerup).GetField("m_isPassivePowerup", FIELD).SetValue(landing, true);
+		powerups[(int)Constants.PowerupIds.PWRUP_TREASURE] = null;
+		handler.setPowerups(new[] { Constants.PowerupIds.PWRUP_BFF, Constants.PowerupIds.PWRUP_SAFETYBLANKET, Constants.PowerupIds.PWRUP_MAGNET, Constants.PowerupIds.PWRUP_TREASURE, Constants.PowerupIds.PWRUP_SAFELANDING });
+		Assert.True(landing.isActive);
+		handler.refresh();
+		handler.onContinue();
+	}
 }
