@@ -64,6 +64,7 @@ public class DebriefingPopup : Popup
     bool m_isMissionCompleted;
 
     bool m_isInterrupted = false;
+    bool m_isClosing = false;
     bool m_startRolling = false;
     int m_currentRollingNumber = 0;
 
@@ -178,6 +179,9 @@ public class DebriefingPopup : Popup
 	/// </summary>
 	public void homeButton()
 	{
+		if (m_isClosing)
+			return;
+		m_isClosing = true;
 		AudioManager.getInstance().playSfx(Sfx.SE_BACK);
         showAdsAndClose();
 	}
@@ -395,6 +399,7 @@ public class DebriefingPopup : Popup
         m_coinsPoints = 0;
         m_isMissionCompleted = false;
         m_isInterrupted = false;
+        m_isClosing = false;
         m_startRolling = false;
         m_currentRollingNumber = 0;
         m_rollingNumberTimer = 1f;

@@ -254,4 +254,19 @@ public class RunTests
 		Assert.InRange(refreshGifts * 100.0 / DRAWS, 10.5, 14.5);
 		Assert.InRange(spinGifts * 100.0 / DRAWS, 10.5, 14.5);
 	}
+
+	// A second tap on Home while the menu loads banks the run's coins only once.
+	[Fact]
+	public void homeTappedTwiceBanksTheCoinsOnce()
+	{
+		play(false);
+		until<ContinuePopup>(300f).skip();
+		DebriefingPopup results = until<DebriefingPopup>(5f);
+		int coins = SaveHandler.instance.saveData.inventoryCoins;
+		results.homeButton();
+		Engine.step();
+		results.homeButton();
+		Engine.run(3f);
+		Assert.Equal(coins + SessionData.instance.apSession.coins, SaveHandler.instance.saveData.inventoryCoins);
+	}
 }
