@@ -43,6 +43,7 @@ public class RollingNumber : MonoBehaviour
 	/// </summary>
 	public void			startRoll(int p_newNumber, float p_rollTime)
 	{
+        m_isFLoat = false;
         if (p_newNumber != m_number)
         {
             m_isRolling = true;
