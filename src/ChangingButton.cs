@@ -52,7 +52,7 @@ public class ChangingButton : MonoBehaviour
         {
             if (m_isShowing != value)
             {
-                GetComponent<Button>().interactable = value;
+                GetComponent<Button>().interactable = value && m_isInteractable;
                 GetComponent<Image>().enabled = value;
                 m_isShowing = value;
             }
