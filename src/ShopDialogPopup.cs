@@ -33,8 +33,8 @@ public class ShopDialogPopup : MonoBehaviour
         {
             //back button listener
             iButton.onClick.AddListener(onBackClickButton);
-            // Every back button gets both the close handler and the back sound, so closing plays
-            // the back sound on top of the one in closePopup.
+            // Every back button gets both the close handler and the back sound; the handler only
+            // hides, so the back sound plays once.
             iButton.onClick.AddListener(
                 () =>
                 {
@@ -76,7 +76,7 @@ public class ShopDialogPopup : MonoBehaviour
 
     private void onBackClickButton()
     {
-        closePopup();
+        gameObject.SetActive(false);
     }
 
     private void onConfirmButton()
@@ -87,10 +87,12 @@ public class ShopDialogPopup : MonoBehaviour
 
         if (m_confirmCallback != null)
         {
-            m_confirmCallback();
+            ConfirmCallback callback = m_confirmCallback;
 
-            // Cleared after one use so a later confirm without a new yes/no popup runs nothing.
+            // Cleared before use so a later confirm without a new yes/no popup runs nothing, and a
+            // yes/no popup the callback opens keeps its own callback.
             m_confirmCallback = null;
+            callback();
         }
     }
 }
