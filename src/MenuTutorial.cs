@@ -43,6 +43,8 @@ public class MenuTutorial : MonoBehaviour
 
         AudioManager.getInstance().playSfx( Sfx.SE_TUTORIAL_STEP );
         // Restarting always resets to step zero, so calling show mid-tutorial rewinds it.
+        if (m_isShowing)
+            m_tutorialSteps[m_currentStep].SetActive(false);
         m_currentStep = 0;
         m_tutorialSteps[0].SetActive(true);
         m_overlay.SetActive(true);
