@@ -8,6 +8,7 @@ public class FpsCounter : MonoBehaviour {
 	/// The -2 alignment pads the fps value to two characters.
 	/// </summary>
 	private const string FPS_FORMAT = "Fps: {0, -2} Mem: {1}mb";
+	private const string MIN_FPS_FORMAT = "Fps: {0, -2} Min: {1}";
 	private const string RENDER_TIME_FORMAT = "ms: {0, -7} Max: {1}";
 	private const string MEMORY_FORMAT = "Memory: {0} MB";
 	private const string VERSION_FORMAT = "Ver: {0}";
@@ -93,7 +94,7 @@ public class FpsCounter : MonoBehaviour {
 		string fps = string.Format(FPS_FORMAT, (int)m_fps,SystemInfo.systemMemorySize);
         // Heap bytes are divided by 1,000,000, so this is decimal megabytes.
         string fps2 = string.Format(FPS_FORMAT, (int)m_fps, (int)Profiler.usedHeapSize / 1000000);
-        string fpsMin = string.Format(FPS_FORMAT, (int)m_fps, (int)m_minFps);
+        string fpsMin = string.Format(MIN_FPS_FORMAT, (int)m_fps, (int)m_minFps);
 
 		string maxTextureSize = string.Format (MAX_TEXTURE_SIZE, SystemInfo.maxTextureSize);
 		string renderTime = string.Format (RENDER_TIME_FORMAT, (int)m_ms, (int)m_maxMs);
