@@ -286,7 +286,7 @@ public class EquipHandler : Tab
                     break;
                 // Friends in any non-coin currency are shown as unlocked and add no coin cost.
                 default:
-                    m_currency.sprite = m_currencySprite[1];
+                    m_currency.sprite = m_currencySprite[0];
                     m_friendImage.sprite = m_friendsList[(int)m_selectedFriend].enableSprite;
                     m_checkImage.enabled = true;
                     break;
