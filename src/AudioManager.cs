@@ -48,6 +48,7 @@ public class AudioManager : MonoBehaviour
 	public static AudioManager s_instance				= null;
 	[SerializeField] private AudioSource m_bgmSource	= null;
 	[SerializeField] private List<AudioSource> m_sfxSources = new List<AudioSource>();
+	private List<AudioSource> m_pausedSfxSources		= new List<AudioSource>();
 	[SerializeField] private List<AudioBgm> m_bgmList	= null;
 	[SerializeField] private List<AudioSfx> m_sfxList   = null;
 	private float m_sfxVolume							= 1f;
@@ -264,14 +265,14 @@ public class AudioManager : MonoBehaviour
 
 
 	/// <summary>
-	/// This reuses the first idle source; the pool only grows, and new sources start with the
-	/// current mute and volume.
+	/// This reuses the first idle source that pauseAllSfx did not pause; the pool only grows, and
+	/// new sources start with the current mute and volume.
 	/// </summary>
 	public AudioSource getAvailableSfxAudioSource()
 	{
 		foreach(var currentSource in m_sfxSources)
 		{
-			if (false == currentSource.isPlaying)
+			if (false == currentSource.isPlaying && false == m_pausedSfxSources.Contains(currentSource))
 			{
 				return currentSource;
 			}
@@ -491,6 +492,10 @@ public class AudioManager : MonoBehaviour
 	{
 		foreach(var currentSource in m_sfxSources)
 		{
+			if (true == currentSource.isPlaying)
+			{
+				m_pausedSfxSources.Add(currentSource);
+			}
 			currentSource.Pause();
 		}
 	}//------------------------------------
@@ -498,6 +503,7 @@ public class AudioManager : MonoBehaviour
 
 	public void unpauseAllSfx()
 	{
+		m_pausedSfxSources.Clear();
 		foreach(var currentSource in m_sfxSources)
 		{
 			currentSource.UnPause();
