@@ -54,7 +54,7 @@ public class RunTests
 	}
 
 	// The hero runs and collects coins until the landslide catches it; a rewarded ad continues the
-	// run; the second catch shows the results, whose total adds up its parts; Home banks the coins.
+	// run; the second catch shows the results, whose total adds up its parts; Home banks the coins once.
 	[Fact]
 	public void runContinuesOnceThenShowsResultsAndBanksCoins()
 	{
@@ -94,7 +94,10 @@ public class RunTests
 		Assert.Contains("001|EventName|UseContinue|Continue|AD_VIEW", events);
 		Assert.Contains(events, e => e.StartsWith("001|EventName|GameOver|") && e.Contains("|CurrentDistance|" + (session.distance * Constants.UNIT_TO_KM).ToString("0.000") + "|") && e.Contains("|TotalCoins|" + session.coins + "|"));
 
+		// A second tap on Home while the menu loads banks the coins only once.
 		int coins = SaveHandler.instance.saveData.inventoryCoins;
+		results.homeButton();
+		Engine.step();
 		results.homeButton();
 		Engine.run(3f);
 		Assert.Equal(coins + session.coins, SaveHandler.instance.saveData.inventoryCoins);
