@@ -18,6 +18,7 @@ public class ContentFitter : MonoBehaviour {
 
 		if (m_autoAdjustOnce) {
 			m_autoAdjustOnce = false;
+			autoAdjust ();
 		}
 	}
 

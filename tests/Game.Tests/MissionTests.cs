@@ -235,4 +235,23 @@ public class MissionTests
 
 		string describeOf(Mission p_mission) => string.Format(missions.getMissionDescription(p_mission), p_mission.getObjectiveCount(Constants.MissionDifficultyIds.EASY));
 	}
+
+	// A text taller than its box grows the box; a short one turns the scrolling off.
+	[Fact]
+	public void contentFitsItsText()
+	{
+		World.reset();
+		foreach (int lines in new[] { 30, 1 })
+		{
+			GameObject content = new GameObject("Content");
+			ScrollRect scroll = content.AddComponent<ScrollRect>();
+			GameObject text = new GameObject("Text");
+			text.transform.SetParent(content.transform);
+			text.AddComponent<Text>().text = string.Join("\n", new string[lines]);
+			content.AddComponent<ContentFitter>();
+			Engine.step();
+			Assert.Equal(lines == 30 ? 435f : 100f, content.GetComponent<RectTransform>().sizeDelta.y, 3);
+			Assert.Equal(lines == 30, scroll.vertical);
+		}
+	}
 }
