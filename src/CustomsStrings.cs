@@ -87,7 +87,7 @@ public class CustomsStrings : ICustomsStrings
 	}
 	public bool xmlStringExist(string p_stringId)
 	{
-		return m_strings.ContainsKey(m_xmlId) && m_strings.ContainsKey(p_stringId);
+		return m_strings.ContainsKey(m_xmlId) && m_strings[m_xmlId].ContainsKey(p_stringId);
 	}
 	public bool xmlValueExist(string p_stringId)
 	{

@@ -43,7 +43,7 @@ public class LocalizationManager : MonoBehaviour
 
 	public bool stringKeyExist(string p_keyString)
 	{
-		return m_locStrings.locStringsKey.Contains(p_keyString);
+		return m_locStrings != null && m_locStrings.locStringsKey.Contains(p_keyString);
 	}
 
 	public bool stringValueExist(string p_valueString)

@@ -30,4 +30,28 @@ public class BootTests
 		Assert.True(PopupManager.getInstance().getPopup<RewardPopup>().gameObject.activeSelf);
 		Assert.False(PopupManager.getInstance().getPopup<YesNoPopup>().gameObject.activeSelf);
 	}
+
+	// Before the strings are loaded a lookup gives its key back; the custom strings (a streaming
+	// asset) know the ids of the current language only.
+	[Fact]
+	public void stringLookupsBeforeLoadAndByLanguage()
+	{
+		World.reset();
+		LocalizationManager loc = new GameObject("Strings").AddComponent<LocalizationManager>();
+		Assert.Equal("menu_play", loc.getStringValue("menu_play"));
+
+		Directory.CreateDirectory(Application.streamingAssetsPath);
+		string file = Path.Combine(Application.streamingAssetsPath, "tosecustomstrings.dat");
+		File.WriteAllText(file, "<?xml version=\"1.0\"?><strings><lang id=\"en\"><s id=\"hello\">Hello</s></lang><lang id=\"fr\"><s id=\"salut\">Salut</s></lang></strings>");
+		try
+		{
+			CustomsStrings strings = new CustomsStrings();
+			strings.initialize(loc, false);
+			for (int i = 0; i < 60 && !strings.isLoaded(); i++) Engine.step();
+			Assert.True(strings.xmlStringExist("hello"));
+			Assert.False(strings.xmlStringExist("salut"));
+			Assert.False(strings.xmlStringExist("fr"));
+		}
+		finally { File.Delete(file); }
+	}
 }
