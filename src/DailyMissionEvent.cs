@@ -431,9 +431,9 @@ public class DailyMissionEvent
 					SaveHandler.instance.saveData.m_rideAllCharactersProgress[i]++;
 					this.m_rideAllCharacterList[i].Second++;
 				}
-				// This sits inside the loop, so one event with a woodstock flag adds 8 to the
-				// woodstock counter, both saved and in memory.
-				if (p_woodstockEquipped > 0)
+				// A woodstock flag adds 1 to the woodstock counter (slot 7), both saved and in
+				// memory, before that slot's progress is counted.
+				if (i == 7 && p_woodstockEquipped > 0)
 				{
 					SaveHandler.instance.saveData.m_rideAllCharactersProgress[7]++;
 					this.m_rideAllCharacterList[7].Second++;

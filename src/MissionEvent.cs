@@ -352,7 +352,7 @@ public class MissionEvent
 				int indexOfCharEquippped = (int)charEquipped + 1;		//Skip Constants.CharacterIds.CHARID_NONE
 
 				// When Woodstock is the mission character, its distance accumulates in slot 8 only
-				// while the Woodstock flag is set. Otherwise slot 7 is cleared.
+				// while the Woodstock flag is set. Otherwise slot 8 is cleared.
 				if (charEquipped == Constants.CharacterIds.CHARID_WOODSTOCK) {
 						if (m_woodstockEquipped > 0) {
 								m_rideAllCharacterList [8].Second += p_distance;
@@ -360,7 +360,7 @@ public class MissionEvent
 										m_progress = m_rideAllCharacterList [8].Second;
 								}
 						} else {
-								m_rideAllCharacterList [7].Second = 0.0f;
+								m_rideAllCharacterList [8].Second = 0.0f;
 								m_progress = 0.0f;
 						}
 				} else {
@@ -432,7 +432,7 @@ public class MissionEvent
 				}
 
 				if (charEquipped != Constants.CharacterIds.CHARID_WOODSTOCK) {
-						if (m_rideAllCharacterList [indexOfCharEquippped].First == p_friend) {
+						if (charEquipped != Constants.CharacterIds.CHARID_NONE && m_rideAllCharacterList [indexOfCharEquippped].First == p_friend) {
 								m_rideAllCharacterList [indexOfCharEquippped].Second += p_newCoins;
 								m_progress = m_rideAllCharacterList [indexOfCharEquippped].Second;
 						}

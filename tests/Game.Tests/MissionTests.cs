@@ -236,6 +236,32 @@ public class MissionTests
 		string describeOf(Mission p_mission) => string.Format(missions.getMissionDescription(p_mission), p_mission.getObjectiveCount(Constants.MissionDifficultyIds.EASY));
 	}
 
+	// A woodstock flag adds one to the run-into-any daily count; a partner run on another friend
+	// clears Woodstock's distance, so a Woodstock partner mission counts the new stretch only.
+	[Fact]
+	public void woodstockCountsOnceAndPartnerStretchRestarts()
+	{
+		boot(newDataDir());
+		DailyMission anyFriend = ScriptableObject.CreateInstance<DailyMission>();
+		anyFriend.type = Constants.DailyMissionTypeIds.RUN_INTO_FRIEND;
+		anyFriend.chracterEquipped = Constants.CharacterIds.CHARID_ANY;
+		anyFriend.objectiveCount = 2;
+		new DailyMissionEvent(anyFriend, null, 0).onWoodstockEquippedChanged(SnoopyCostumeType.DEFAULT, Constants.CharacterIds.CHARID_NONE, 1);
+		Assert.Equal(1, SaveHandler.instance.saveData.m_rideAllCharactersProgress[7]);
+
+		Mission partner = ScriptableObject.CreateInstance<Mission>();
+		partner.type = Constants.MissionTypeIds.PARTNER;
+		partner.chracterEquipped = Constants.CharacterIds.CHARID_WOODSTOCK;
+		partner.setObjectiveCount(Constants.MissionDifficultyIds.EASY, 10);
+		bool done = false;
+		MissionEvent ride = new MissionEvent(0, partner, Constants.MissionDifficultyIds.EASY, i => done = true);
+		ride.onPartnerValueChanged(Constants.CharacterIds.CHARID_WOODSTOCK, 6f, 1);
+		ride.onPartnerValueChanged(Constants.CharacterIds.CHARID_LINUS, 1f, 0);
+		ride.onPartnerValueChanged(Constants.CharacterIds.CHARID_WOODSTOCK, 6f, 1);
+		Assert.False(done);
+		Assert.Equal(6f, ride.progress);
+	}
+
 	// A text taller than its box grows the box; a short one turns the scrolling off.
 	[Fact]
 	public void contentFitsItsText()
