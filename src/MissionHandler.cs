@@ -354,12 +354,13 @@ public class MissionHandler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Ticks the daily countdown once per second while the daily mission is set up and the device
-	/// is online, and loads a new daily mission when the countdown hits zero.
+	/// Ticks the daily countdown once per second while the daily mission is set up, its timestamp
+	/// has been read online and the device is online, and loads a new daily mission when the
+	/// countdown hits zero.
 	/// </summary>
 	private void updateDailyMissionCountdownTimer()
 	{
-		if (!m_dailyMissionInitialized || !Globals.hasInternet())
+		if (!m_dailyMissionInitialized || !Globals.hasInternet() || string.Empty == lastPlayedTimestamp)
 		{
 			return;
 		}

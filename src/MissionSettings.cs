@@ -344,12 +344,13 @@ public class MissionSettings : SingletonAsset<MissionSettings>, IInspectorGUI
 	/// <summary>
 	/// Retrieves a DailyMission.
 	/// </summary>
-	/// <returns>The mission. Retrieved randomly if p_index is -1</returns>
+	/// <returns>The mission. Retrieved randomly if p_index is -1 or past the end of the list</returns>
 	/// <param name="p_index">P_index.</param>
 	public DailyMission getDailyMission( int p_index = -1 )
 	{
-		// An explicit index skips the random pick and leaves the saved previous id untouched.
-		if( p_index != -1 ) 
+		// An explicit index in the list skips the random pick and leaves the saved previous id
+		// untouched.
+		if( p_index != -1 && p_index < m_dailyMissionAssetList.Count ) 
 		{ // Force one
 			return m_dailyMissionAssetList[ p_index ];
 		}
@@ -363,8 +364,9 @@ public class MissionSettings : SingletonAsset<MissionSettings>, IInspectorGUI
 			// Only if its valid
 			int prev_id = SaveHandler.instance.saveData.m_previousDailyMissionId;
 
-			// Do not pick the same daily mission again.
-			if( prev_id != -1 ) 
+			// Do not pick the same daily mission again. An id past the end of the list (e.g. after
+			// the list was shortened) names no candidate to exclude.
+			if( prev_id != -1 && prev_id < candidates.Count ) 
 			{
 				// prev_id is an index into the full asset list. Because candidates is a fresh copy
 				// of that list, the same index removes the same entry. Example: with 5 missions

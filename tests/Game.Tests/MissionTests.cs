@@ -262,6 +262,37 @@ public class MissionTests
 		Assert.Equal(6f, ride.progress);
 	}
 
+	// A saved daily mission past the end of the list (a shorter list after an update) gives way to
+	// another; after a launch offline with a daily mission saved, coming online raises no error.
+	[Fact]
+	public void dailyMissionAfterShorterListAndOfflineLaunch()
+	{
+		string dir = newDataDir();
+		boot(dir);
+		int count = SingletonAsset<MissionSettings>.instance.getDailyMissionList().Count;
+		saveSlots(new[] { -1, -1, -1 }, s =>
+		{
+			s.m_previousDailyMissionId = count + 3;
+			s.m_dailyMissionTimeStamp = DateTime.UtcNow.Date.AddDays(-2).ToString();
+		});
+		Assert.NotNull(boot(dir).getCurrentDailyMission());
+		Assert.InRange(SaveHandler.instance.saveData.m_previousDailyMissionId, 0, count - 1);
+		SaveHandler.instance.save(SaveHandler.SAVE_SAVEDATA);
+
+		TextWriter stderr = Console.Error;
+		StringWriter errors = new StringWriter();
+		try
+		{
+			Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
+			boot(dir);
+			Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
+			Console.SetError(errors);
+			Engine.run(3f);
+		}
+		finally { Environment.SetEnvironmentVariable("GAME_OFFLINE", null); Console.SetError(stderr); }
+		Assert.DoesNotContain("FormatException", errors.ToString());
+	}
+
 	// A text taller than its box grows the box; a short one turns the scrolling off.
 	[Fact]
 	public void contentFitsItsText()
