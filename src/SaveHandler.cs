@@ -458,12 +458,13 @@ public class SaveHandler : MonoBehaviour
 						BinaryFormatter formatter = new BinaryFormatter ();
 
 						saveData = formatter.Deserialize (fs) as SaveData;
+						fs.Close ();
 						if (saveData == null) {	
 								// if in case save data is preset but value of saveData comes back null,
-								// we call reset to prevent crashing.
+								// we start from new data and reset to prevent crashing.
+								saveData = new SaveData ();
 								resetData ();
 						}
-						fs.Close ();
 				} catch (FileNotFoundException) {
 						// Reset data upon exception.
 						resetData ();

@@ -293,6 +293,19 @@ public class MissionTests
 		Assert.DoesNotContain("FormatException", errors.ToString());
 	}
 
+	// A save file that reads back as no save data (the settings file in its place) starts a new
+	// game and is written again.
+	[Fact]
+	public void unreadableSaveStartsNewGame()
+	{
+		string dir = newDataDir();
+		boot(dir);
+		File.Copy(Path.Combine(dir, "app_save.dat"), Path.Combine(dir, "save.dat"), true);
+		assertInStep(boot(dir));
+		SaveHandler.instance.load();
+		Assert.Equal(1000, SaveHandler.instance.saveData.inventoryCoins);
+	}
+
 	// A text taller than its box grows the box; a short one turns the scrolling off.
 	[Fact]
 	public void contentFitsItsText()
