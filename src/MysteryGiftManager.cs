@@ -318,8 +318,9 @@ public class MysteryGiftManager : MonoBehaviour {
     	}
 
 
-    	// A roll of exactly 0 fails the "> 0f" test and falls through to the final coin branch.
-    	if(chanceRate > 0f && chanceRate < costumeRate)
+    	// A roll of exactly 0 fails the "> 0f" test and falls through to the final coin branch, as
+    	// does a roll in the costume band once no fragment gift is left to draw.
+    	if(chanceRate > 0f && chanceRate < costumeRate && m_costumeFragmentIdxList.Count > 0)
     	{
     		int randFragment 	= m_costumeFragmentIdxList[Random.Range(0, m_costumeFragmentIdxList.Count)];
     		spotIdx 			= randFragment;
