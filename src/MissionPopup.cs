@@ -278,6 +278,9 @@ public class MissionPopup : Tab {
             return;
         }
 
+        // Logged before the refresh, so this reports the skipped mission, not its replacement.
+        Globals.getTracking().sendLogMissionSkipped(m_currentMissions[p_missionIdx], m_currentDifficulty[p_missionIdx]);
+
         MissionHandler.getInstance().skipMission(m_currentMissions[p_missionIdx]);
 
         updateMission();
@@ -288,10 +291,6 @@ public class MissionPopup : Tab {
 
         // Reset so a later callback cannot skip again without a new ad.
         m_skipMissionAvailable = false;
-
-        // Logged after the refresh, so this reports the mission now in that slot, not the one that
-        // was skipped.
-        Globals.getTracking().sendLogMissionSkipped(m_currentMissions[p_missionIdx], m_currentDifficulty[p_missionIdx]);
     }
 
     private void closePopup() {
