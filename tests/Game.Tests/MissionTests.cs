@@ -235,4 +235,93 @@ public class MissionTests
 
 		string describeOf(Mission p_mission) => string.Format(missions.getMissionDescription(p_mission), p_mission.getObjectiveCount(Constants.MissionDifficultyIds.EASY));
 	}
+
+	// A woodstock flag adds one to the run-into-any daily count; a partner run on another friend
+	// clears Woodstock's distance, so a Woodstock partner mission counts the new stretch only.
+	[Fact]
+	public void woodstockCountsOnceAndPartnerStretchRestarts()
+	{
+		boot(newDataDir());
+		DailyMission anyFriend = ScriptableObject.CreateInstance<DailyMission>();
+		anyFriend.type = Constants.DailyMissionTypeIds.RUN_INTO_FRIEND;
+		anyFriend.chracterEquipped = Constants.CharacterIds.CHARID_ANY;
+		anyFriend.objectiveCount = 2;
+		new DailyMissionEvent(anyFriend, null, 0).onWoodstockEquippedChanged(SnoopyCostumeType.DEFAULT, Constants.CharacterIds.CHARID_NONE, 1);
+		Assert.Equal(1, SaveHandler.instance.saveData.m_rideAllCharactersProgress[7]);
+
+		Mission partner = ScriptableObject.CreateInstance<Mission>();
+		partner.type = Constants.MissionTypeIds.PARTNER;
+		partner.chracterEquipped = Constants.CharacterIds.CHARID_WOODSTOCK;
+		partner.setObjectiveCount(Constants.MissionDifficultyIds.EASY, 10);
+		bool done = false;
+		MissionEvent ride = new MissionEvent(0, partner, Constants.MissionDifficultyIds.EASY, i => done = true);
+		ride.onPartnerValueChanged(Constants.CharacterIds.CHARID_WOODSTOCK, 6f, 1);
+		ride.onPartnerValueChanged(Constants.CharacterIds.CHARID_LINUS, 1f, 0);
+		ride.onPartnerValueChanged(Constants.CharacterIds.CHARID_WOODSTOCK, 6f, 1);
+		Assert.False(done);
+		Assert.Equal(6f, ride.progress);
+	}
+
+	// A saved daily mission past the end of the list (a shorter list after an update) gives way to
+	// another; after a launch offline with a daily mission saved, coming online raises no error.
+	[Fact]
+	public void dailyMissionAfterShorterListAndOfflineLaunch()
+	{
+		string dir = newDataDir();
+		boot(dir);
+		int count = SingletonAsset<MissionSettings>.instance.getDailyMissionList().Count;
+		saveSlots(new[] { -1, -1, -1 }, s =>
+		{
+			s.m_previousDailyMissionId = count + 3;
+			s.m_dailyMissionTimeStamp = DateTime.UtcNow.Date.AddDays(-2).ToString();
+		});
+		Assert.NotNull(boot(dir).getCurrentDailyMission());
+		Assert.InRange(SaveHandler.instance.saveData.m_previousDailyMissionId, 0, count - 1);
+		SaveHandler.instance.save(SaveHandler.SAVE_SAVEDATA);
+
+		TextWriter stderr = Console.Error;
+		StringWriter errors = new StringWriter();
+		try
+		{
+			Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
+			boot(dir);
+			Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
+			Console.SetError(errors);
+			Engine.run(3f);
+		}
+		finally { Environment.SetEnvironmentVariable("GAME_OFFLINE", null); Console.SetError(stderr); }
+		Assert.DoesNotContain("FormatException", errors.ToString());
+	}
+
+	// A save file that reads back as no save data (the settings file in its place) starts a new
+	// game and is written again.
+	[Fact]
+	public void unreadableSaveStartsNewGame()
+	{
+		string dir = newDataDir();
+		boot(dir);
+		File.Copy(Path.Combine(dir, "app_save.dat"), Path.Combine(dir, "save.dat"), true);
+		assertInStep(boot(dir));
+		SaveHandler.instance.load();
+		Assert.Equal(1000, SaveHandler.instance.saveData.inventoryCoins);
+	}
+
+	// A text taller than its box grows the box; a short one turns the scrolling off.
+	[Fact]
+	public void contentFitsItsText()
+	{
+		World.reset();
+		foreach (int lines in new[] { 30, 1 })
+		{
+			GameObject content = new GameObject("Content");
+			ScrollRect scroll = content.AddComponent<ScrollRect>();
+			GameObject text = new GameObject("Text");
+			text.transform.SetParent(content.transform);
+			text.AddComponent<Text>().text = string.Join("\n", new string[lines]);
+			content.AddComponent<ContentFitter>();
+			Engine.step();
+			Assert.Equal(lines == 30 ? 435f : 100f, content.GetComponent<RectTransform>().sizeDelta.y, 3);
+			Assert.Equal(lines == 30, scroll.vertical);
+		}
+	}
 }
