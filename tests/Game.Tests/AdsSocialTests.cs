@@ -1,7 +1,14 @@
 // Ads and social jobs from a fresh launch, through the game's popups, PluginManager and the Tools layer.
 using System;
+using System.Collections;
+using System.IO;
+using System.Text.RegularExpressions;
 using Tools.Advertisement;
+using Tools.Advertisement.Admob;
 using Tools.SNS;
+using Tools.SNS.Facebook;
+using Tools.Utils;
+using UnityEngine.Advertisements;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -119,5 +126,67 @@ public class AdsSocialTests
 		Assert.Contains("km!", tweet);
 	}
 
+	// A skipped video with no skip callback leaves no showing flag behind to misroute the next
+	// interstitial's result, and a skipped interstitial still ends as finished.
+	[Fact]
+	public void unityAdsSkipEndsTheAdItWasShowing()
+	{
+		boot();
+		AdsManager.setAdProvider(AdProviderId.AD_PROVIDER_UNITYADS);
+		bool videoFinished = false;
+		int interstitials = 0;
+		Advertisement.nextResult = ShowResult.Skipped;
+		AdsManager.showVideo();
+		Engine.run(2f);
+		AdsManager.registerCallback(AdsEventIds.ON_VIDEO_FINISHED, () => videoFinished = true);
+		AdsManager.registerCallback(AdsEventIds.ON_INTERSTITIAL_FINISHED, () => interstitials++);
+		AdsManager.showInterstitial();
+		Engine.run(2f);
+		Assert.False(videoFinished);
+		AdsManager.registerCallback(AdsEventIds.ON_INTERSTITIAL_FINISHED, () => interstitials++);
+		Advertisement.nextResult = ShowResult.Skipped;
+		AdsManager.showInterstitial();
+		Engine.run(2f);
+		Assert.Equal(2, interstitials);
+	}
 
+	// A banner loaded again while one is shown ends its fetch, so it can be hidden and shown again.
+	[Fact]
+	public void admobBannerLoadedAgainWhileShownCanBeShownAgain()
+	{
+		boot();
+		AdsManager.setAdProvider(AdProviderId.AD_PROVIDER_ADMOB);
+		AdsManager.loadBanner();
+		Engine.run(1f);
+		Singleton<PluginManager>.instance.hideBannerAd();
+		Singleton<PluginManager>.instance.showBannerAd();
+		Assert.True(AdsManager.isBannerVisible());
+	}
+
+	// With only rewarded video enabled AdMob still initializes; a shown video is used up, and
+	// showing again before a new one loads fails.
+	[Fact]
+	public void admobVideoOnlyInitializesAndAShownVideoIsUsedUp()
+	{
+		World.reset();
+		AdsAdmob admob = new AdsAdmob();
+		admob.isBannerEnabled(false);
+		admob.isInterstitialEnabled(false);
+		Parameters args = new Parameters();
+		args.addString("ANDROID_REWARD_BASE_ID_STR", "video-unit");
+		admob.initialize(args);
+		Engine.run(0.2f);
+		admob.update(0f);
+		Assert.True(admob.isInitialized());
+		bool failed = false;
+		admob.loadVideo(null);
+		Engine.run(1f);
+		admob.registerCallback(AdsEventIds.ON_VIDEO_FAILED, () => failed = true);
+		admob.showVideo(null);
+		Assert.False(failed);
+		Assert.False(admob.isVideoReady(null));
+		admob.showVideo(null);
+		Assert.True(failed);
+		admob.shutdown();
+	}
 }

@@ -312,6 +312,7 @@ namespace Tools.Advertisement.Admob
 
 			// The finished callback is raised later from the rewarded-user event, not here.
 			Prime31.AdMob.showRewardBasedAd();
+			m_isVideoReady																    = false;
 
 		}
 
@@ -439,9 +440,8 @@ namespace Tools.Advertisement.Admob
 			double intervalTemp																  = m_initLastInterval + m_initUpdateInterval;
 			if (( timeTemp >= intervalTemp))
 			{
-				// Initialization completes only when banners or interstitials are enabled; with
-				// only video enabled it never completes and all load and show checks keep failing.
-				if (m_isBannerEnabled || m_isInterstitialEnabled)
+				// Initialization completes when any ad kind is enabled.
+				if (m_isBannerEnabled || m_isInterstitialEnabled || m_isVideoEnabled)
 				{
 					m_isInitialized															  = true;
 					m_isInitializing														  = false;
@@ -522,11 +522,12 @@ namespace Tools.Advertisement.Admob
     /// </summary>
     private void onBannerFetchComplete()
     {
+      // Ready even when a banner was already visible, so update() ends the fetch.
+      m_isBannerReady                                     = true;
+
       if (!m_isBannerVisible)
       {                                                     // banner is not visible nor displayed
         Log.info("[TOOLS] AdMob Banner Fetch Complete!");
-
-        m_isBannerReady                                   = true;
 
         m_isBannerVisible                                 = true;
       }
@@ -907,8 +908,7 @@ namespace Tools.Advertisement.Admob
 
 
 		/// <summary>
-		/// Video readiness is not checked, so the plugin is asked to show even if no rewarded ad
-		/// has loaded.
+		/// A rewarded ad must have loaded; it is used up once shown.
 		/// </summary>
 		private bool canShowVideo()
 		{																		// tester method block start
@@ -933,6 +933,12 @@ namespace Tools.Advertisement.Admob
 				return false;
 
 			}																	// network reachability end
+
+			if (!m_isVideoReady)
+			{																	// readiness check block start
+				Log.info("[TOOLS] AdMob Unable to show video! Video is not ready!");
+				return false;
+			}																	// is ready check block end
 
 			return true;
 		}																		// tester method block end

@@ -306,6 +306,12 @@ namespace Tools.Advertisement.Unity
 					m_onVideoSkipped = null;
 					m_isVideoShowing = false;
 				}
+				// A skipped interstitial has ended as a watched one has.
+				if(m_isInterstitialShowing && m_onInterstitialFinished != null)
+				{
+					m_onInterstitialFinished();
+					m_onInterstitialFinished = null;
+				}
 				break;
 				
 			case ShowResult.Failed:
@@ -338,6 +344,9 @@ namespace Tools.Advertisement.Unity
 				}
 				break;
 			}
+			// The ad has ended even when no callback was registered for its result.
+			m_isVideoShowing = false;
+			m_isInterstitialShowing = false;
 		}
 		
 		//--------------------------------------------------------------------------------------------//
@@ -410,7 +419,7 @@ namespace Tools.Advertisement.Unity
 			}
 			
 			string appId = null;
-			appId = p_params.getString ("ANDROID_APP_ID_STR", null);
+			appId = p_params.getString (Application.platform == RuntimePlatform.IPhonePlayer ? "IOS_APP_ID_STR" : "ANDROID_APP_ID_STR", null);
 			
 			return appId;
 		}

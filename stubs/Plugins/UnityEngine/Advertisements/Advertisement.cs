@@ -17,6 +17,9 @@ namespace UnityEngine.Advertisements
 
         public static DebugLevel debugLevel { get; set; }
 
+        // what the next shown ad reports, when a test's own call sets it: Skipped is a user closing it early
+        public static ShowResult? nextResult;
+
         public static bool isInitialized { get; private set; }
 
         public static void Initialize(string appId, bool testMode)
@@ -39,12 +42,14 @@ namespace UnityEngine.Advertisements
         public static void Show(string zoneId, ShowOptions options)
         {
             bool ready = IsReady(zoneId);
+            ShowResult result = ready ? nextResult ?? ShowResult.Finished : ShowResult.Failed;
+            nextResult = null;
             if (ready)
                 Debug.Log("[Unity Ads] showing " + (zoneId ?? "default zone") + (s_testMode ? " (test ad)" : ""));
             PluginDelay.after(ready ? ShowSeconds : 0f, () =>
             {
                 if (options != null && options.resultCallback != null)
-                    options.resultCallback(ready ? ShowResult.Finished : ShowResult.Failed);
+                    options.resultCallback(result);
             });
         }
     }
