@@ -189,4 +189,36 @@ public class AdsSocialTests
 		Assert.True(failed);
 		admob.shutdown();
 	}
+
+	// Facebook counts as initialized only once the plugin is; an image is published once; a
+	// shutdown provider initialized again has user data to fill.
+	[Fact]
+	public void facebookProviderWaitsForThePluginAndPostsAnImageOnce()
+	{
+		World.reset();
+		Parameters args = new Parameters();
+		SnsFacebook facebook = new SnsFacebook();
+		facebook.initialize(args);
+		Engine.run(0.15f);
+		facebook.update(0f);
+		facebook.login();
+		Engine.run(1f);
+		Assert.False(SPFacebook.Instance.IsLoggedIn);
+		facebook.update(0f);
+		facebook.login();
+		Engine.run(1f);
+		Assert.True(SPFacebook.Instance.IsLoggedIn);
+
+		StringWriter output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		try { facebook.postImage("run", new Texture2D(4, 4), false); Engine.run(1f); }
+		finally { Console.SetOut(console); }
+		Assert.Single(Regex.Matches(output.ToString(), @"\[Facebook\] .* posts |\[Share intent\]"));
+
+		facebook.shutdown();
+		facebook.initialize(args);
+		Assert.NotNull(facebook.getUserData());
+		facebook.shutdown();
+	}
 }

@@ -74,8 +74,8 @@ namespace Tools.SNS
 
 		public void OnDisable()
 		{
-			// Disabling runs a full shutdown, which clears the singleton and every provider;
-			// OnEnable only builds Facebook and Twitter again.
+			// Disabling runs a full shutdown, which clears the singleton if it is this bridge and
+			// every provider; OnEnable only builds Facebook and Twitter again.
 			shutdown();
 		}
 
@@ -93,9 +93,8 @@ namespace Tools.SNS
 				m_snsProviderTwitter.update(Time.deltaTime);
 			}
 
-			// The active provider is also one of the providers above, so it can get update called
-			// twice in one frame.
-			if (m_snsProvider != null)
+			// The active provider is updated here only when it is not one of the providers above.
+			if (m_snsProvider != null && m_snsProvider != m_snsProviderFacebook && m_snsProvider != m_snsProviderTwitter)
 			{
 				m_snsProvider.update(Time.deltaTime);
 			}
@@ -220,9 +219,12 @@ namespace Tools.SNS
 
 		public void shutdown()
 		{
-			// The singleton is cleared first, so the next access to instance finds or creates a
-			// new bridge.
-			s_instance = null;
+			// The singleton is cleared first when it is this bridge, so the next access to instance
+			// finds or creates a new bridge; a destroyed duplicate leaves the live one in place.
+			if (s_instance == this)
+			{
+				s_instance = null;
+			}
 
 			// Release SNS provider.
 			if (m_snsProvider != null)

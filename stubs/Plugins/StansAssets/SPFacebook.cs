@@ -28,6 +28,8 @@ public class SPFacebook : SA_Singleton<SPFacebook>
 
     private bool m_isInited;
 
+    public bool IsInited { get { return m_isInited; } }
+
     public bool IsLoggedIn { get; private set; }
 
     public string UserId { get { return IsLoggedIn ? LocalUser.idFor("facebook") : string.Empty; } }

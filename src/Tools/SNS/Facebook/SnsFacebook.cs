@@ -121,17 +121,15 @@ namespace Tools.SNS.Facebook
 			}
 			Log.info("[TOOLS] Facebook Posting Image! using texture");
 
-			// Unlike the path overload, this also posts directly through the plugin before opening
-			// a share intent, so one call can share the same image twice.
-			SA_Singleton<SPFacebook>.Instance.PostImage(p_subject, p_texture);
-
+			// Unlike the path overload, this posts directly through the plugin when no share
+			// intent is asked for.
 			if (p_useNativeIntent)
 			{
 				SnsShare.mediaIntentImage("Share", p_subject, p_texture);
 			}
 			else
 			{
-				SnsShare.facebookIntentImage(p_subject, p_texture);
+				SA_Singleton<SPFacebook>.Instance.PostImage(p_subject, p_texture);
 			}
 		}
 
@@ -191,11 +189,11 @@ namespace Tools.SNS.Facebook
 
 			double now = Time.realtimeSinceStartup;
 			// m_initLastInterval is 0 while initializing, so delta is 0.1 and the first frame
-			// after 0.1 s of real time since startup completes initialization, whether or not the
-			// plugin reported init.
+			// after 0.1 s of real time since startup on which the plugin reports init completes
+			// initialization.
 			double delta = m_initLastInterval + m_initUpdateInterval;
 
-			if (now >= delta)
+			if (now >= delta && SA_Singleton<SPFacebook>.Instance.IsInited)
 			{
 				m_isInitialized = true;
 				m_isInitializing = false;
@@ -206,8 +204,7 @@ namespace Tools.SNS.Facebook
 		}
 
 		/// <summary>
-		/// Leaves m_snsUserData null, so a later profile-image event or getUserData caller sees
-		/// null until a new instance is built.
+		/// Leaves m_snsUserData empty, so a later initialize and user data load fill it again.
 		/// </summary>
 		public override void shutdown()
 		{
@@ -219,9 +216,7 @@ namespace Tools.SNS.Facebook
 			m_initUpdateInterval = 0.1f;
 			m_initStartTime = 0.0f;
 			m_initLastInterval = 0.0;
-			// The data object is cleared before the callbacks are removed, so a profile-image
-			// event raised in between would find it null.
-			m_snsUserData = null;
+			m_snsUserData = new SnsUserData();
 
 			disposeEventCallbacks();
 		}

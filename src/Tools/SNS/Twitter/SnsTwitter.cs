@@ -7,8 +7,8 @@ using UnityEngine;
 namespace Tools.SNS.Twitter
 {
 	/// <summary>
-	/// Wraps the SPTwitter singleton. Initialization is marked done by the timer in update, not by
-	/// the plugin's init callback.
+	/// Wraps the SPTwitter singleton. Initialization is marked done by the timer in update, once
+	/// the plugin reports it inited.
 	/// </summary>
 	public class SnsTwitter : Sns
 	{
@@ -175,9 +175,8 @@ namespace Tools.SNS.Twitter
 
 			float realtimeSinceStartMs = Time.realtimeSinceStartup;
 			// With m_initLastInterval 0 and m_initUpdateInterval 0.1 (the values shutdown sets),
-			// this passes on the first tick once the app has run 0.1 s. The plugin's init result
-			// is not consulted.
-			if(realtimeSinceStartMs >= (m_initLastInterval + m_initUpdateInterval))
+			// this passes on the first tick once the app has run 0.1 s and the plugin is inited.
+			if(realtimeSinceStartMs >= (m_initLastInterval + m_initUpdateInterval) && SPTwitter.Instance.IsInited)
 			{
 				m_isInitialized = true;
 				m_isInitializing = false;
@@ -234,8 +233,9 @@ namespace Tools.SNS.Twitter
 			Log.info(LOG_TAG + "Authentication Complete! with data: " + p_result.data);
 
 			// Load User Data.
-			SPTwitter.Instance.LoadUserData();
+			SPTwitter.Instance.OnUserDataRequestCompleteAction -= onUserDataRequestComplete;
 			SPTwitter.Instance.OnUserDataRequestCompleteAction += onUserDataRequestComplete;
+			SPTwitter.Instance.LoadUserData();
 			Log.info(LOG_TAG + "Loading user data ..");
 		}
 		
