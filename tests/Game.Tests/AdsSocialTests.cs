@@ -221,4 +221,22 @@ public class AdsSocialTests
 		Assert.NotNull(facebook.getUserData());
 		facebook.shutdown();
 	}
+
+	// Only a download that gives an image reaches the success callback.
+	[Fact]
+	public void textureFromTheWebReachesOnlyTheRightCallback()
+	{
+		string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "web-" + Guid.NewGuid().ToString("N"))).FullName;
+		File.WriteAllBytes(Path.Combine(dir, "a.png"), new Texture2D(3, 2).EncodeToPNG());
+		File.WriteAllText(Path.Combine(dir, "a.txt"), "not an image");
+		foreach (string name in new[] { "a.png", "a.txt", "missing.png" })
+		{
+			Texture2D loaded = null;
+			bool failed = false;
+			IEnumerator load = ToolsUtils.loadTextureFromWeb(Path.Combine(dir, name), (t) => loaded = t, () => failed = true);
+			while (load.MoveNext()) { }
+			Assert.Equal(name == "a.png" ? 3 : 0, loaded == null ? 0 : loaded.width);
+			Assert.Equal(name != "a.png", failed);
+		}
+	}
 }

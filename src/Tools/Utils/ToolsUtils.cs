@@ -121,16 +121,17 @@ namespace Tools.Utils
 			// Suspends the coroutine until the download ends.
 			yield return www;
 
-			// The failure callback runs only when no texture is returned. Both callbacks may be
-			// null.
-			if (null != www.texture) {
-				Texture2D texture = www.texture;
+			// The failure callback runs when the download fails or gives no image. Both callbacks
+			// may be null.
+			Texture2D texture = new Texture2D(1,1);
+			if (string.IsNullOrEmpty(www.error) && texture.LoadImage(www.bytes)) {
 				if (null != onLoadComplete){
 					onLoadComplete(texture);
 				}
 			}else if (null != onLoadFailed){
 				onLoadFailed();
 			}
+			www.Dispose();
 		}
 		#endregion
 
