@@ -168,7 +168,7 @@ public class BackgroundManager : MonoBehaviour
 
     void stopMovement()
     {
-        m_background_1.pause = m_stopMovement;
+        m_activeBackground.pause = m_stopMovement;
         m_middleground_1.pause = m_stopMovement;
     }//------------------------------------
 

@@ -68,6 +68,7 @@ public class MgDecorLoader : MonoBehaviour
     public void changeTheme(Constants.Themes p_theme)
     {
         m_decorSetToChange = -1;
+        m_decorSetCounter = 0;
         m_currentTheme = p_theme;
         m_decorIsLoading = true;
         m_decorsLoaded = false;

@@ -110,10 +110,9 @@ public class ParticleEffectManager : MonoBehaviour {
 	private IEnumerator loadParticles()
 	{
 		int totalThemes = BackgroundManager.getInstance().totalAvailableThemes();
+		m_availableParticles = new List<Tuple<Constants.Themes, Material>>();
 		if (totalThemes <= 0)
 			yield break;
-
-		m_availableParticles = new List<Tuple<Constants.Themes, Material>>();
 
 		for (int i = 0; i < totalThemes; ++i)
 		{

@@ -11,7 +11,7 @@ public class ScrollingBackground : Scroll
 	private float		m_defaultSpeed			= 0.0f;
 	private float		m_speedOffset			= 0.0015f;
     
-	public void resetSpeed()	{ m_scrollingSpeed = m_defaultSpeed; }
+	public void resetSpeed()	{ m_textureScollSpeed = new Vector2(m_defaultSpeed, 0.0f); }
 
 	// Getter and setter for pausing background.
 	public bool pause

@@ -189,8 +189,9 @@ public class ScrollingMiddleground : Scroll
 		// Update mesh to make them connect.
 		connectMesh(m_leftIndex);
 
-		// Placed 0.30 units short of a full width so it overlaps the right-most segment.
-		Vector3 diff = new Vector3(m_backgroundTransform[m_rightIndex].position.x + (m_bgSize-0.30f), m_backgroundTransform[m_rightIndex].position.y, m_backgroundTransform[m_rightIndex].position.z);
+		// Placed 0.30 units short of a full width so it overlaps the right-most segment, at the height
+		// connectMesh gave it.
+		Vector3 diff = new Vector3(m_backgroundTransform[m_rightIndex].position.x + (m_bgSize-0.30f), m_backgroundTransform[m_leftIndex].position.y, m_backgroundTransform[m_rightIndex].position.z);
 
 		// Update background location.
         m_backgroundTransform[m_leftIndex].position = diff;

@@ -18,6 +18,8 @@ public class ThemeMaterialLoader : MonoBehaviour
     // Change theme.
 	public void changeTheme(Constants.Themes p_theme)
 	{
+		// Before Start the renderers are not gathered yet.
+		if (null == m_backgroundMeshRenderer) init();
 		m_currentTheme = p_theme;
 		m_isLoadingComplete = false;
         loadMaterial();

@@ -254,4 +254,57 @@ public class RunTests
 		Assert.InRange(refreshGifts * 100.0 / DRAWS, 10.5, 14.5);
 		Assert.InRange(spinGifts * 100.0 / DRAWS, 10.5, 14.5);
 	}
+
+	// A theme transition sends the middleground at its own default speed and swaps the two far
+	// backgrounds: pausing then stops the one in view. A speed reset gives the one in view its
+	// default back, and a recycled middleground segment meets its left neighbour's edge.
+	[Fact]
+	public void backgroundLayersJoinResetAndPauseTheOneInView()
+	{
+		play(false);
+		for (int fragment = 0; fragment < 5; fragment++)
+			SaveHandler.instance.saveData.unlockCostumeFragment(SnoopyCostumeType.SNOOPY_SCOUT, (CostumeFragment)fragment);
+		BackgroundManager background = BackgroundManager.getInstance();
+		background.refreshAvailableThemes();
+		BackgroundSettings settings = SingletonAsset<BackgroundSettings>.instance;
+		ScrollingBackground first = GameObject.Find("Bg1").GetComponent<ScrollingBackground>(), second = GameObject.Find("Bg2").GetComponent<ScrollingBackground>();
+		background.resetDefaultSpeed();
+		Assert.Equal(settings.getDefaultBgScrollSpeed(), first.scrollSpeed);
+
+		// Every segment's right edge is raised by 1, so each recycled one sits 1 above its neighbour.
+		ScrollingMiddleground middle = Object.FindObjectOfType<ScrollingMiddleground>();
+		for (int i = 0; i < 4; i++)
+		{
+			Mesh mesh = middle.transform.GetChild(i).GetComponent<MeshFilter>().mesh;
+			Vector3[] vertices = mesh.vertices;
+			vertices[vertices.Length - 2].y += 1f;
+			mesh.vertices = vertices;
+		}
+		int left = middle.getCurrentMiddlegroundIdx();
+		middle.scrollSpeed = 200f;
+		for (int i = 0; i < 300 && middle.getCurrentMiddlegroundIdx() == left; i++) Engine.step();
+		Assert.Equal(middle.transform.GetChild((left + 3) % 4).localPosition.y + 1f, middle.transform.GetChild(left).localPosition.y, 3);
+
+		GameHandler.instance.triggerChangeTheme();
+		Assert.Equal(settings.getDefaultMgScrollSpeed(), middle.scrollSpeed);
+		for (int i = 0; i < 600 && second.transform.position.x != 0f; i++) Engine.step();
+		Assert.Equal(0f, second.transform.position.x);
+		background.stop(true);
+		Assert.True(second.pause);
+	}
+
+	// The background, the middleground and the particles take a theme in the frame they are made,
+	// before their own Start and before the background knows its themes.
+	[Fact]
+	public void backgroundAndParticlesTakeAThemeBeforeTheirFirstFrame()
+	{
+		World.reset();
+		Object.Instantiate(Resources.Load<GameObject>("Game/Background"));
+		Object.Instantiate(Resources.Load<GameObject>("Game/Particles"));
+		BackgroundManager.getInstance().forceChangeTheme(Constants.Themes.THEME_SCOUT);
+		ParticleEffectManager.getInstance().load();
+		Engine.step();
+		Assert.Equal("mg_scout", GameObject.Find("Seg1").GetComponent<MeshRenderer>().sharedMaterial.name);
+	}
+
 }
