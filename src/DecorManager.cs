@@ -156,7 +156,7 @@ public class DecorManager : MonoBehaviour
 	/// </summary>
 	private int findVertexOnLeft(Vector3[] p_vertices, int p_startIdx, float p_distance)
 	{
-		float targetPos = p_vertices[p_startIdx].x - p_distance;
+		float targetPos = p_vertices[p_startIdx].x + p_distance;
         for (int i = p_startIdx - 2; i > 0; i -= 2)
 		{
 			if (p_vertices[i].x < targetPos)

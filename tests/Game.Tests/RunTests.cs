@@ -307,4 +307,27 @@ public class RunTests
 		Assert.Equal("mg_scout", GameObject.Find("Seg1").GetComponent<MeshRenderer>().sharedMaterial.name);
 	}
 
+	// On ground that drops 5 units at x = 5, a decor on the high ground keeps its left end and one
+	// more vertex clear of the drop: at x 7 or beyond (the rock's left end is 0.8, the tree's 1).
+	[Fact]
+	public void decorsKeepTheirLeftEndClearOfADrop()
+	{
+		World.reset();
+		DecorManager decors = new GameObject().AddComponent<DecorManager>();
+		decors.setDecors(Resources.Load<DecorAsset>("Game/Decors/autumn"));
+		TerrainBlock block = new GameObject().AddComponent<TerrainBlock>();
+		Vector3[] vertices = new Vector3[82];
+		for (int i = 0; i < 41; i++)
+		{
+			vertices[2 * i] = new Vector3(i * 0.5f, i <= 10 ? -5f : 0f, 0f);
+			vertices[2 * i + 1] = new Vector3(i * 0.5f, -8f, 0f);
+		}
+		Mesh mesh = new Mesh();
+		mesh.vertices = vertices;
+		decors.attachDecors(block, mesh);
+		List<float> high = block.GetComponentsInChildren<DecorSpawner>().Select(d => d.transform.localPosition.x).Where(x => x > 5f).ToList();
+		Assert.NotEmpty(high);
+		Assert.All(high, x => Assert.True(x >= 7f, "decor at " + x));
+	}
+
 }
