@@ -76,9 +76,13 @@ public class FriendManager : MonoBehaviour {
 
     public Constants.CharacterIds selectFriend()
     {
-        // Chance weights start at count each, giving a total of count squared. dropSpawnChance
-        // keeps that sum, because it sets one weight to 1 and raises every other weight by 1.
-        int totalChance = m_friends.Count * m_friends.Count;
+        // Chance weights start at count each; dropSpawnChance sets one weight to 1 and raises every
+        // other weight by 1, so the total is summed each time.
+        int totalChance = 0;
+        for(int i = 0; i < m_friends.Count; ++i)
+        {
+            totalChance += m_spawnChance[i];
+        }
         int chance = UnityEngine.Random.Range(0, totalChance);
         for(int i = 0; i < m_friends.Count; ++i)
         {
@@ -204,7 +208,7 @@ public class FriendManager : MonoBehaviour {
         {
             if (null != friend)
             {
-                UnityEngine.Object.Destroy(friend);
+                UnityEngine.Object.Destroy(friend.gameObject);
             }
         }
 

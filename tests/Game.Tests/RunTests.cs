@@ -330,4 +330,16 @@ public class RunTests
 		Assert.All(high, x => Assert.True(x >= 7f, "decor at " + x));
 	}
 
+	// Friends are drawn by their weights, which each spawn changes: after several spawns a draw
+	// still gives a friend.
+	[Fact]
+	public void friendDrawsGiveAFriendAfterSeveralSpawns()
+	{
+		play(false);
+		FriendManager friends = Object.FindObjectOfType<FriendManager>();
+		Vector3 start = Object.FindObjectOfType<MainCharacterController>().transform.position;
+		for (int i = 0; i < 4; i++) friends.spawnFriend((Constants.CharacterIds)i, start + new Vector3(10f * i, 0f, 0f));
+		for (int i = 0; i < 300; i++) Assert.NotEqual(Constants.CharacterIds.CHARID_NONE, friends.selectFriend());
+	}
+
 }
