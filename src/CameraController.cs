@@ -163,6 +163,11 @@ public class CameraController : MonoBehaviour
     /// </summary>
     private void LateUpdate()
     {
+        if (m_target == null)
+        {
+            return;
+        }
+
         followTarget();
     }
 

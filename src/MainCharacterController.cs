@@ -544,7 +544,10 @@ public class MainCharacterController : RunningCharacterController
             m_rb.mass *= parameterModifier.weightMultiplier;
         }
 
-        VfxManager.instance.setMotionTrail(m_costumeController.motionTrail);
+        if (null != VfxManager.instance)
+        {
+            VfxManager.instance.setMotionTrail(m_costumeController.motionTrail);
+        }
 
         m_oldLayer = m_groundCollider.gameObject.layer;
 

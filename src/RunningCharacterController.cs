@@ -610,7 +610,7 @@ public class RunningCharacterController : MonoBehaviour {
 			m_rb.MoveRotation(m_rb.rotation + angleDiff);
 		}
 		else {
-			m_rb.MoveRotation(m_rb.rotation + angle);
+			m_rb.MoveRotation(m_rb.rotation - angle);
 		}
 	}
 

@@ -342,4 +342,19 @@ public class RunTests
 		for (int i = 0; i < 300; i++) Assert.NotEqual(Constants.CharacterIds.CHARID_NONE, friends.selectFriend());
 	}
 
+	// In the air the hero turns to face his motion, and meets it once it is within one step's turn.
+	[Fact]
+	public void heroInTheAirTurnsToFaceHisMotion()
+	{
+		play(false);
+		MainCharacterController hero = Object.FindObjectOfType<MainCharacterController>();
+		Rigidbody2D body = hero.GetComponent<Rigidbody2D>();
+		body.gravityScale = 0f;
+		hero.transform.position += new Vector3(0f, 40f, 0f);
+		hero.transform.rotation = Quaternion.Euler(0f, 0f, 0.3f);
+		body.velocity = new Vector2(10f, 0f);
+		Engine.run(0.2f);
+		Assert.False(hero.isGrounded);
+		Assert.True(body.rotation < 0.05f || body.rotation > 359.95f, "facing " + body.rotation);
+	}
 }
