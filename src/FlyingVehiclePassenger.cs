@@ -197,7 +197,7 @@ public class FlyingVehiclePassenger : MonoBehaviour {
         }
         else
         {
-            m_targetSpeed += speedAdd;
+            m_targetSpeed = Mathf.Min(m_targetSpeed + speedAdd, m_maxSpeed);
         }
 
         float addedVerticalSpeed = m_rb.velocity.y;

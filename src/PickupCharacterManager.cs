@@ -69,7 +69,7 @@ public class PickupCharacterManager : MonoBehaviour {
 	private void OnDestroy() {
 		foreach (PickupStand stand in m_stands) {
 			if (null != stand) {
-				GameObject.Destroy(stand);
+				GameObject.Destroy(stand.gameObject);
 			}
 		}
 		m_stands.Clear();
