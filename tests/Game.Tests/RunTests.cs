@@ -319,4 +319,107 @@ public class RunTests
 		handler.refresh();
 		handler.onContinue();
 	}
+
+	// A theme transition sends the middleground at its own default speed and swaps the two far
+	// backgrounds: pausing then stops the one in view. A speed reset gives the one in view its
+	// default back, and a recycled middleground segment meets its left neighbour's edge.
+	[Fact]
+	public void backgroundLayersJoinResetAndPauseTheOneInView()
+	{
+		play(false);
+		for (int fragment = 0; fragment < 5; fragment++)
+			SaveHandler.instance.saveData.unlockCostumeFragment(SnoopyCostumeType.SNOOPY_SCOUT, (CostumeFragment)fragment);
+		BackgroundManager background = BackgroundManager.getInstance();
+		background.refreshAvailableThemes();
+		BackgroundSettings settings = SingletonAsset<BackgroundSettings>.instance;
+		ScrollingBackground first = GameObject.Find("Bg1").GetComponent<ScrollingBackground>(), second = GameObject.Find("Bg2").GetComponent<ScrollingBackground>();
+		background.resetDefaultSpeed();
+		Assert.Equal(settings.getDefaultBgScrollSpeed(), first.scrollSpeed);
+
+		// Every segment's right edge is raised by 1, so each recycled one sits 1 above its neighbour.
+		ScrollingMiddleground middle = Object.FindObjectOfType<ScrollingMiddleground>();
+		for (int i = 0; i < 4; i++)
+		{
+			Mesh mesh = middle.transform.GetChild(i).GetComponent<MeshFilter>().mesh;
+			Vector3[] vertices = mesh.vertices;
+			vertices[vertices.Length - 2].y += 1f;
+			mesh.vertices = vertices;
+		}
+		int left = middle.getCurrentMiddlegroundIdx();
+		middle.scrollSpeed = 200f;
+		for (int i = 0; i < 300 && middle.getCurrentMiddlegroundIdx() == left; i++) Engine.step();
+		Assert.Equal(middle.transform.GetChild((left + 3) % 4).localPosition.y + 1f, middle.transform.GetChild(left).localPosition.y, 3);
+
+		GameHandler.instance.triggerChangeTheme();
+		Assert.Equal(settings.getDefaultMgScrollSpeed(), middle.scrollSpeed);
+		for (int i = 0; i < 600 && second.transform.position.x != 0f; i++) Engine.step();
+		Assert.Equal(0f, second.transform.position.x);
+		background.stop(true);
+		Assert.True(second.pause);
+	}
+
+	// The background, the middleground and the particles take a theme in the frame they are made,
+	// before their own Start and before the background knows its themes.
+	[Fact]
+	public void backgroundAndParticlesTakeAThemeBeforeTheirFirstFrame()
+	{
+		World.reset();
+		Object.Instantiate(Resources.Load<GameObject>("Game/Background"));
+		Object.Instantiate(Resources.Load<GameObject>("Game/Particles"));
+		BackgroundManager.getInstance().forceChangeTheme(Constants.Themes.THEME_SCOUT);
+		ParticleEffectManager.getInstance().load();
+		Engine.step();
+		Assert.Equal("mg_scout", GameObject.Find("Seg1").GetComponent<MeshRenderer>().sharedMaterial.name);
+	}
+
+	// On ground that drops 5 units at x = 5, a decor on the high ground keeps its left end and one
+	// more vertex clear of the drop: at x 7 or beyond (the rock's left end is 0.8, the tree's 1).
+	[Fact]
+	public void decorsKeepTheirLeftEndClearOfADrop()
+	{
+		World.reset();
+		DecorManager decors = new GameObject().AddComponent<DecorManager>();
+		decors.setDecors(Resources.Load<DecorAsset>("Game/Decors/autumn"));
+		TerrainBlock block = new GameObject().AddComponent<TerrainBlock>();
+		Vector3[] vertices = new Vector3[82];
+		for (int i = 0; i < 41; i++)
+		{
+			vertices[2 * i] = new Vector3(i * 0.5f, i <= 10 ? -5f : 0f, 0f);
+			vertices[2 * i + 1] = new Vector3(i * 0.5f, -8f, 0f);
+		}
+		Mesh mesh = new Mesh();
+		mesh.vertices = vertices;
+		decors.attachDecors(block, mesh);
+		List<float> high = block.GetComponentsInChildren<DecorSpawner>().Select(d => d.transform.localPosition.x).Where(x => x > 5f).ToList();
+		Assert.NotEmpty(high);
+		Assert.All(high, x => Assert.True(x >= 7f, "decor at " + x));
+	}
+
+	// Friends are drawn by their weights, which each spawn changes: after several spawns a draw
+	// still gives a friend.
+	[Fact]
+	public void friendDrawsGiveAFriendAfterSeveralSpawns()
+	{
+		play(false);
+		FriendManager friends = Object.FindObjectOfType<FriendManager>();
+		Vector3 start = Object.FindObjectOfType<MainCharacterController>().transform.position;
+		for (int i = 0; i < 4; i++) friends.spawnFriend((Constants.CharacterIds)i, start + new Vector3(10f * i, 0f, 0f));
+		for (int i = 0; i < 300; i++) Assert.NotEqual(Constants.CharacterIds.CHARID_NONE, friends.selectFriend());
+	}
+
+	// In the air the hero turns to face his motion, and meets it once it is within one step's turn.
+	[Fact]
+	public void heroInTheAirTurnsToFaceHisMotion()
+	{
+		play(false);
+		MainCharacterController hero = Object.FindObjectOfType<MainCharacterController>();
+		Rigidbody2D body = hero.GetComponent<Rigidbody2D>();
+		body.gravityScale = 0f;
+		hero.transform.position += new Vector3(0f, 40f, 0f);
+		hero.transform.rotation = Quaternion.Euler(0f, 0f, 0.3f);
+		body.velocity = new Vector2(10f, 0f);
+		Engine.run(0.2f);
+		Assert.False(hero.isGrounded);
+		Assert.True(body.rotation < 0.05f || body.rotation > 359.95f, "facing " + body.rotation);
+	}
 }
