@@ -26,7 +26,7 @@ public class AsyncImageDownloader : MonoBehaviour {
 			// An empty or null error string means the download succeeded.
 			if(string.IsNullOrEmpty(www.error))
 			{
-				Texture2D newTex = new Texture2D(www.texture.width, www.texture.height);
+				Texture2D newTex = new Texture2D(2, 2);
 				www.LoadImageIntoTexture(newTex);
 				p_onDownloadFinished(newTex);
 			}

@@ -107,7 +107,7 @@ public class Leaderboard : MonoBehaviour
 		public void setLeaderboardInfo (LeaderboardInfo p_leaderboardInfo)
 		{
 				m_leaderboardInfo = p_leaderboardInfo;
-				p_leaderboardInfo.onUserImageLoaded += onUserImageLoaded;
+				m_leaderboardInfo.onUserImageLoaded += onUserImageLoaded;
 				setLeaderboardDirty ();
 		}
 

@@ -163,14 +163,18 @@ public class PluginManager : Singleton<PluginManager>
     //---------------------------------------------------------------
     public void facebookRequestFriendsData()
     {
+        SPFacebook.OnFriendsDataLoaded -= onFacebookFriendDataLoaded;
         SPFacebook.OnFriendsDataLoaded += onFacebookFriendDataLoaded;
+        SPFacebook.OnFriendsDataRequestCompleteAction -= onFacebookFriendDataRequest;
         SPFacebook.OnFriendsDataRequestCompleteAction += onFacebookFriendDataRequest;
         SPFacebook.Instance.LoadFrientdsInfo(20);
     }
     //---------------------------------------------------------------
     public void facebookRequestInvitableFriendsData()
     {
+        SPFacebook.OnInvitableFriendsDataLoaded -= onFacebookInvitableFriendDataLoaded;
         SPFacebook.OnInvitableFriendsDataLoaded += onFacebookInvitableFriendDataLoaded;
+        SPFacebook.OnInvitableFriendsDataRequestCompleteAction -= onFacebookInvitableFriendDataRequest;
         SPFacebook.OnInvitableFriendsDataRequestCompleteAction += onFacebookInvitableFriendDataRequest;
         SPFacebook.Instance.LoadInvitableFrientdsInfo(20);
     }
@@ -641,6 +645,7 @@ public class PluginManager : Singleton<PluginManager>
         var bytes = System.Convert.FromBase64String(p_data);
         var stream = new MemoryStream(bytes);
         var bFormatter = new BinaryFormatter();
+        bFormatter.Binder = new SaveDataBinder();
 
         SaveHandler.SaveData saveData = (SaveHandler.SaveData)bFormatter.Deserialize(stream);
         SaveHandler.instance.saveData.copy(saveData);
@@ -652,5 +657,20 @@ public class PluginManager : Singleton<PluginManager>
     //---------------------------------------------------------------
     void onGaiaInvitableFriendsProfileImageLoaded(int type, int iterator, string facebookId, Texture2D texture)
     {
+    }
+    //---------------------------------------------------------------
+    // A cloud save may hold only the types a SaveData is made of; any other type is refused before it is made
+    private class SaveDataBinder : System.Runtime.Serialization.SerializationBinder
+    {
+        static readonly System.Type[] s_saveTypes = { typeof(SaveHandler.SaveData), typeof(SaveHandler.SnoopyCostume), typeof(List<SaveHandler.SnoopyCostume>),
+            typeof(Tuple<CostumeFragment, bool>), typeof(List<Tuple<CostumeFragment, bool>>), typeof(CostumeFragment), typeof(SnoopyCostumeType),
+            typeof(Constants.TrophyTypeIds), typeof(Constants.MissionDifficultyIds) };
+
+        public override System.Type BindToType(string p_assemblyName, string p_typeName)
+        {
+            System.Type type = System.Type.GetType(p_typeName + ", " + p_assemblyName);
+            if (!s_saveTypes.Contains(type)) { throw new System.Runtime.Serialization.SerializationException("Not a save type: " + p_typeName); }
+            return type;
+        }
     }
 }
