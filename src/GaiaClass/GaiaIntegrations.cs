@@ -132,8 +132,8 @@ namespace GaiaClass
 			{
 				if(ErrorHandler.isResponseValid(p_result))
 				{
-					// News replies are not escaped the way version replies are, so a bare "&" here
-					// reaches the parser as is.
+					// News replies are escaped the same way as version replies.
+					p_result = p_result.Replace("&", "&amp;");
 					if(p_result != "0")
 					{
 						parseNewsXml(p_result);
@@ -222,10 +222,9 @@ namespace GaiaClass
 				bool read = reader.Read();
 				while(read)
 				{
-					// After an element matches, the loop only moves on when a different name comes
-					// up, so the reader has to leave the matched element through the attribute
-					// calls.
-					if(reader.Name == "news_detail")
+					// Only the start tag is read, and the reader then moves past it, as it may have
+					// no attribute to move to.
+					if(reader.Name == "news_detail" && reader.IsStartElement())
 					{
 						reader.MoveToFirstAttribute();
 						string message = reader.Value;
@@ -235,6 +234,7 @@ namespace GaiaClass
 						// if that code is not numeric.
 						param.m_version = int.Parse(getVersionCode());
 						newsdata = param;
+						read = reader.Read();
 					}
 					else
 					{
@@ -252,7 +252,7 @@ namespace GaiaClass
 				bool read = reader.Read();
 				while(read)
 				{
-					if(reader.Name == "update_details")
+					if(reader.Name == "update_details" && reader.IsStartElement())
 					{
 						// The order of the attributes counts: the first is read as the description
 						// and the second as the link.
@@ -266,6 +266,7 @@ namespace GaiaClass
 						// When several elements match, the last one wins, because each match
 						// replaces versiondata.
 						versiondata = param;
+						read = reader.Read();
 					}
 					else
 					{
@@ -450,8 +451,10 @@ namespace GaiaClass
 				return null;
 			}
 			
-			// The second split stops at four parts, so slot 3 keeps any later pipes, e.g. "c|d".
+			// The second split stops at four parts, so slot 3 keeps any later pipes, e.g. "c|d"; a
+			// reply of three fields has no app keys, and slot 3 is then empty.
 			string[] apps = value.Split(new string[] { "|" }, 4, System.StringSplitOptions.None);
+			if(apps.Length < 4) apps = new string[] { apps[0], apps[1], apps[2], string.Empty };
 			
 			return apps;
 		}
@@ -502,9 +505,8 @@ namespace GaiaClass
 			gaiaUrlCall(service);
 			
 			string result 		= getUrlResult();
-			// The session key is replaced, and pushed to the native layer, before the reply is
-			// checked for validity.
-			Gaia.sessionKey 	= result;
+			// Only a valid reply replaces the session key; an error reply leaves the current one.
+			if(ErrorHandler.isResponseValid(result)) Gaia.sessionKey = result;
 			
 			androidCallStatic("setVarValue", new string[] { "0", Gaia.sessionKey });
 			androidCallStatic("setVarValue", new string[] { "1", p_fbId });

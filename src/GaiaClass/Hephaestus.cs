@@ -77,7 +77,7 @@ public class Hephaestus : GaiaService
 
             while (unfinished)
             {
-                if (reader.Name == "invitable")
+                if (reader.Name == "invitable" && reader.IsStartElement())
                 {
                     // Attributes are read by position, so the reply must list them as name, token,
                     // picture and id, in that order.

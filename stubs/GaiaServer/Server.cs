@@ -203,7 +203,8 @@ namespace GaiaServer
 					// Sent with bare "&": Hesperia escapes the version reply before parsing.
 					return "<update_details desc=\"" + (update ? data.updateDescription : "") + "\" link=\"" + (update ? data.updateLink : "") + "\"/>";
 				case "hesperia/5":
-					return "<news_detail message=\"" + SecurityElement.Escape(data.newsMessage) + "\"/>";
+					// Sent with bare "&", as the version reply: Hesperia escapes it before parsing.
+					return "<news_detail message=\"" + data.newsMessage + "\"/>";
 				case "ricah/0":
 					var items = new StringBuilder("<items>");
 					foreach(var item in data.items)

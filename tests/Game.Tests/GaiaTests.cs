@@ -104,23 +104,48 @@ public class GaiaTests : IDisposable
 		Assert.Equal(2, SaveHandler.instance.appSaveData.spinCountDaysPassed);
 		Assert.Equal(0, SaveHandler.instance.appSaveData.consecutiveDaysCount);
 		Assert.True(popupShown<RewardPopup>());
+
+		// A server with no app keys answers their list in three fields; the game still logs in.
+		serve("{\"appKeys\":{}}");
+		launch(newDataDir());
+		Assert.Equal(Gaia.sessionKey, m_native.vars["0"]);
+		Assert.Equal(string.Empty, Gaia.getAppKey(Gaia.AppKeyType.FB_APP_ID));
 	}
 
 	[Fact]
 	public void menuShowsTheServersNewsOnceAfterTheVersionCheck()
 	{
-		serve("{\"newsMessage\":\"Night run is live\"}");
+		serve("{\"newsMessage\":\"Night run & rally is live\"}");
 		string dir = newDataDir();
 		launch(dir);
 		Assert.True(Singleton<PluginManager>.instance.isVersionCheckDone);
 		Assert.False(MainGameManager.getInstance().showUpdate);
 		Assert.True(popupShown<NewsPopup>());
-		Assert.Equal("Night run is live", PopupManager.getInstance().getPopup<NewsPopup>().setPopupMessage);
+		Assert.Equal("Night run & rally is live", PopupManager.getInstance().getPopup<NewsPopup>().setPopupMessage);
 
 		launch(dir);
 		Assert.True(Singleton<PluginManager>.instance.isVersionCheckDone);
 		Assert.False(popupShown<NewsPopup>());
 		Assert.Equal(string.Empty, MainGameManager.getInstance().newsMessage);
+	}
+
+	// Replies whose elements close with a tag of their own, or carry no attributes, are read once each.
+	[Fact]
+	public void repliesWithClosingTagsOrNoAttributesAreRead()
+	{
+		serve();
+		launch(newDataDir());
+		GaiaClass.Hesperia hesperia = GaiaClass.Hesperia.getInstance();
+		hesperia.ProcessAsyncResult("68", "<news_detail message=\"Night run\"></news_detail>");
+		Assert.Equal("Night run", hesperia.newsdata.m_message);
+		hesperia.ProcessAsyncResult("68", "<news_detail/>");
+		Assert.Equal("", hesperia.newsdata.m_message);
+		hesperia.ProcessAsyncResult("67", "<update_details desc=\"New\" link=\"http://store.example/app\"></update_details>");
+		Assert.Equal("http://store.example/app", hesperia.versiondata.m_urlLink);
+		hesperia.ProcessAsyncResult("67", "<update_details/>");
+		Assert.Equal("", hesperia.versiondata.m_urlLink);
+		GaiaClass.Hephaestus.getInstance().ProcessAsyncResult(GaiaCalls.GaiaCall.FACEBOOK_GET_INVITABLES, "<invitables><invitable name=\"Ann\" token=\"t\" pic_square=\"\" id=\"1\"></invitable></invitables>");
+		Assert.Single(Gaia.getInvitablesList());
 	}
 
 	// A run's results send its score; connecting Facebook there links the account to Gaia, and both
@@ -160,6 +185,10 @@ public class GaiaTests : IDisposable
 		serve();
 		launch(newDataDir(), "phone-a");
 		SaveHandler.instance.saveData.inventoryCoins = 4321;
+		// A link answered with an error keeps the session, so the link that follows goes through.
+		string session = Gaia.sessionKey;
+		Assert.False(Gaia.linkFacebook("", "token", "name"));
+		Assert.Equal(session, m_native.vars["0"]);
 		linkFacebook();
 
 		launch(newDataDir(), "phone-b");
