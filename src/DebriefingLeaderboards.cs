@@ -123,13 +123,15 @@ public class DebriefingLeaderboards : MonoBehaviour {
     }
 
     private void requestGlobalLeaderboads() {
-        // The handler is added on every request and removes itself once it has run; OnDestroy
-        // removes one still waiting when the panel goes.
+        // The handler is held once however many requests wait, and removes itself once it has run;
+        // OnDestroy removes it if still waiting when the panel goes.
+        PluginManager.s_onGaiaRequestLeaderboardComplete -= onRequestLeaderboardGlobalComplete;
         PluginManager.s_onGaiaRequestLeaderboardComplete += onRequestLeaderboardGlobalComplete;
         Singleton<PluginManager>.instance.gaiaRequestLeaderboardScores(AltaRex.LeaderboardScope.GLOBAL, GAIA_LABEL_LEADER_EN, MAX_PLAYER_SCORE, true, 1);
     }
 
     private void requestSocialLeaderboads() {
+        PluginManager.s_onGaiaRequestSocialLeaderboardComplete -= onRequestLeaderboardSocialComplete;
         PluginManager.s_onGaiaRequestSocialLeaderboardComplete += onRequestLeaderboardSocialComplete;
         // Asks for the top MAX_PLAYER_SCORE (3) entries of the social scope.
         Singleton<PluginManager>.instance.gaiaRequestLeaderboardScores(AltaRex.LeaderboardScope.SOCIAL, GAIA_LABEL_LEADER_EN, MAX_PLAYER_SCORE, true, 1);
@@ -161,6 +163,9 @@ public class DebriefingLeaderboards : MonoBehaviour {
 
         m_fbLeaderboards.GetComponent<FBLeaderboards>().setDirty();
 
+        if (m_onRequestLeaderboardsCompleted != null) {
+            m_onRequestLeaderboardsCompleted();
+        }
     }
 
     /// <summary>

@@ -177,6 +177,21 @@ public class GaiaTests : IDisposable
 		Assert.Equal(1, Gaia.getRank(AltaRex.LeaderboardScope.GLOBAL));
 		Assert.Equal(score, boards.Find("Global/Score0").GetComponent<Text>().text);
 		Assert.Equal("--", boards.Find("Global/Score1").GetComponent<Text>().text);
+		bool notified = false;
+		boards.GetComponent<DebriefingLeaderboards>().requestLeaderboards(() => notified = true);
+		until(() => notified);
+
+		// Offline, requests wait on no reply; leaving the results leaves no handler on the gone boards.
+		Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
+		boards.GetComponent<DebriefingLeaderboards>().requestLeaderboards();
+		boards.GetComponent<DebriefingLeaderboards>().requestLeaderboards();
+		boards.Find("GlobalTab").GetComponent<Button>().onClick.Invoke();
+		boards.Find("GlobalTab").GetComponent<Button>().onClick.Invoke();
+		Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
+		Object.FindObjectOfType<DebriefingPopup>().homeButton();
+		Engine.run(3f);
+		Assert.Null(PluginManager.s_onGaiaRequestSocialLeaderboardComplete);
+		Assert.Null(PluginManager.s_onGaiaRequestLeaderboardComplete);
 	}
 
 	[Fact]
