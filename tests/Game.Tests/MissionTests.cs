@@ -215,12 +215,14 @@ public class MissionTests
 		MissionPopup tab = openMissionsTab();
 		CheatGameManager cheats = CheatGameManager.getInstance();
 
-		Mission second = missions.getCurrentMissionList()[1];
-		Assert.True(cheats.sendCommand("mission", 2));
-		Assert.NotSame(second, missions.getCurrentMissionList()[1]);
+		// A party mission has no cheat action, so the slot taken is the first of another type.
+		int slot = missions.getCurrentMissionList().FindIndex(m => m.type != Constants.MissionTypeIds.PARTY);
+		Mission done = missions.getCurrentMissionList()[slot];
+		Assert.True(cheats.sendCommand("mission", slot + 1));
+		Assert.NotSame(done, missions.getCurrentMissionList()[slot]);
 		Assert.Equal(1, SaveHandler.instance.saveData.playerExp);
 		SlidingPopup banner = Object.FindObjectOfType<SlidingPopup>();
-		Assert.Equal(describeOf(second), banner.GetComponentInChildren<Text>().text);
+		Assert.Equal(describeOf(done), banner.GetComponentInChildren<Text>().text);
 		Assert.NotNull(banner.GetComponentInChildren<Image>());
 
 		cheats.sendCommand("mission", -2);
